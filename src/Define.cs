@@ -22,6 +22,7 @@ public enum AD_POSITION
 {
     SCREEN_UP,		// 最上部
     SCREEN_BOTTOM,	// 下部
+    TOP = SCREEN_UP,	// 最上部
 }
 ///////////////////
 // 攻撃タイプ
@@ -59,6 +60,7 @@ public enum BUTTON_ACTION_TYPE
     SPRITE_ANIMA,   // スプライトのアニメーション
     SCALE,          // スケーリング
     NONE,           // なし
+    SPRITE = SPRITE_ANIMA,  // スプライトの切り替え
 }
 ///////////////////
 // CAMPシーンのフロー
@@ -143,6 +145,7 @@ public enum ENEMY_STATE
 {
     NONE,           // 何もしていない状態
     SHOW_MESSAGE,   // メッセージを読読み上げ中
+    POP,            // 出現中
 }
 ///////////////////
 // 敵の種類
@@ -151,31 +154,8 @@ public enum ENEMY_TYPE
 {
     HUMAN,  // 国民
     ENEMY,  // 敵
-}
-///////////////////
-// イベントのフロー
-///////////////////
-public enum EVENT_STATE
-{
-    NONE,		// 未処理
-    EVENT,		// 話しかけ状態
-    AUTO_EVENT,	// オートのイベント状態
-    READ_COMMAND, //コマンドの読み込み
-    PROCESS_END_WAIT,//演出終了待ち
-    END,		// 終了　
-    DIALOG_SEND_TWITTER, // ツイート送信時のダイアログ
-    DIALOG_SEND_LINE, // ライン送信時のダイアログ
-    DIALOG_SEND_RESULT, // 送信結果ダイアログ
-    REVIEW, // レビュー誘導中
-    TUTORIAL, // チュートリアル中
-}
-///////////////////
-// イベントの種類
-///////////////////
-public enum EVENT_TYPE
-{
-    MAIN,	// メインイベント
-    MEMORY,	// 章間の記憶
+    ENEMY_BAD = HUMAN,  // 攻撃してはいけない相手(国民)
+    KIND_OF_ITEM,       // アイテム
 }
 ///////////////////
 // フェードの状態
@@ -190,15 +170,7 @@ public enum FADE_STATE
     DELETE_OBJ,	// フェードオブジェクト削除
     END,		// 処理終了
     WAIT,       // 処理待ち
-}
-///////////////////
-// HOW_TOシーンのフロー
-///////////////////
-public enum HOW_TO_STATE
-{
-    INIT,   // 初期化
-    SELECT, // 選択
-    DIALOG, // 説明ダイアログ
+    IDLE,       // フェード機能を使わない
 }
 ///////////////////
 // 画像切り替えの種類
@@ -255,6 +227,7 @@ public enum LIST_TYPE
 {
     BY_TYPE,    // タイプごとのリスト,
     COLLECT,    // コレクション
+    POINT = BY_TYPE,    // ポイントと奇想天外のタブ
 }
 ///////////////////
 // ロゴのフロー
@@ -266,26 +239,6 @@ public enum LOGO_STATE
     WAIT,		// 表示待ち
     FADE_OUT,	// フェードアウト
     END,		// 終了
-}
-///////////////////
-// メインシーンのフロー
-///////////////////
-public enum MAIN_STATE
-{
-    INIT,           // 初期化
-    MAIN,           // メイン
-    SHOW_STATUS,    // ステータス
-    STAY,           // 放置中
-    ITEM_LIST_IN,   // アイテムリス表示
-    ITEM_LIST,      // アイテムリスト
-    DIALOG_RESULT,  // 結果ダイヤログ
-    DIALOG_MOVE_POINT_SHOP, // ポイントショップへ移動確認
-    INTERRUPT,      // 割り込み
-    IN_ANIMA,       // 登場アニメーション
-    MEMORY,         // 記憶の欠片状態
-    OUT_ANIMA,      // メモリ退場アニメーション
-    SCENE_MOVE,     // シーン遷移
-    TUTORIAL,       // チュートリアル
 }
 ///////////////////
 // メモリのフロー
@@ -375,4 +328,98 @@ public enum POP_STATE
     POP,        // 繰り返し中
     WAIT,       // 繰り返し待ち
     STOP,       // 停止中
+}
+///////////////////
+// チートの種類
+///////////////////
+public enum ENUM_CHEAT
+{
+    POWERUP = 4,    // 攻撃力2倍
+}
+///////////////////
+// ミッションデータの列
+///////////////////
+public enum ENUM_MISSION_COLUMN
+{
+    NEEDKILLCOUNT = ParamConst.MISSION_DATA_PARAM_NUM,  // 必要な討伐数
+}
+///////////////////
+// クエスト報酬の種類
+///////////////////
+public enum ITEM_CATEGORY
+{
+    MONEY = SaveParamConst.ITEM_TYPE_NUM,   // お金(それ以外はアイテムのID)
+}
+///////////////////
+// クエストシーンのフロー
+///////////////////
+public enum QUEST_STATE
+{
+    INIT,           // 初期化
+    SELECT,         // 選択中
+    QUEST,          // クエスト詳細表示中
+    GET_REWARD,     // 報酬受け取り
+    RESULT,         // 結果表示
+    TUTORIAL,       // チュートリアル
+}
+///////////////////
+// ショップシーンのフロー
+///////////////////
+public enum SHOP_STATE
+{
+    INIT,                   // 初期化
+    SELECT,                 // 選択中
+    DIALOG_BUY,             // 購入確認
+    DIALOG_MOVE_POINT_SHOP, // ポイントショップへ移動確認
+    RESULT,                 // 結果
+    SCENE_MOVE,             // シーン遷移
+    TUTORIAL,               // チュートリアル
+}
+///////////////////
+// SNSの種類
+///////////////////
+public enum SNS_TYPE
+{
+    NONE,       // なし
+    TWITTER,    // ツイッター
+    LINE,       // ライン
+}
+///////////////////
+// タイトルシーンのフロー
+///////////////////
+public enum TITLE_STATE
+{
+    INIT,               // 初期化
+    WAIT,               // 待ち
+    MAIN,               // メイン
+    REVIEW,             // レビュー誘導中
+    DIALOG_NEXT_STORY,  // 続きのストーリー確認
+    END,                // 終了
+}
+///////////////////
+// チュートリアルの種類(保存フラグの番号)
+///////////////////
+public enum TutorialType
+{
+    MAIN_BATTLE = SaveParamConst.TUTORIAL_ADVENTURE,    // バトル
+    INTERRUPT = SaveParamConst.TUTORIAL_ATTACK,         // 割り込み
+    STAY = SaveParamConst.TUTORIAL_HP_0,                // 宿泊
+    ITEM_LIST = SaveParamConst.TUTORIAL_ITEM,           // アイテムリスト
+}
+///////////////////
+// ポップウィンドウの種類
+///////////////////
+public enum WINDOW_TYPE
+{
+    CLOSE,      // 閉じている
+    MESSAGE,    // メッセージ
+    STATUS,     // ステータス
+    VS,         // 対戦
+}
+///////////////////
+// ワールドマップの状態
+///////////////////
+public enum WORLD_STATE
+{
+    ALL,        // 全体
 }

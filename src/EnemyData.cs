@@ -626,7 +626,7 @@ public class EnemyData : MonoBehaviour {
 	public void ShowMessage()
 	{
 		//VSならメッセージを出さない
-		if( popManager.GetPopWindowType() == POP_WINDOW_TYPE.VS )
+		if( popManager.GetPopWindowType() == WINDOW_TYPE.VS )
 		{
 			return;
 		}
