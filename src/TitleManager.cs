@@ -153,6 +153,8 @@ public class TitleManager : MonoBehaviour
     // Input is ignored for one second after Init, until Wait sees this time pass.
     waitTime = System.DateTime.Now.AddSeconds(1.0f);
 
+    CheckStoryVersion();
+
     state = TITLE_STATE.WAIT;
   }
 
