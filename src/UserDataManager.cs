@@ -327,6 +327,8 @@ public class UserDataManager
 		{
 			chartNewPosition = chartNowPosition;
 			PlayerPrefs.SetInt(SaveParamConst.CHART_NEW_POSITION, chartNewPosition);
+			// 新しい記憶が読めるようになった
+			SetAttention(SaveParamConst.ATTENTION_MEMORY, SaveParamConst.ATTENTION_FLAG_NEW);
 		}
 	}
 
@@ -667,6 +669,8 @@ public class UserDataManager
 		}
 		pictureBookReleaseFlagList.Add(_flag);
 		PlayerPrefs.SetString(SaveParamConst.PICTURE_BOOK_RELEASE_FLAG, string.Join(SEPARATOR_LIST.ToString(), pictureBookReleaseFlagList.ToArray()));
+		// 新しい図鑑が開放された
+		SetAttention(SaveParamConst.ATTENTION_DATA, SaveParamConst.ATTENTION_FLAG_NEW);
 	}
 
 	//--------------------------------------------------------------------
