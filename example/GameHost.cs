@@ -32,14 +32,15 @@ public class GameHost
 		"  help                  this list\n" +
 		"  quit                  end";
 
-	readonly bool isRealTime;			//!< sleep so that frames run at 30 per second
+	//!< sleep so that frames run at 30 per second (the scripts time their waits by the clock, DateTime.Now)
+	public bool RealTime { get; set; }
 	readonly TextWriter output;
 	readonly Stopwatch clock = Stopwatch.StartNew();
 	double nextFrameTime;
 
 	public GameHost(bool _realTime, TextWriter _output = null)
 	{
-		isRealTime = _realTime;
+		RealTime = _realTime;
 		output = _output ?? Console.Out;
 	}
 
@@ -48,7 +49,7 @@ public class GameHost
 	//--------------------------------------------------------------------
 	public void Step()
 	{
-		if (isRealTime)
+		if (RealTime)
 		{
 			double wait = nextFrameTime - clock.Elapsed.TotalSeconds;
 			if (wait > 0)

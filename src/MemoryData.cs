@@ -4,6 +4,7 @@ using System.Collections.Generic;
 //--------------------------------------------------------------------
 //!	@brief 思い出リストの項目
 //!	@note		子供の項目はヒエラルキー上の直下の子供。タップで子供を開閉し、矢印のアニメーションを再生する
+//!				一番上の階層の項目は、前にある兄弟の項目（基準）の下に並ぶ
 //--------------------------------------------------------------------
 public class MemoryData : MonoBehaviour
 {
@@ -12,13 +13,12 @@ public class MemoryData : MonoBehaviour
 
 	[SerializeField]	int				chartID = -1;		//!< 解放条件のチャートID（マイナスは子供の解放で解放）
 	[SerializeField]	TextAsset		eventData;			//!< 思い出のイベントファイル
-	[SerializeField]	GameObject		basePosObject;		//!< この下に並べる基準のオブジェクト（nullなら親の項目が並べる）
 	[SerializeField]	MEMORY_MOVE_STATE	state;			//!< 矢印のアニメーションの状態
 
 	public	List<MemoryData>	childList = new List<MemoryData>();		//!< 子供の項目
 
 	MemoryData		parentData = null;			//!< 親の項目
-	MemoryData		basePosData = null;			//!< 基準のオブジェクトの項目
+	MemoryData		basePosData = null;			//!< この下に並ぶ基準の項目（親の項目が並べる時はnull）
 	bool			isUnlock = false;			//!< 解放されているか
 	TouchManager	touchManager;				//!< タッチマネージャー
 	ScrollItemList	scrollItemList;				//!< スクロールリスト
@@ -48,7 +48,11 @@ public class MemoryData : MonoBehaviour
 	//--------------------------------------------------------------------
 	public GameObject GetBasePosObject()
 	{
-		return basePosObject;
+		if(basePosData == null)
+		{
+			return null;
+		}
+		return basePosData.gameObject;
 	}
 
 	//--------------------------------------------------------------------
@@ -164,9 +168,21 @@ public class MemoryData : MonoBehaviour
 			childList.Add(memory);
 		}
 
-		if(basePosObject != null)
+		// 一番上の階層なら前にある兄弟の項目を基準にする
+		if(parentData == null)
 		{
-			basePosData = basePosObject.GetComponent<MemoryData>();
+			foreach(Transform sibling in transform.parent)
+			{
+				if(sibling == transform)
+				{
+					break;
+				}
+				MemoryData memory = sibling.GetComponent<MemoryData>();
+				if(memory != null)
+				{
+					basePosData = memory;
+				}
+			}
 		}
 
 		state = MEMORY_MOVE_STATE.CLOSE;
@@ -325,22 +341,17 @@ public class MemoryData : MonoBehaviour
 	}
 
 	//--------------------------------------------------------------------
-	//!	@brief 基準のオブジェクトの下に自分を、自分の下に子供を並べる
+	//!	@brief 基準の項目の下に自分を、自分の下に子供を並べる
 	//!	@return		-
 	//--------------------------------------------------------------------
 	void SetPosition()
 	{
 		Vector3 pos;
 
-		if(basePosObject != null)
+		if(basePosData != null)
 		{
-			int baseRow = 0;
-			if(basePosData != null)
-			{
-				baseRow = basePosData.GetRowNum();
-			}
 			pos = transform.position;
-			transform.position = new Vector3(pos.x, basePosObject.transform.position.y - baseRow * ROW_HEIGHT, pos.z);
+			transform.position = new Vector3(pos.x, basePosData.transform.position.y - basePosData.GetRowNum() * ROW_HEIGHT, pos.z);
 		}
 
 		if(!IsShowChild())

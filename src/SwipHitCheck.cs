@@ -8,6 +8,7 @@ using System.Collections.Generic;
 public class SwipHitCheck : MonoBehaviour
 {
 	[SerializeField]	PlayerManager	playerManager;		//!< 攻撃対象を渡すプレイヤー
+	[SerializeField]	EnemyManager	enemyManager;		//!< 出現中のエネミーを持つマネージャー
 	[SerializeField]	Camera			mainCamera;			//!< エネミーを映すカメラ
 
 	TouchManager		touchManager;						//!< タッチマネージャー
@@ -94,7 +95,7 @@ public class SwipHitCheck : MonoBehaviour
 	}
 
 	//--------------------------------------------------------------------
-	//!	@brief オブジェクトのエネミーを返す
+	//!	@brief オブジェクトが出現中のエネミーならそのエネミーを返す
 	//!	@param		(GameObject)	_obj	当たったオブジェクト
 	//!	@return		EnemyData		エネミーでなければnull
 	//--------------------------------------------------------------------
@@ -105,7 +106,15 @@ public class SwipHitCheck : MonoBehaviour
 			return null;
 		}
 
-		return _obj.GetComponent<EnemyData>();
+		foreach(PoPManager pop in enemyManager.GetPopList())
+		{
+			EnemyData enemy = pop.GetEnemyData();
+			if(enemy != null && enemy.gameObject == _obj)
+			{
+				return enemy;
+			}
+		}
+		return null;
 	}
 
 	//--------------------------------------------------------------------

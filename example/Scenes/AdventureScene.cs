@@ -9,7 +9,9 @@ public static class AdventureScene
 {
 	public static void Build()
 	{
+		// 共通オブジェクトを用意するメインマネージャーが最初に起きる(EnemyManager.AwakeがFadeManagerを使う)
 		Camera mainCamera = Cam("Camera_Main", MAIN_VIEW, 0f);
+		GameMainManager main = mainCamera.gameObject.AddComponent<GameMainManager>();
 		CommonUIManager commonUI = CommonUI();
 		Camera uiCamera = commonUI.transform.Find("Camera_UI").GetComponent<Camera>();
 		Camera dialogCamera = Cam("Camera_Dialog", DIALOG_VIEW, 10f);
@@ -27,10 +29,11 @@ public static class AdventureScene
 			pop.AddComponent<Animation>();
 			Obj("Enemy", pop.transform);
 			GameObject window = Obj("popwindow", pop.transform, 0f, 0.9f);
-			Text("Message", window.transform, 0f, 0.2f);
-			Text("Name", window.transform, 0f, 0f);
-			Text("HP", window.transform, 0f, -0.2f);
-			KeepNull(window.AddComponent<PopWindow>(), "enemyData");
+			PopWindow popWindow = window.AddComponent<PopWindow>();
+			Wire(popWindow, "message", Text("Message", window.transform, 0f, 0.2f));
+			Wire(popWindow, "enemyName", Text("Name", window.transform, 0f, 0f));
+			Wire(popWindow, "enemyHp", Text("HP", window.transform, 0f, -0.2f));
+			KeepNull(popWindow, "enemyData");
 			KeepNull(pop.AddComponent<PoPManager>(), "enemy");
 		}
 		EnemyManager enemyManager = enemies.AddComponent<EnemyManager>();
@@ -65,7 +68,7 @@ public static class AdventureScene
 		{
 			GameObject slot = Obj("ItemSrot_mini_" + i, buttonItem.transform, -0.3f + (i % 2) * 0.6f, 0.9f + (i / 2) * 0.4f);
 			Sprite("ItemImage", slot.transform, 0f, 0f, true);
-			slot.AddComponent<ItemSlotMini>();
+			Wire(slot.AddComponent<ItemSlotMini>(), "slotIndex", i);
 		}
 
 		// イベント(回想)画面
@@ -85,7 +88,6 @@ public static class AdventureScene
 		KeepNull(eventManager, "buttonClose", "memoryManager");
 
 		// メインマネージャー
-		GameMainManager main = mainCamera.gameObject.AddComponent<GameMainManager>();
 		Wire(main, "uiCamera", uiCamera);
 		Wire(main, "dialogCmaera", dialogCamera);
 		Wire(main, "bgManager", bgManager);

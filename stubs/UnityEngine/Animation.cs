@@ -27,12 +27,10 @@ namespace UnityEngine
 		public float time { get; set; }
 		public float speed { get; set; } = 1f;
 		public float length { get { return m_clip.length; } }
-		public string name { get { return m_name; } }
 
 		internal AnimationState Copy()
 		{
-			AnimationState s = (AnimationState)MemberwiseClone();
-			return s;
+			return (AnimationState)MemberwiseClone();
 		}
 	}
 

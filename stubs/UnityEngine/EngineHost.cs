@@ -42,7 +42,12 @@ namespace UnityEngine
 		public static void LoadScene(string _name) { DoLoad(_name, false); }
 
 		//! serialized references the designer left empty: the blank fill leaves these fields null
-		public static void KeepNull(Component _component, params string[] _fields) { _component.m_keepNull = _fields; }
+		public static void KeepNull(Component _component, params string[] _fields)
+		{
+			List<string> list = new List<string>(_component.m_keepNull ?? new string[0]);
+			list.AddRange(_fields);
+			_component.m_keepNull = list.ToArray();
+		}
 
 		internal static void QueueScene(string _name, bool _additive)
 		{
@@ -134,6 +139,7 @@ namespace UnityEngine
 			s_pending.Clear();
 			s_building = false;
 			s_templateBuild = 0;
+			s_fillDepth = 0;
 			LoadedScenes.Clear();
 			OpenedUrls.Clear();
 			Exceptions.Clear();
@@ -231,6 +237,14 @@ namespace UnityEngine
 						if (c is MonoBehaviour)
 							list.Add((MonoBehaviour)c);
 			return list;
+		}
+
+		// engine lists go by reference (Object's == makes destroyed objects equal to each other)
+		internal static void RemoveRef<T>(List<T> _list, T _item) where T : class
+		{
+			int i = _list.FindIndex(o => ReferenceEquals(o, _item));
+			if (i >= 0)
+				_list.RemoveAt(i);
 		}
 
 		internal static List<GameObject> SceneObjects()
@@ -390,7 +404,7 @@ namespace UnityEngine
 			// like Unity, assets loaded by Resources and prefab templates aren't destroyed
 			if (Resources.IsLoadedAsset(_obj) || (_obj is GameObject && ((GameObject)_obj).m_template))
 				return;
-			if (!s_destroyQueue.Contains(_obj))
+			if (!s_destroyQueue.Exists(o => ReferenceEquals(o, _obj)))
 				s_destroyQueue.Add(_obj);
 		}
 
@@ -412,7 +426,7 @@ namespace UnityEngine
 					g.m_destroyed = true;
 					foreach (Component c in g.m_components)
 						c.m_destroyed = true;
-					s_objects.Remove(g);
+					RemoveRef(s_objects, g);
 				}
 				go.transform.SetParentOnly(null);
 			}
@@ -423,7 +437,7 @@ namespace UnityEngine
 				if (comp is MonoBehaviour && comp.m_awoken)
 					SendMessage(comp, "OnDestroy");
 				comp.m_destroyed = true;
-				comp.gameObject.m_components.Remove(comp);
+				RemoveRef(comp.gameObject.m_components, comp);
 			}
 			else
 				_obj.m_destroyed = true;
@@ -442,7 +456,7 @@ namespace UnityEngine
 			if (src == null)
 				return _original.CloneAsset();
 
-			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
+			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			List<Component[]> pairs = new List<Component[]>();
 			GameObject copy = CopyObject(src, null, map, pairs);
 			copy.name = src.name + "(Clone)";
@@ -627,16 +641,17 @@ namespace UnityEngine
 				if (ct == null)
 					return null;
 				if (ct == typeof(Transform))
-					return BlankChild(_go, _name).transform;
-				Component existing = FindExisting(ct, _name);
+					return NamedOrBlankChild(_go, _name).transform;
+				Component existing = FindExisting(ct, _name, _go);
 				if (existing != null)
 					return existing;
 				Component c = BlankChild(_go, _name).AddComponent(ct);
 				c.m_fieldBlank = true;
+				BlankContent(c);
 				return c;
 			}
 			if (_type == typeof(GameObject))
-				return BlankChild(_go, _name);
+				return NamedOrBlankChild(_go, _name);
 			if (Array.IndexOf(s_assetTypes, _type) >= 0)
 				return Resources.BlankOf(_type, _name);
 			if (_type.IsArray)
@@ -660,30 +675,46 @@ namespace UnityEngine
 				return typeof(BoxCollider2D);
 			if (_type == typeof(Collider))
 				return typeof(BoxCollider);
+			if (_type == typeof(Component) || _type == typeof(Behaviour) || _type == typeof(MonoBehaviour))
+				return null;
 			if (_type.IsAbstract || _type.IsInterface || _type.ContainsGenericParameters || !typeof(Component).IsAssignableFrom(_type))
 				return null;
 			return _type;
 		}
 
-		// a component of exactly that type in the scene: on an object named like the field, else (scripts) any
-		static Component FindExisting(Type _type, string _name)
+		// objects named like the field: under the owner, then under the owner's root (the designer's wiring)
+		static List<GameObject> FindNamed(string _name, GameObject _owner)
 		{
-			Component any = null;
-			foreach (GameObject go in s_objects)
-			{
-				if (go.m_destroyed)
-					continue;
+			List<GameObject> list = new List<GameObject>();
+			foreach (GameObject top in new GameObject[] { _owner, _owner.transform.root.gameObject })
+				foreach (GameObject go in Tree(top))
+					if (string.Equals(go.name, _name, StringComparison.OrdinalIgnoreCase) && !go.m_destroyed && !list.Exists(o => ReferenceEquals(o, go)))
+						list.Add(go);
+			return list;
+		}
+
+		// a component of exactly that type already there: on an object named like the field, else, for
+		// scripts, any in the scene that wasn't made blank for another field (the scene's own wiring)
+		static Component FindExisting(Type _type, string _name, GameObject _owner)
+		{
+			foreach (GameObject go in FindNamed(_name, _owner))
 				foreach (Component c in go.m_components)
-				{
-					if (c.GetType() != _type || c.m_fieldBlank || c.m_destroyed)
-						continue;
-					if (string.Equals(go.name, _name, StringComparison.OrdinalIgnoreCase))
+					if (c.GetType() == _type && !c.m_destroyed)
 						return c;
-					if (any == null)
-						any = c;
-				}
-			}
-			return typeof(MonoBehaviour).IsAssignableFrom(_type) ? any : null;
+			if (!typeof(MonoBehaviour).IsAssignableFrom(_type))
+				return null;
+			foreach (GameObject go in s_objects)
+				if (!go.m_destroyed)
+					foreach (Component c in go.m_components)
+						if (c.GetType() == _type && !c.m_fieldBlank && !c.m_destroyed)
+							return c;
+			return null;
+		}
+
+		static GameObject NamedOrBlankChild(GameObject _owner, string _name)
+		{
+			List<GameObject> named = FindNamed(_name, _owner);
+			return named.Count > 0 ? named[0] : BlankChild(_owner, _name);
 		}
 
 		internal static GameObject BlankChild(GameObject _parent, string _name)
@@ -693,7 +724,7 @@ namespace UnityEngine
 			g.layer = _parent.layer;
 			if (_parent.m_template && !g.m_template)
 			{
-				s_objects.Remove(g);
+				RemoveRef(s_objects, g);
 				g.m_template = true;
 			}
 			g.transform.SetParentOnly(_parent.transform);
@@ -719,7 +750,16 @@ namespace UnityEngine
 			}
 			Component c = _go.AddComponent(ct);
 			c.m_blank = true;
+			BlankContent(c);
 			return c;
+		}
+
+		// a blank sprite renderer shows a blank sprite named after its object
+		static void BlankContent(Component _c)
+		{
+			SpriteRenderer sr = _c as SpriteRenderer;
+			if (sr != null && sr.sprite == null)
+				sr.sprite = (Sprite)Resources.BlankOf(typeof(Sprite), _c.gameObject.name);
 		}
 
 		// ---- input ----

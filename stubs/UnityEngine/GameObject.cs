@@ -31,7 +31,6 @@ namespace UnityEngine
 		public Transform transform { get { return m_transform; } }
 		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
-		public bool activeSelf { get { return m_active; } }
 
 		public bool activeInHierarchy
 		{
@@ -74,7 +73,7 @@ namespace UnityEngine
 			return (T)AddComponent(typeof(T));
 		}
 
-		internal Component AddComponent(Type _type)
+		public Component AddComponent(Type _type)
 		{
 			foreach (RequireComponent req in _type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (req.m_Type0 != null && FindComponent(req.m_Type0) == null)

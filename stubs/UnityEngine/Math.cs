@@ -18,7 +18,7 @@ namespace UnityEngine
 		public static implicit operator Vector3(Vector2 _v) { return new Vector3(_v.x, _v.y, 0); }
 		public override bool Equals(object _o) { return _o is Vector2 && this == (Vector2)_o; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
-		public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
+		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y); }
 	}
 
 	public struct Vector3
@@ -41,6 +41,7 @@ namespace UnityEngine
 		public static bool operator !=(Vector3 _a, Vector3 _b) { return !(_a == _b); }
 		internal static Vector3 Scale(Vector3 _a, Vector3 _b) { return new Vector3(_a.x * _b.x, _a.y * _b.y, _a.z * _b.z); }
 		public static float Distance(Vector3 _a, Vector3 _b) { return (_a - _b).magnitude; }
+		public static Vector3 Lerp(Vector3 _a, Vector3 _b, float _t) { _t = Math.Max(0f, Math.Min(1f, _t)); return _a + (_b - _a) * _t; }
 
 		// Unity's critically damped spring (Game Programming Gems 4), per axis
 		public static Vector3 SmoothDamp(Vector3 _current, Vector3 _target, ref Vector3 _currentVelocity, float _smoothTime)
@@ -67,7 +68,7 @@ namespace UnityEngine
 
 		public override bool Equals(object _o) { return _o is Vector3 && this == (Vector3)_o; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2); }
-		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
+		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
 	public struct Quaternion
@@ -102,7 +103,7 @@ namespace UnityEngine
 				_a.w * _b.z + _a.z * _b.w + _a.x * _b.y - _a.y * _b.x,
 				_a.w * _b.w - _a.x * _b.x - _a.y * _b.y - _a.z * _b.z);
 		}
-		public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
+		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 
 	public struct Color
@@ -112,7 +113,9 @@ namespace UnityEngine
 		public Color(float _r, float _g, float _b, float _a) { r = _r; g = _g; b = _b; a = _a; }
 		public Color(float _r, float _g, float _b) { r = _r; g = _g; b = _b; a = 1; }
 
-		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
+		public static Color white { get { return new Color(1, 1, 1, 1); } }
+
+		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
 	public struct Rect
@@ -121,16 +124,16 @@ namespace UnityEngine
 
 		public Rect(float _x, float _y, float _width, float _height) { x = _x; y = _y; width = _width; height = _height; }
 
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
+		internal float xMin { get { return x; } }
+		internal float yMin { get { return y; } }
+		internal float xMax { get { return x + width; } }
+		internal float yMax { get { return y + height; } }
 
 		public bool Contains(Vector2 _point)
 		{
 			return _point.x >= xMin && _point.x < xMax && _point.y >= yMin && _point.y < yMax;
 		}
-		public override string ToString() { return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
+		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height); }
 	}
 
 	public struct Bounds
@@ -142,7 +145,6 @@ namespace UnityEngine
 		public Vector3 center { get { return m_center; } }
 		public Vector3 extents { get { return m_extents; } }
 		public Vector3 size { get { return m_extents * 2f; } }
-		public Vector3 min { get { return m_center - m_extents; } }
 		public Vector3 max { get { return m_center + m_extents; } }
 	}
 

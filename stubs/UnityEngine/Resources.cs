@@ -155,15 +155,15 @@ namespace UnityEngine
 				if (ReferenceEquals(o, _o))
 					return true;
 			foreach (Object[] sheet in s_sheets.Values)
-				if (Array.IndexOf(sheet, _o) >= 0)
-					return true;
+				foreach (Object o in sheet)
+					if (ReferenceEquals(o, _o))
+						return true;
 			return false;
 		}
 	}
 
 	public class AsyncOperation
 	{
-		public bool isDone { get { return true; } }
 	}
 
 	public sealed class TextAsset : Object
@@ -226,9 +226,6 @@ namespace UnityEngine
 			m_alpha = _format != TextureFormat.RGB24;
 			m_pixels = new byte[Math.Max(0, _width * _height * 4)];
 		}
-
-		public int width { get { return m_width; } }
-		public int height { get { return m_height; } }
 
 		//! reads the screen into the texture; nothing is drawn here, so the pixels read are opaque black
 		public void ReadPixels(Rect _source, int _destX, int _destY)
@@ -357,7 +354,6 @@ namespace UnityEngine
 		}
 
 		public string error { get { return m_error; } }
-		public bool isDone { get { return true; } }
 
 		public AssetBundle assetBundle
 		{

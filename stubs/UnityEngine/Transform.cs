@@ -35,7 +35,7 @@ namespace UnityEngine
 		internal void SetParentOnly(Transform _parent)
 		{
 			if (m_parent != null)
-				m_parent.m_children.Remove(this);
+				EngineHost.RemoveRef(m_parent.m_children, this);
 			m_parent = _parent;
 			if (_parent != null)
 				_parent.m_children.Add(this);
@@ -43,7 +43,7 @@ namespace UnityEngine
 
 		static float Div(float _a, float _b) { return _b == 0 ? 0 : _a / _b; }
 
-		public Transform root
+		internal Transform root
 		{
 			get
 			{
