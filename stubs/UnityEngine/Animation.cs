@@ -78,7 +78,8 @@ namespace UnityEngine
 			foreach (AnimationState s in m_states.Values)
 				if (s != state)
 					s.m_playing = false;
-			if (state.speed >= 0)
+			// Unity plays from the state's current time; a clip that ran to its end has been rewound
+			if (state.speed >= 0 && state.time >= state.length)
 				state.time = 0;
 			state.m_playing = true;
 			state.m_justStarted = true;
