@@ -25,6 +25,7 @@ public class GameHost
 		"  key escape            press a key (KeyCode name)\n" +
 		"  gui LABEL             click the GUI button with that label\n" +
 		"  type N TEXT           type TEXT into the N-th GUI text field (0-based)\n" +
+		"  slide N VALUE         set the N-th GUI slider (0-based) to VALUE\n" +
 		"  texts                 print the texts on screen\n" +
 		"  gui?                  print the GUI labels, buttons and fields\n" +
 		"  taps                  print the objects that can be tapped now\n" +
@@ -116,6 +117,10 @@ public class GameHost
 				EngineHost.TypeGui(int.Parse(words[1]), rest.Substring(words[1].Length).Trim());
 				Step();
 				break;
+			case "slide":
+				EngineHost.SlideGui(int.Parse(words[1]), ParseFloat(words[2]));
+				Step();
+				break;
 			case "texts":
 				Print("texts", EngineHost.ScreenTexts().FindAll(s => !string.IsNullOrEmpty(s)));
 				break;
@@ -162,11 +167,13 @@ public class GameHost
 		return float.Parse(_text, CultureInfo.InvariantCulture);
 	}
 
+	//! press, a frame, release, two frames (scripts that update before TouchManager see the release a frame later)
 	public void Tap(Vector3 _point)
 	{
 		EngineHost.Press(_point);
 		Step();
 		EngineHost.Release();
+		Step();
 		Step();
 	}
 
@@ -175,6 +182,7 @@ public class GameHost
 		EngineHost.Press(_point);
 		Run(_seconds);
 		EngineHost.Release();
+		Step();
 		Step();
 	}
 
@@ -197,6 +205,7 @@ public class GameHost
 			}
 		}
 		EngineHost.Release();
+		Step();
 		Step();
 	}
 

@@ -76,7 +76,7 @@ public static class Program
 			string command;
 			if (commands.TryDequeue(out command))
 			{
-				if (isEcho && command.Trim().Length > 0)
+				if (isEcho && command.Trim().Length > 0 && !command.Trim().StartsWith("#"))
 				{
 					Console.WriteLine("> " + command);
 				}

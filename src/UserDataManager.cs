@@ -47,6 +47,14 @@ public class UserDataManager
 	public static ItemSlotParam[]	itemSlotList	= null;
 
 	//--------------------------------------------------------------------
+	//!	@brief 最初に使われた時に読み込む(FadeManagerの無い開発用シーンから始めた時も保存データを扱う)
+	//--------------------------------------------------------------------
+	static UserDataManager()
+	{
+		LoadAll();
+	}
+
+	//--------------------------------------------------------------------
 	//!	@brief 全データの読み込み
 	//!	@param		-
 	//!	@return		-
@@ -588,11 +596,12 @@ public class UserDataManager
 
 			int missionID = int.Parse(questParam[ParamConst.QUEST_PARAM_NO]);
 
-			// 開始していないクエストは飛ばす
+			// 記録の無いクエストは最初の討伐で開始する
 			if(!GetQuestItemSaveData(missionID, out param))
 			{
-				continue;
+				param[SaveParamConst.QUEST_ITEM_PARAM_START] = true.ToString();
 			}
+			// 開始していないクエストは飛ばす
 			if(param[SaveParamConst.QUEST_ITEM_PARAM_START] != true.ToString())
 			{
 				continue;

@@ -34,7 +34,7 @@ public static class AdventureScene
 			Wire(popWindow, "enemyName", Text("Name", window.transform, 0f, 0f));
 			Wire(popWindow, "enemyHp", Text("HP", window.transform, 0f, -0.2f));
 			KeepNull(popWindow, "enemyData");
-			KeepNull(pop.AddComponent<PoPManager>(), "enemy");
+			KeepNull(pop.AddComponent<PoPManager>(), "enemy", "touchManager");
 		}
 		EnemyManager enemyManager = enemies.AddComponent<EnemyManager>();
 		Wire(enemyManager, "mainCamera", mainCamera);
@@ -57,6 +57,16 @@ public static class AdventureScene
 		Wire(playerManager, "enemyManager", enemyManager);
 		Wire(playerManager, "myCollider", playerCollider);
 		Wire(playerManager, "interruptManager", interruptManager);
+		GameObject[] effects = new GameObject[6];
+		for (int i = 0; i < effects.Length; i++)
+		{
+			effects[i] = Effect("AttackEffect_" + i);
+		}
+		Wire(playerManager, "attackEffectList", effects);
+		SpriteNumber attackPoint = Number("AttackPoint", null);
+		attackPoint.gameObject.AddComponent<Animation>();
+		attackPoint.gameObject.SetActive(false);
+		Wire(playerManager, "attackPoint", attackPoint);
 		SwipHitCheck swip = player.AddComponent<SwipHitCheck>();
 		Wire(swip, "playerManager", playerManager);
 		Wire(swip, "mainCamera", mainCamera);
@@ -107,5 +117,17 @@ public static class AdventureScene
 		Wire(main, "pageObject", page.transform.Find("Page").gameObject);
 		Wire(eventManager, "gameMainManager", main);
 		interruptManager.gameMainManager = main;
+	}
+
+	//!	@brief A hit effect the player's attacks copy (0: plain, 1-5: the element items), kept hidden
+	static GameObject Effect(string _name)
+	{
+		GameObject obj = At(_name, MAIN_VIEW);
+		GameObject effect = Obj("Effect", obj.transform);
+		effect.AddComponent<Animator>();
+		effect.AddComponent<AttackEffectAnimation>();
+		KeepNull(obj.AddComponent<AttackEffect>(), "attackEffectAnimation");
+		obj.SetActive(false);
+		return obj;
 	}
 }

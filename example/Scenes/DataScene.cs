@@ -3,7 +3,7 @@ using static SceneKit;
 
 //--------------------------------------------------------------------
 //!	@brief Scene "Data" (picture book): DataManager on the page camera, its tabs, the icon grid
-//!	(rows from Prefabs/DataLine), the page with close/LINE/Twitter, its dialogs and the CommonUI
+//!	(rows from Prefabs/DataLine), the release rate, the page with close/LINE/Twitter, its dialogs and the CommonUI
 //--------------------------------------------------------------------
 public static class DataScene
 {
@@ -32,6 +32,8 @@ public static class DataScene
 		Wire(manager, "pageWindow", pageWindow);
 		Wire(manager, "pageObject", page);
 		Wire(manager, "uiTab", tab);
+		Wire(manager, "rateObject", Number("ReleaseRate", tab.transform, 1.8f, -0.6f));
+		Wire(manager, "whiteFade", Sprite("WhiteFade", dataCamera.transform, 0f, 0f));
 		Wire(manager, "buttonClose", Button("ButtonDataClose", dataCamera.transform, 2.2f, 3.6f, 0.7f, 0.6f));
 		Wire(manager, "buttonLine", Button("ButtonLine", dataCamera.transform, -2.0f, -3.7f, 0.8f, 0.6f));
 		Wire(manager, "buttonTwitter", Button("ButtonTwitter", dataCamera.transform, -1.0f, -3.7f, 0.8f, 0.6f));

@@ -50,6 +50,7 @@ public static class MemoryScene
 		Wire(eventManager, "dialogSendResult", OneButton("DialogSendResult", eventDialogCamera));
 		Wire(eventManager, "dialogTutorial", Tutorial("DialogEventTutorial", eventDialogCamera));
 		Wire(eventManager, "dialogReview", Review("DialogEventReview", eventDialogCamera));
+		Wire(eventManager, "eventType", EVENT_TYPE.MEMORY);
 		KeepNull(eventManager, "gameMainManager");
 
 		MemoryManager manager = At("MemoryManager", MAIN_VIEW).AddComponent<MemoryManager>();
@@ -60,8 +61,9 @@ public static class MemoryScene
 		Wire(manager, "pageWindow", pageWindow);
 		Wire(manager, "pageObject", page.transform.Find("Page").gameObject);
 		Wire(manager, "baseList", baseList);
-		Wire(manager, "buttonListClose", Button("ButtonListClose", null, -1.2f, 2.6f, 1.8f, 0.6f));
-		Wire(manager, "buttonListOpen", Button("ButtonListOpen", null, 1.2f, 2.6f, 1.8f, 0.6f));
+		// 開閉ボタンは画面上の帯(タイトルの両脇)に置く: その下端からリストが始まり、リストの見える範囲が画面の中央に来る
+		Wire(manager, "buttonListClose", Button("ButtonListClose", null, -2.0f, 3.6f, 1.1f, 0.5f));
+		Wire(manager, "buttonListOpen", Button("ButtonListOpen", null, 2.0f, 3.6f, 1.1f, 0.5f));
 		Wire(manager, "eventManager", eventManager);
 		Wire(manager, "cameraList", new Camera[] { uiCamera, listCamera });
 		Wire(manager, "dialogTutorial", Tutorial("DialogTutorial", dialogCamera));

@@ -73,7 +73,7 @@ public static class Prefabs
 		obj.AddComponent<Animator>();
 		obj.AddComponent<Animation>();
 		obj.AddComponent<BoxCollider2D>().size = new Vector2(1.0f, 1.0f);
-		obj.AddComponent<EnemyData>();
+		KeepNull(obj.AddComponent<EnemyData>(), "popManager", "touchManager");
 		return obj;
 	}
 
@@ -106,6 +106,7 @@ public static class Prefabs
 		for (int i = 0; i < 5; i++)
 		{
 			ButtonObject icon = Button("Icon_" + i, obj.transform, -2.2f + i * 1.1f, 0f, 1.0f, 1.0f);
+			Wire(icon, "buttonActionType", BUTTON_ACTION_TYPE.SCALE);	// the icon's sprite is DataIcon's
 			icon.gameObject.AddComponent<DataIcon>();
 		}
 		return obj;

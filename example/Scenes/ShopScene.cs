@@ -3,7 +3,7 @@ using static SceneKit;
 
 //--------------------------------------------------------------------
 //!	@brief Scene "Shop": ShopManager on Camera_Main with the 15 item rows of the scrolling list,
-//!	the buy / move / result dialogs and the CommonUI
+//!	the buy / move / result dialogs, the half-price mark (cheat 6) and the CommonUI
 //--------------------------------------------------------------------
 public static class ShopScene
 {
@@ -26,6 +26,7 @@ public static class ShopScene
 		}
 
 		DialogYesNo buyCheck = YesNo("DialogBuyCheck", dialogCamera);
+		buyCheck.transform.Find("Message").GetComponent<TextMesh>().text = "購入しますか？";
 		GameObject view = Obj("ShopItemDataView", buyCheck.transform, 0f, 2.0f);
 		Text("ItemName", view.transform, 0f, 0.6f);
 		Text("ItemPrice", view.transform, 0f, 0.2f);
@@ -35,8 +36,12 @@ public static class ShopScene
 
 		ShopManager manager = shopCamera.gameObject.AddComponent<ShopManager>();
 		Wire(manager, "listBase", listBase);
+		Wire(manager, "scrollBar", Sprite("ScrollBar", null, 2.6f, 0f).gameObject);
+		Wire(manager, "cheatViewObject", Sprite("CheatView", null, 0f, 3.0f).gameObject);
 		Wire(manager, "dialogBuyCheck", buyCheck);
-		Wire(manager, "dialogMovePointShop", YesNo("DialogMovePointShop", dialogCamera));
+		DialogYesNo movePointShop = YesNo("DialogMovePointShop", dialogCamera);
+		movePointShop.transform.Find("Message").GetComponent<TextMesh>().text = "お金が足りません\nポイントショップへ\n移動しますか？";
+		Wire(manager, "dialogMovePointShop", movePointShop);
 		Wire(manager, "dialogResult", result);
 		Wire(manager, "dialogTutorial", Tutorial("DialogTutorial", dialogCamera));
 		Wire(manager, "shopItemDataView", view.AddComponent<ShopItemDataView>());

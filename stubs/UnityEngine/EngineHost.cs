@@ -19,6 +19,7 @@ namespace UnityEngine
 		public static List<string> OpenedUrls = new List<string>();
 		public static List<string> LoadedScenes = new List<string>();
 		public static List<Exception> Exceptions = new List<Exception>();	// thrown by scripts' messages (also printed to stderr)
+		public static List<string> PlayedSounds = new List<string>();	// clips played once by AudioSource.PlayClipAtPoint ("name volume")
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		static Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
@@ -143,6 +144,7 @@ namespace UnityEngine
 			LoadedScenes.Clear();
 			OpenedUrls.Clear();
 			Exceptions.Clear();
+			PlayedSounds.Clear();
 			Input.Reset();
 			GUILayout.Reset();
 			Resources.Clear();
@@ -802,6 +804,7 @@ namespace UnityEngine
 
 		public static void ClickGui(string _label) { GUILayout.s_clicks.Add(_label); }
 		public static void TypeGui(int _index, string _text) { GUILayout.s_typed[_index] = _text; }
+		public static void SlideGui(int _index, float _value) { GUILayout.s_slid[_index] = _value; }	// the _index-th HorizontalSlider (0-based, in OnGUI call order) returns _value in the next OnGUI
 		public static List<string> GuiTexts() { return new List<string>(GUILayout.s_lastTexts); }
 
 		// ---- what is seen ----

@@ -1,7 +1,8 @@
 // Part of the plain stand-in for the Unity engine (Unity isn't on these machines).
 // This file: GUILayout (immediate-mode GUI of OnGUI) — nothing is drawn; the host clicks buttons by
-// label (EngineHost.ClickGui), types into the n-th text field (EngineHost.TypeGui) and reads what a
-// pass showed (EngineHost.GuiTexts).
+// label (EngineHost.ClickGui), types into the n-th text field (EngineHost.TypeGui), moves the n-th
+// slider (EngineHost.SlideGui) and reads what a pass showed (EngineHost.GuiTexts).
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,14 +15,17 @@ namespace UnityEngine
 	{
 		internal static List<string> s_clicks = new List<string>();
 		internal static Dictionary<int, string> s_typed = new Dictionary<int, string>();
+		internal static Dictionary<int, float> s_slid = new Dictionary<int, float>();
 		internal static List<string> s_texts = new List<string>();
 		internal static List<string> s_lastTexts = new List<string>();
 		static int s_field;
+		static int s_slider;
 
 		internal static void BeginPass()
 		{
 			s_texts = new List<string>();
 			s_field = 0;
+			s_slider = 0;
 		}
 
 		internal static void EndPass()
@@ -33,6 +37,7 @@ namespace UnityEngine
 		{
 			s_clicks.Clear();
 			s_typed.Clear();
+			s_slid.Clear();
 			s_texts = new List<string>();
 			s_lastTexts = new List<string>();
 		}
@@ -71,6 +76,13 @@ namespace UnityEngine
 
 		public static float HorizontalSlider(float _value, float _leftValue, float _rightValue, params GUILayoutOption[] _options)
 		{
+			int index = s_slider++;
+			float slid;
+			if (s_slid.TryGetValue(index, out slid))
+			{
+				s_slid.Remove(index);
+				_value = Math.Max(_leftValue, Math.Min(_rightValue, slid));
+			}
 			return _value;
 		}
 

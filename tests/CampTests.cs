@@ -1,0 +1,272 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+//--------------------------------------------------------------------
+//!	@brief The inn, the Camp and using items: stay for a price (Camp and Adventure), equip items
+//!	from the item list, expiring slots, item effects on recovery, the Camp and item-list tutorials
+//--------------------------------------------------------------------
+public class CampTests : GameTest
+{
+	const int ITEM_MONEY = 3;		// 招き猫の小判 (3600 s)
+	const int ITEM_EXP = 4;			// 修行の鉢巻
+
+	//! a save as a player has it: fresh, the clock's HP recovery not due, the tutorials seen or not
+	void NewSave(int _hp, int _money, bool _isTutorialSeen = true)
+	{
+		UserDataManager.LoadAll();
+		UserDataManager.SetHP(_hp);
+		UserDataManager.SetMoney(_money);
+		UserDataManager.SetRecoveryTime(DateTime.Now.AddHours(1));
+		foreach (int flag in new int[] { 0, 1, 2, 3, 5 })
+		{
+			UserDataManager.SetTutorialFlag(flag, _isTutorialSeen);
+		}
+	}
+
+	void SetSlot(int _slot, int _item, DateTime _endTime)
+	{
+		UserDataManager.itemSlotList[_slot].itemIndex = _item;
+		UserDataManager.itemSlotList[_slot].endTime = _endTime;
+		UserDataManager.SaveItemSlot();
+	}
+
+	void Step(string _name)
+	{
+		Tap(_name);
+		Run(1f);
+	}
+
+	static int Shown(string _parent, string _number)
+	{
+		return FindObject(_parent).transform.Find(_number).GetComponent<SpriteNumber>().GetNumber();
+	}
+
+	static string SpriteOf(string _parent, string _child)
+	{
+		Sprite sprite = FindObject(_parent).transform.Find(_child).GetComponent<SpriteRenderer>().sprite;
+		return sprite == null ? null : sprite.name;
+	}
+
+	//--------------------------------------------------------------------
+	// Inn
+	//--------------------------------------------------------------------
+	[Fact]
+	public void CampInnFillsHpForItsPrice()
+	{
+		int maxHp = CommonProcess.GetMaxHP();
+		NewSave(10, 1000);
+		Load("Camp");
+		Run(1f);
+		Assert.Equal(10, Shown("StatusWindow", "NowHp"));
+
+		Step("ButtonHotel");
+		Assert.Contains((maxHp - 10) + "G", Texts());
+		Step("ButtonYes");
+
+		Assert.Equal(maxHp, UserDataManager.GetHP());
+		Assert.Equal(1000 - (maxHp - 10), UserDataManager.GetMoney());
+		Assert.Equal(maxHp, PlayerPrefs.GetInt(SaveParamConst.NOW_HP));
+		Assert.Equal(maxHp, Shown("StatusWindow", "NowHp"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void CampInnRules_FullHpNoDialog_HalfPriceCheat_ShortMoneyGoesToPointShop()
+	{
+		int maxHp = CommonProcess.GetMaxHP();
+		NewSave(maxHp, 0);
+		Load("Camp");
+		Run(1f);
+		Step("ButtonHotel");
+		Assert.Null(FindObject("DialogStay"));
+
+		// 宿代半額のチート、お金が足りない
+		UserDataManager.SetHP(10);
+		UserDataManager.SetCheat(5, true);
+		UserDataManager.SetMoney((maxHp - 10) / 2 - 1);
+		Step("ButtonHotel");
+		Assert.Contains((maxHp - 10) / 2 + "G", Texts());
+		Step("ButtonYes");
+		Assert.Equal(10, UserDataManager.GetHP());
+		Assert.Equal((maxHp - 10) / 2 - 1, UserDataManager.GetMoney());
+		Assert.NotNull(FindObject("DialogMovePointShop"));
+
+		Step("ButtonYes");
+		Run(2f);
+		Assert.True(IsLoaded("PointShop"));
+	}
+
+	[Fact]
+	public void AdventureInnOpensByTappingThePlayerWhileHurt()
+	{
+		int maxHp = CommonProcess.GetMaxHP();
+		NewSave(10, 1000);
+		UserDataManager.SetChartNowPosition(5);		// 青葉の街道 (ミッション)
+		Load("Adventure");
+		Assert.True(RunUntil(() => Find<GameMainManager>().GetState() == MAIN_STATE.MAIN, 15f), "the battle runs");
+
+		Step("Player");
+		Assert.Contains((maxHp - 10) + "G", Texts());
+		Step("ButtonYes");
+
+		Assert.Equal(maxHp, UserDataManager.GetHP());
+		Assert.Equal(1000 - (maxHp - 10), UserDataManager.GetMoney());
+	}
+
+	//--------------------------------------------------------------------
+	// Items
+	//--------------------------------------------------------------------
+	[Fact]
+	public void UsingAnOwnedItemPutsItIntoASlotAndSaves()
+	{
+		NewSave(10, 0);
+		UserDataManager.SetItemStock(ITEM_MONEY, 2);
+		Load("Camp");
+		Run(1f);
+
+		Step("ButtonCampShop");
+		Assert.Equal(2, Shown("item_" + ITEM_MONEY, "ItemNum"));
+		Step("item_" + ITEM_MONEY);
+		Assert.Contains("招き猫の小判", Texts());
+		Step("ButtonYes");
+
+		Assert.Equal(1, PlayerPrefs.GetInt(SaveParamConst.ITEM_STOCK + ITEM_MONEY));
+		Assert.Equal(ITEM_MONEY, PlayerPrefs.GetInt(SaveParamConst.ITEM_SLOT + 0));
+		UserDataManager.LoadItemSlot();
+		double left = (UserDataManager.itemSlotList[0].endTime - DateTime.Now).TotalSeconds;
+		Assert.InRange(left, 3590, 3600);
+
+		// リストを閉じるとキャンプの装備スロットに出る
+		Step("ButtonItemListClose");
+		Assert.Equal("item_" + ITEM_MONEY, SpriteOf("Slot_0", "itemName"));
+		Assert.Equal("EquipItem_" + ITEM_MONEY, SpriteOf("Slot_0", "itemEffect"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void TheSameItemAddsItsTimeUpTo100Hours()
+	{
+		NewSave(10, 0);
+		UserDataManager.SetItemStock(ITEM_MONEY, 2);
+		SetSlot(1, ITEM_MONEY, DateTime.Now.AddHours(99));
+		Load("Camp");
+		Run(1f);
+
+		Step("ButtonCampShop");
+		Step("item_" + ITEM_MONEY);
+		Step("ButtonYes");
+
+		UserDataManager.LoadItemSlot();
+		Assert.Equal(-1, UserDataManager.itemSlotList[0].itemIndex);
+		Assert.Equal(ITEM_MONEY, UserDataManager.itemSlotList[1].itemIndex);
+		Assert.InRange((UserDataManager.itemSlotList[1].endTime - DateTime.Now).TotalHours, 99.9, 100.0);
+		Assert.Equal(1, UserDataManager.GetItemStock(ITEM_MONEY));
+	}
+
+	[Fact]
+	public void AnItemNotOwnedOrTheShopButtonOffersTheItemShop()
+	{
+		NewSave(10, 0);
+		Load("Camp");
+		Run(1f);
+		Step("ButtonCampShop");
+
+		Step("ButtonItemListShop");
+		Assert.Contains("よろず屋へ\n移動しますか？", Texts());
+		Step("ButtonNo");
+
+		Step("item_" + ITEM_EXP);
+		Assert.Contains("アイテムがありません\n\nよろず屋へ\n移動しますか？", Texts());
+		Step("ButtonYes");
+		Run(2f);
+		Assert.True(IsLoaded("Shop"));
+	}
+
+	[Fact]
+	public void ExpiredSlotsEmptyThemselves()
+	{
+		NewSave(10, 0);
+		SetSlot(0, ITEM_MONEY, DateTime.Now.AddSeconds(-5));
+		SetSlot(2, ITEM_EXP, DateTime.Now.AddSeconds(2.5));
+		Load("Camp");
+		Run(1f);
+
+		// 期限切れはキャンプで空く
+		Assert.Equal(-1, PlayerPrefs.GetInt(SaveParamConst.ITEM_SLOT + 0));
+		Assert.Equal("item_none", SpriteOf("Slot_0", "itemName"));
+		Assert.Equal("item_" + ITEM_EXP, SpriteOf("Slot_2", "itemName"));
+
+		// リストのスロットも時間が来たら空く
+		Tap("ButtonCampShop");
+		Run(0.1f);
+		ItemSlot slot = FindObject("ItemSlot_2").GetComponent<ItemSlot>();
+		Assert.Equal(ITEM_EXP, slot.GetItemID());
+		Assert.True(RunUntil(() => slot.GetItemID() == -1, 4f), "the slot empties at its end time");
+		Assert.Equal(-1, PlayerPrefs.GetInt(SaveParamConst.ITEM_SLOT + 2));
+	}
+
+	[Fact]
+	public void EquippedItemsSpeedUpAndRaiseHpRecovery()
+	{
+		// 薬草茶(回復量1.5倍)と癒しの香(回復間隔半分): 40秒遅れの回復は (40/30)*20+20 = 40、1.5倍で 60
+		NewSave(10, 0);
+		SetSlot(0, 0, DateTime.Now.AddHours(1));
+		SetSlot(1, 2, DateTime.Now.AddHours(1));
+		UserDataManager.SetRecoveryTime(DateTime.Now.AddSeconds(-40));
+		Load("Camp");
+		Run(0.5f);
+		Assert.Equal(70, UserDataManager.GetHP());
+	}
+
+	//--------------------------------------------------------------------
+	// Camp
+	//--------------------------------------------------------------------
+	[Fact]
+	public void CampShowsStatusSlotsAndHint()
+	{
+		NewSave(10, 1234);
+		UserDataManager.SetLV(2);
+		SetSlot(3, ITEM_EXP, DateTime.Now.AddHours(1));
+		Load("Camp");
+		Run(1f);
+
+		string[] levelData;
+		CommonProcess.GetPlayerData(2, out levelData);
+		Assert.Equal(2, Shown("StatusWindow", "Lv"));
+		Assert.Equal(10, Shown("StatusWindow", "NowHp"));
+		Assert.Equal(int.Parse(levelData[1]), Shown("StatusWindow", "MaxHp"));
+		Assert.Equal(1234, Shown("StatusWindow", "Money"));
+		Assert.Equal("item_none", SpriteOf("Slot_0", "itemName"));
+		Assert.Equal("item_" + ITEM_EXP, SpriteOf("Slot_3", "itemName"));
+		Assert.StartsWith("hint_", SpriteOf("HintWindow", "hintText"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void CampAndItemListTutorialsOpenOnce()
+	{
+		NewSave(10, 0, false);
+		Load("Camp");
+		Run(1f);
+		Assert.Equal("howto_camp_01", SpriteOf("DialogTutorial", "TutorialImage"));
+		Step("ButtonTutorialClose");
+		Assert.True(UserDataManager.GetTutorialFlag(5));
+
+		Step("ButtonCampShop");
+		Assert.Equal("howto_item_01", SpriteOf("DialogTutorial", "TutorialImage"));
+		Step("ButtonTutorialClose");
+		Assert.True(UserDataManager.GetTutorialFlag(3));
+		Assert.NotNull(FindObject("item_0"));
+
+		// 2度目は出ない
+		Step("ButtonItemListClose");
+		Step("ButtonCampShop");
+		Assert.Null(FindObject("DialogTutorial"));
+		Assert.NotNull(FindObject("item_0"));
+
+		EngineHost.LoadScene("Camp");
+		Run(1f);
+		Assert.Null(FindObject("DialogTutorial"));
+	}
+}
