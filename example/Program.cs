@@ -96,7 +96,7 @@ public static class Program
 			}
 			host.Step();
 		}
-		PlayerPrefs.Save();
+		EngineHost.Quit();
 		return 0;
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -98,20 +99,46 @@ public class CampTests : GameTest
 	}
 
 	[Fact]
-	public void AdventureInnOpensByTappingThePlayerWhileHurt()
+	public void AdventureInnOpensAtHp0AndByTappingThePlayerWhileHurt()
 	{
 		int maxHp = CommonProcess.GetMaxHP();
-		NewSave(10, 1000);
+		NewSave(1, 1000);
 		UserDataManager.SetChartNowPosition(5);		// 青葉の街道 (ミッション)
 		Load("Adventure");
-		Assert.True(RunUntil(() => Find<GameMainManager>().GetState() == MAIN_STATE.MAIN, 15f), "the battle runs");
+		GameMainManager main = Find<GameMainManager>();
+		PlayerManager player = Find<PlayerManager>();
+		Assert.True(RunUntil(() => main.GetState() == MAIN_STATE.MAIN && Enemies().Count >= 2, 15f), "the battle runs");
 
+		// スキル攻撃の反撃でHP0になると宿泊ダイアログが開く(料金は最大HP)
+		List<string> enemies = Enemies();
+		Command("swipe " + enemies[0] + " " + enemies[1]);
+		Assert.True(RunUntil(() => main.GetState() == MAIN_STATE.STAY, 6f), "the stay dialog opens at HP 0: " + string.Join(",", enemies) + " " + main.GetState() + " " + player.GetState() + " " + player.GetMoveState() + " hp " + UserDataManager.GetHP() + " " + string.Join("|", Texts()));
+		Assert.Equal(0, UserDataManager.GetHP());
+		Assert.Contains(maxHp + "G", Texts());
+		Step("ButtonNo");
+
+		// 傷ついたプレイヤーをタップ
+		Assert.True(RunUntil(() => player.GetMoveState() == MOVE_STATE.NONE && main.GetState() == MAIN_STATE.MAIN, 6f), main.GetState() + " " + player.GetState() + " " + player.GetMoveState() + " " + string.Join("|", Texts()));
 		Step("Player");
-		Assert.Contains((maxHp - 10) + "G", Texts());
+		Assert.Equal(MAIN_STATE.STAY, main.GetState());
 		Step("ButtonYes");
 
 		Assert.Equal(maxHp, UserDataManager.GetHP());
-		Assert.Equal(1000 - (maxHp - 10), UserDataManager.GetMoney());
+		Assert.Equal(1000 - maxHp, UserDataManager.GetMoney());
+	}
+
+	//! the enemies on the field, by path
+	static List<string> Enemies()
+	{
+		List<string> names = new List<string>();
+		foreach (EnemyData enemy in UnityEngine.Object.FindObjectsOfType(typeof(EnemyData)))
+		{
+			if (enemy.gameObject.activeInHierarchy)
+			{
+				names.Add(enemy.transform.parent.parent.name + "/Enemy/" + enemy.gameObject.name);
+			}
+		}
+		return names;
 	}
 
 	//--------------------------------------------------------------------

@@ -9,18 +9,21 @@ using static SceneKit;
 //--------------------------------------------------------------------
 public static class MemoryScene
 {
+	//!< the list's view: MemoryManager sizes the scroll range from world y 0 (rows * 0.5 - top), so its camera looks at y 0, apart from the others on x
+	static readonly Vector2 MEMORY_LIST_VIEW = new Vector2(-30f, 0f);
+
 	public static void Build()
 	{
 		CommonUIManager commonUI = CommonUI();
 		Camera uiCamera = commonUI.transform.Find("Camera_UI").GetComponent<Camera>();
-		Camera listCamera = Cam("Camera_List", LIST_VIEW, 1f);
+		Camera listCamera = Cam("Camera_List", MEMORY_LIST_VIEW, 1f);
 		Camera dialogCamera = Cam("Camera_Dialog", DIALOG_VIEW, 10f);
 		Camera eventCamera = Cam("Camera_Event", EVENT_VIEW, 20f);
 		eventCamera.gameObject.AddComponent<Animation>();
 		Camera eventDialogCamera = Cam("Camera_EventDialog", EVENT_DIALOG_VIEW, 21f);
 
 		// 思い出の木: 章ごとの項目の下にイベントの項目
-		GameObject baseList = At("BaseList", LIST_VIEW, 0f, 3.0f);
+		GameObject baseList = At("BaseList", MEMORY_LIST_VIEW, 0f, 3.0f);
 		Dictionary<string, GameObject> chapters = new Dictionary<string, GameObject>();
 		TextAsset chart = Resources.Load("DATA/chart") as TextAsset;
 		foreach (string line in chart.text.Split('\n'))

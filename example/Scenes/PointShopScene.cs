@@ -58,8 +58,9 @@ public static class PointShopScene
 		Wire(manager, "dialogBuyCheck", buyCheck);
 		Wire(manager, "dialogAttention", attention);
 		Wire(manager, "dialogTutorial", Tutorial("DialogTutorial", dialogCamera));
-		Wire(manager, "buttonPoint", Button("ButtonPoint", null, -1.2f, 2.6f, 1.8f, 0.6f));
-		Wire(manager, "buttonStrang", Button("ButtonStrang", null, 1.2f, 2.6f, 1.8f, 0.6f));
+		// the tabs and the restore button sit in the strip between the list's view and the bottom UI
+		Wire(manager, "buttonPoint", Button("ButtonPoint", null, -1.6f, -2.7f, 1.5f, 0.5f));
+		Wire(manager, "buttonStrang", Button("ButtonStrang", null, 0.1f, -2.7f, 1.5f, 0.5f));
 		Wire(manager, "buttonRestore", Button("ButtonRestore", null, 1.9f, -2.7f, 1.4f, 0.5f));
 		Wire(manager, "uiCamera", uiCamera);
 		Wire(manager, "pointShopItemDataView", dataView);

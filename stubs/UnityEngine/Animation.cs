@@ -137,6 +137,14 @@ namespace UnityEngine
 				List<string> fire = new List<string>();
 				foreach (ClipTable.Event e in s.m_clip.events)
 				{
+					// "@child/path": the clip's curve on that child's active flag, on from its time on
+					if (e.method.StartsWith("@"))
+					{
+						Transform child = transform.Find(e.method.Substring(1));
+						if (child != null)
+							child.gameObject.SetActive(to >= e.time);
+						continue;
+					}
 					bool passed = s.speed >= 0
 						? (e.time > from || (first && e.time == from)) && e.time <= to
 						: (e.time < from || (first && e.time == from)) && e.time >= to;

@@ -296,6 +296,15 @@ namespace UnityEngine
 			}
 		}
 
+		//! the player quits: OnApplicationQuit to every live script, then the saved values are written
+		public static void Quit()
+		{
+			foreach (GameObject go in new List<GameObject>(s_objects))
+				if (!go.m_destroyed)
+					SendMessageToObject(go, "OnApplicationQuit");
+			PlayerPrefs.Save();
+		}
+
 		//! like GameObject.SendMessage: every script of the object that has the method
 		internal static void SendMessageToObject(GameObject _go, string _method)
 		{
