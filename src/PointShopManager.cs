@@ -718,6 +718,8 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
             resultRestoreNextState = state;
             touchManager.NoneUseAllCamera();
             endConnectTime = DateTime.Now.AddSeconds(3);
+            // 処理完了を反映する値を初期化
+            this.reflectQueueForPurchase.Clear();
             ConnectingObject.SetActive(true);
             state = POINT_SHOP_STATE.CONNECTING;
             restoreing = true;

@@ -110,10 +110,12 @@ public class CampTests : GameTest
 		Assert.True(RunUntil(() => main.GetState() == MAIN_STATE.MAIN && Enemies().Count >= 2, 15f), "the battle runs");
 
 		// スキル攻撃の反撃でHP0になると宿泊ダイアログが開く(料金は最大HP)
+		RunRealTime(1.5f);
 		List<string> enemies = Enemies();
-		Command("swipe " + enemies[0] + " " + enemies[1]);
+		Command("swipe " + string.Join(" ", enemies));
 		Assert.True(RunUntil(() => main.GetState() == MAIN_STATE.STAY, 6f), "the stay dialog opens at HP 0: " + string.Join(",", enemies) + " " + main.GetState() + " " + player.GetState() + " " + player.GetMoveState() + " hp " + UserDataManager.GetHP() + " " + string.Join("|", Texts()));
 		Assert.Equal(0, UserDataManager.GetHP());
+		Run(1f);
 		Assert.Contains(maxHp + "G", Texts());
 		Step("ButtonNo");
 

@@ -20,7 +20,7 @@ public static class HowToScene
 		System.Collections.Generic.List<ButtonObject> list = new System.Collections.Generic.List<ButtonObject>();
 		for (int i = 0; i < ENTRIES.Length; i++)
 		{
-			ButtonObject button = Button("HowTo_" + ENTRIES[i], baseList.transform, 0f, -0.9f * i, 5.0f, 0.8f);
+			ButtonObject button = Button("HowTo_" + ENTRIES[i], baseList.transform, 0f, -0.5f * i, 5.0f, 0.45f);	// 0.5 apart, as SetScrollItem sizes the list
 			Wire(button.gameObject.AddComponent<HowtoItem>(), "tutorialIndex", ENTRIES[i]);
 			list.Add(button);
 		}
