@@ -106,23 +106,21 @@ public class CampTests : GameTest
 		UserDataManager.SetChartNowPosition(5);		// 青葉の街道 (ミッション)
 		Load("Adventure");
 		GameMainManager main = Find<GameMainManager>();
-		PlayerManager player = Find<PlayerManager>();
 		Assert.True(RunUntil(() => main.GetState() == MAIN_STATE.MAIN && Enemies().Count >= 2, 15f), "the battle runs");
+		RunRealTime(1.5f);
+
+		// 傷ついたプレイヤーをタップ
+		Step("Player");
+		Assert.Contains((maxHp - 1) + "G", Texts());
+		Step("ButtonNo");
+		Assert.Equal(MAIN_STATE.MAIN, main.GetState());
 
 		// スキル攻撃の反撃でHP0になると宿泊ダイアログが開く(料金は最大HP)
-		RunRealTime(1.5f);
-		List<string> enemies = Enemies();
-		Command("swipe " + string.Join(" ", enemies));
-		Assert.True(RunUntil(() => main.GetState() == MAIN_STATE.STAY, 6f), "the stay dialog opens at HP 0: " + string.Join(",", enemies) + " " + main.GetState() + " " + player.GetState() + " " + player.GetMoveState() + " hp " + UserDataManager.GetHP() + " " + string.Join("|", Texts()));
+		Command("swipe " + string.Join(" ", Enemies()));
+		Assert.True(RunUntil(() => main.GetState() == MAIN_STATE.STAY, 6f), "the stay dialog opens at HP 0");
 		Assert.Equal(0, UserDataManager.GetHP());
 		Run(1f);
 		Assert.Contains(maxHp + "G", Texts());
-		Step("ButtonNo");
-
-		// 傷ついたプレイヤーをタップ
-		Assert.True(RunUntil(() => player.GetMoveState() == MOVE_STATE.NONE && main.GetState() == MAIN_STATE.MAIN, 6f), main.GetState() + " " + player.GetState() + " " + player.GetMoveState() + " " + string.Join("|", Texts()));
-		Step("Player");
-		Assert.Equal(MAIN_STATE.STAY, main.GetState());
 		Step("ButtonYes");
 
 		Assert.Equal(maxHp, UserDataManager.GetHP());

@@ -53,18 +53,18 @@ public class CommonUITests : GameTest
 	// The bottom menu and its sub-menus
 	//--------------------------------------------------------------------
 	[Theory]
-	[InlineData("HowTo", "Adventure", "ButtonAdventure")]
-	[InlineData("HowTo", "WorldMap", "ButtonMove")]
-	[InlineData("HowTo", "Camp", "ButtonCamp")]
-	[InlineData("HowTo", "Shop", "ButtonShop", "ButtonItemShop")]
-	[InlineData("HowTo", "PointShop", "ButtonShop", "ButtonPointShop")]
-	[InlineData("HowTo", "PointShop", "ButtonPlus")]
-	[InlineData("HowTo", "Quest", "ButtonMenu", "ButtonQuest")]
-	[InlineData("HowTo", "Memory", "ButtonMenu", "ButtonMemory")]
-	[InlineData("HowTo", "Data", "ButtonMenu", "ButtonData")]
-	[InlineData("HowTo", "Title", "ButtonOther", "ButtonTitle")]
-	[InlineData("Quest", "HowTo", "ButtonOther", "ButtonHowTo")]
-	public void MenuMovesToTheScene(string _from, string _to, params string[] _buttons)
+	[InlineData("HowTo", "Adventure", "Title_Adventure", "ButtonAdventure")]
+	[InlineData("HowTo", "WorldMap", null, "ButtonMove")]
+	[InlineData("HowTo", "Camp", "Title_Camp", "ButtonCamp")]
+	[InlineData("HowTo", "Shop", "Title_ItemShop", "ButtonShop", "ButtonItemShop")]
+	[InlineData("HowTo", "PointShop", "Title_PointShop", "ButtonShop", "ButtonPointShop")]
+	[InlineData("HowTo", "PointShop", "Title_PointShop", "ButtonPlus")]
+	[InlineData("HowTo", "Quest", "Title_Quest", "ButtonMenu", "ButtonQuest")]
+	[InlineData("HowTo", "Memory", "Title_Memory", "ButtonMenu", "ButtonMemory")]
+	[InlineData("HowTo", "Data", "Title_Data", "ButtonMenu", "ButtonData")]
+	[InlineData("HowTo", "Title", null, "ButtonOther", "ButtonTitle")]
+	[InlineData("Quest", "HowTo", "Title_HowTo", "ButtonOther", "ButtonHowTo")]
+	public void MenuMovesToTheScene(string _from, string _to, string _title, params string[] _buttons)
 	{
 		NewSave(100);
 		Load(_from);
@@ -74,6 +74,8 @@ public class CommonUITests : GameTest
 		Run(1.5f);
 
 		Assert.Equal(new[] { _from, _to }, EngineHost.LoadedScenes.ToArray());
+		GameObject title = FindObject("SceneTitle");	// the menu of the new scene names it
+		Assert.Equal(_title, title == null ? null : title.GetComponent<SpriteRenderer>().sprite.name);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
