@@ -154,8 +154,8 @@ public enum ENEMY_TYPE
 {
     HUMAN,  // 国民
     ENEMY,  // 敵
-    ENEMY_BAD = HUMAN,  // 攻撃してはいけない相手(国民)
     KIND_OF_ITEM,       // アイテム
+    ENEMY_BAD = HUMAN,  // 攻撃してはいけない相手(国民)
 }
 ///////////////////
 // フェードの状態

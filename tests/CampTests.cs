@@ -121,10 +121,42 @@ public class CampTests : GameTest
 		Assert.Equal(0, UserDataManager.GetHP());
 		Run(1f);
 		Assert.Contains(maxHp + "G", Texts());
+		int money = UserDataManager.GetMoney();		// 倒した敵の分を含む
 		Step("ButtonYes");
 
 		Assert.Equal(maxHp, UserDataManager.GetHP());
-		Assert.Equal(1000 - maxHp, UserDataManager.GetMoney());
+		Assert.Equal(money - maxHp, UserDataManager.GetMoney());
+	}
+
+	[Fact]
+	public void AnEquippedItemRaisesTheKillMoneyInBattle()
+	{
+		// 招き猫の小判: 倒した敵のお金が1.2倍
+		NewSave(CommonProcess.GetMaxHP(), 0);
+		SetSlot(0, ITEM_MONEY, DateTime.Now.AddHours(1));
+		UserDataManager.SetChartNowPosition(5);
+		Load("Adventure");
+		GameMainManager main = Find<GameMainManager>();
+		Assert.True(RunUntil(() => main.GetState() == MAIN_STATE.MAIN && Enemies().Count >= 1, 15f), "the battle runs");
+		RunRealTime(1.5f);
+
+		EnemyData enemy = null;
+		foreach (EnemyData e in UnityEngine.Object.FindObjectsOfType(typeof(EnemyData)))
+		{
+			if (e.gameObject.activeInHierarchy && e.GetID() >= 1000)
+			{
+				enemy = e;
+			}
+		}
+		Assert.NotNull(enemy);
+		string path = enemy.transform.parent.parent.name + "/Enemy/" + enemy.gameObject.name;
+		int reward = enemy.GetMoney();
+		for (int i = 0; i < 10 && enemy.GetHP() > 0; i++)
+		{
+			Command("tap " + path);
+			RunUntil(() => enemy.GetHP() <= 0, 1.5f);
+		}
+		Assert.Equal(Mathf.FloorToInt(reward * 1.2f), UserDataManager.GetMoney());
 	}
 
 	//! the enemies on the field, by path

@@ -70,7 +70,19 @@ public static class AdventureScene
 		SwipHitCheck swip = player.AddComponent<SwipHitCheck>();
 		Wire(swip, "playerManager", playerManager);
 		Wire(swip, "mainCamera", mainCamera);
+		Wire(swip, "enemyManager", enemyManager);
 		Wire(playerManager, "swipHitCheck", swip);
+
+		// コンボ数と50コンボ毎の回復表示(UIカメラ側)
+		GameObject combo = At("Combo", UI_VIEW, 1.6f, 1.9f);
+		combo.AddComponent<Animation>();
+		Number("Num", combo.transform);
+		Sprite("Hit", combo.transform, 0.7f, 0f);
+		GameObject hpBonus = Obj("HpBonus", combo.transform, 0f, -0.5f);
+		hpBonus.AddComponent<Animation>();
+		ComboChecker comboChecker = combo.AddComponent<ComboChecker>();
+		Wire(comboChecker, "hpBonus", hpBonus);
+		Wire(playerManager, "comboChecker", comboChecker);
 
 		// アイテムボタン(UIカメラ側)
 		ButtonObject buttonItem = Button("ButtonItem", null, UI_VIEW.x - 2.3f, UI_VIEW.y - 2.7f, 0.8f, 0.8f);

@@ -9,14 +9,16 @@ public static class HowToScene
 {
 	//!< HowToPlay entries shown in the list
 	static readonly int[] ENTRIES = { 1, 2, 3, 4, 6, 7, 8, 9, 10, 11, 12 };
+	//!< where the list camera looks: at y 0, as SetScrollItem reckons the scroll range from world y
+	static readonly Vector2 HOWTO_LIST_VIEW = new Vector2(-30f, 0f);
 
 	public static void Build()
 	{
 		CommonUI();
-		Camera listCamera = Cam("Camera_List", LIST_VIEW, 1f);
+		Camera listCamera = Cam("Camera_List", HOWTO_LIST_VIEW, 1f);
 		Camera dialogCamera = Cam("Camera_Dialog", DIALOG_VIEW, 10f);
 
-		GameObject baseList = At("BaseList", LIST_VIEW);
+		GameObject baseList = At("BaseList", HOWTO_LIST_VIEW);
 		System.Collections.Generic.List<ButtonObject> list = new System.Collections.Generic.List<ButtonObject>();
 		for (int i = 0; i < ENTRIES.Length; i++)
 		{
