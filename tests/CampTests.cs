@@ -5,7 +5,8 @@ using Xunit;
 
 //--------------------------------------------------------------------
 //!	@brief The inn, the Camp and using items: stay for a price (Camp and Adventure), equip items
-//!	from the item list, expiring slots, item effects on recovery, the Camp and item-list tutorials
+//!	from the item list, expiring slots, item effects on recovery and kill money, the Camp (status,
+//!	slots, hint) and the Camp and item-list tutorials
 //--------------------------------------------------------------------
 public class CampTests : GameTest
 {
@@ -13,6 +14,7 @@ public class CampTests : GameTest
 	const int ITEM_EXP = 4;			// 修行の鉢巻
 
 	//! a save as a player has it: fresh, the clock's HP recovery not due, the tutorials seen or not
+	//! (loaded now: a scene loaded directly reads the save in its first frame, before FadeManager's LoadAll)
 	void NewSave(int _hp, int _money, bool _isTutorialSeen = true)
 	{
 		UserDataManager.LoadAll();
@@ -23,6 +25,14 @@ public class CampTests : GameTest
 		{
 			UserDataManager.SetTutorialFlag(flag, _isTutorialSeen);
 		}
+	}
+
+	//! leaves the save data of the next test as a new game's (LV 99 and the rest don't carry over)
+	public override void Dispose()
+	{
+		base.Dispose();
+		PlayerPrefs.DeleteAll();
+		UserDataManager.LoadAll();
 	}
 
 	void SetSlot(int _slot, int _item, DateTime _endTime)
@@ -55,8 +65,8 @@ public class CampTests : GameTest
 	[Fact]
 	public void CampInnFillsHpForItsPrice()
 	{
-		int maxHp = CommonProcess.GetMaxHP();
 		NewSave(10, 1000);
+		int maxHp = CommonProcess.GetMaxHP();
 		Load("Camp");
 		Run(1f);
 		Assert.Equal(10, Shown("StatusWindow", "NowHp"));
@@ -75,8 +85,9 @@ public class CampTests : GameTest
 	[Fact]
 	public void CampInnRules_FullHpNoDialog_HalfPriceCheat_ShortMoneyGoesToPointShop()
 	{
+		NewSave(100, 0);
 		int maxHp = CommonProcess.GetMaxHP();
-		NewSave(maxHp, 0);
+		UserDataManager.SetHP(maxHp);
 		Load("Camp");
 		Run(1f);
 		Step("ButtonHotel");
@@ -101,8 +112,8 @@ public class CampTests : GameTest
 	[Fact]
 	public void AdventureInnOpensAtHp0AndByTappingThePlayerWhileHurt()
 	{
-		int maxHp = CommonProcess.GetMaxHP();
 		NewSave(1, 1000);
+		int maxHp = CommonProcess.GetMaxHP();
 		UserDataManager.SetChartNowPosition(5);		// 青葉の街道 (ミッション)
 		Load("Adventure");
 		GameMainManager main = Find<GameMainManager>();
@@ -131,8 +142,9 @@ public class CampTests : GameTest
 	[Fact]
 	public void AnEquippedItemRaisesTheKillMoneyInBattle()
 	{
-		// 招き猫の小判: 倒した敵のお金が1.2倍
-		NewSave(CommonProcess.GetMaxHP(), 0);
+		// 招き猫の小判: 倒した敵のお金が1.2倍 (LV99なら一撃で倒せる)
+		NewSave(100, 0);
+		UserDataManager.SetLV(99);
 		SetSlot(0, ITEM_MONEY, DateTime.Now.AddHours(1));
 		UserDataManager.SetChartNowPosition(5);
 		Load("Adventure");
@@ -151,7 +163,7 @@ public class CampTests : GameTest
 		Assert.NotNull(enemy);
 		string path = enemy.transform.parent.parent.name + "/Enemy/" + enemy.gameObject.name;
 		int reward = enemy.GetMoney();
-		for (int i = 0; i < 10 && enemy.GetHP() > 0; i++)
+		for (int i = 0; i < 5 && enemy.GetHP() > 0; i++)
 		{
 			Command("tap " + path);
 			RunUntil(() => enemy.GetHP() <= 0, 1.5f);

@@ -22,6 +22,8 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("SNS_OUTBOX", outboxPath);
 		GameScenes.RegisterAll();
 		EngineHost.Reset();
+		// a new player's save, as FadeManager's start would read it
+		UserDataManager.LoadAll();
 	}
 
 	public virtual void Dispose()
