@@ -19,7 +19,6 @@ public class AdventureTests : GameTest
 	//! a save at that chart position, the clock's HP recovery not due, the battle tutorials seen or not
 	static void NewSave(int _chartID, bool _isTutorialSeen = true)
 	{
-		UserDataManager.LoadAll();
 		UserDataManager.SetChartNowPosition(_chartID);
 		UserDataManager.SetRecoveryTime(DateTime.Now.AddHours(1));
 		for (int i = 0; i < 4; i++)
@@ -90,7 +89,6 @@ public class AdventureTests : GameTest
 	[Fact]
 	public void EventRowsPlayPageByPageThenThePrologueMissionComes()
 	{
-		UserDataManager.LoadAll();
 		EnterFromTitle();
 		Assert.Contains("序章　百鬼の街道", Texts());
 		Assert.Contains("1/3", Texts());
@@ -196,6 +194,23 @@ public class AdventureTests : GameTest
 	}
 
 	[Fact]
+	public void TappingTheGroundCancelsTheAttack()
+	{
+		NewSave(CHART_MISSION);
+		SetField(3, 1001, 1000);
+		Load("Adventure");
+		Run(0.5f);
+
+		Tap(ENEMY);
+		Run(0.2f);
+		host.Tap(new Vector3(120f, 300f, 0f));
+		// 攻撃せずに戻る(届いていれば1秒後に当たる)
+		RunRealTime(2f);
+		Assert.Equal(1000, EnemyAt(3).GetHP());
+		Assert.NotEqual(PLAYER_STATE.ATTACK, Find<PlayerManager>().GetState());
+	}
+
+	[Fact]
 	public void ASwipeAcrossEnemiesHitsEachAndTheirCounterLowersHp()
 	{
 		NewSave(CHART_MISSION);
@@ -208,10 +223,10 @@ public class AdventureTests : GameTest
 
 		Command("swipe Pop_3/Enemy/enemy(Clone) Pop_5/Enemy/enemy(Clone)");
 		Assert.True(RunUntil(() => EnemyAt(3).GetHP() < 500 && EnemyAt(5).GetHP() < 500, 3f), "both are hit");
-		// スキルは11で割らない: 力66*(1+4*0.03)の0.7〜1倍
-		Assert.InRange(500 - EnemyAt(3).GetHP(), 51, 2 * 74);
-		Assert.InRange(500 - EnemyAt(5).GetHP(), 51, 2 * 74);
-		Assert.InRange(UserDataManager.GetHP(), maxHp - 10, maxHp - 2);
+		// スキルは11で割らない: 力66*(1+レベル差*0.03)の0.7〜1倍(クリティカルは2倍)
+		Assert.InRange(500 - EnemyAt(3).GetHP(), 51, 2 * 73);
+		Assert.InRange(500 - EnemyAt(5).GetHP(), 50, 2 * 71);
+		Assert.InRange(UserDataManager.GetHP(), maxHp - 5, maxHp - 2);
 	}
 
 	[Fact]
@@ -267,7 +282,8 @@ public class AdventureTests : GameTest
 		List<string> texts = Texts();
 		Assert.Contains("青だま", texts);
 		Assert.Contains("いたずら狐", texts);
-		Assert.Contains(texts, t => t.Contains("4") && t.Contains("6"));	// HP 4/6
+		Assert.Contains("4 / 6", texts);
+		Assert.Contains("9 / 9", texts);
 
 		EngineHost.Release();
 		Run(0.5f);
@@ -299,12 +315,37 @@ public class AdventureTests : GameTest
 		// 次のイベント行(見習いの朝)で第一章の始まり: LV1、HP満タン、EXP0、50G、メニューが使える
 		Run(5f);
 		Assert.Contains("序章　見習いの朝", Texts());
+		Assert.Contains("1/4", Texts());
 		Assert.Equal(1, UserDataManager.GetLV());
 		Assert.Equal(CommonProcess.GetMaxHP(), UserDataManager.GetHP());
 		Assert.Equal(0, UserDataManager.GetExp());
 		Assert.Equal(50, UserDataManager.GetMoney());
 		Assert.False(FindObject("ButtonCamp").GetComponent<ButtonObject>().IsNotUse());
 		Assert.NotNull(FindObject("ButtonItem"));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AClearedMissionFollowedByAMissionStartsThatOne()
+	{
+		NewSave(CHART_MISSION);
+		UserDataManager.SetLV(10);
+		UserDataManager.SetNowMissonKillCount(9);
+		SetField(3, 1001, 1);
+		Load("Adventure");
+		Run(0.5f);
+
+		SwipeOver(ENEMY);
+		Assert.True(RunUntil(() => UserDataManager.GetChartNowPosition() == CHART_MISSION + 1, 5f), "the mission clears");
+		Run(4f);
+		Assert.Equal(3, UserDataManager.GetCurrentMissonID());		// 狐火の森
+		Assert.Equal(0, UserDataManager.GetNowMissonKillCount());
+		Assert.Equal(MAIN_STATE.INTERRUPT, Find<GameMainManager>().GetState());
+		Run(5f);
+		Assert.Contains("狐火の森", Texts());
+		Run(3f);
+		Assert.Equal(MAIN_STATE.MAIN, Find<GameMainManager>().GetState());
+		Assert.Contains(Find<EnemyManager>().GetPopList(), pop => !pop.IsStop());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -328,16 +369,27 @@ public class AdventureTests : GameTest
 	}
 
 	[Fact]
-	public void ABossMissionPopsTheBossAlone()
+	public void ABossMissionPopsTheBossAloneAndItsKillClearsTheMission()
 	{
 		NewSave(CHART_BOSS);
+		UserDataManager.SetLV(99);
 		Load("Adventure");
-		Run(8f);
+		Run(5f);
 		Assert.Contains("大百足退治", Texts());
+		Run(3f);
+		Assert.DoesNotContain("大百足退治", Texts());
 		PoPManager[] pops = Find<EnemyManager>().GetPopList();
 		Assert.True(RunUntil(() => Array.TrueForAll(pops, pop => pop.name == "Pop_6" || pop.IsStop()), 5f), "the other points stop");
-		Assert.Equal("2001 HP300", Assert.Single(Field()).Value);
-		Assert.Equal(6, Assert.Single(Field()).Key);
+		KeyValuePair<int, string> boss = Assert.Single(Field());
+		Assert.Equal(6, boss.Key);
+		Assert.Equal("2001 HP300", boss.Value);
+
+		SwipeOver("Pop_6/Enemy/enemy(Clone)");
+		Assert.True(RunUntil(() => UserDataManager.GetChartNowPosition() == CHART_BOSS + 1, 5f), "the mission clears");
+		Assert.Empty(Field());
+		string[] quest;
+		Assert.True(UserDataManager.GetQuestItemSaveData(4, out quest));		// 大百足を討て
+		Assert.Equal(true.ToString(), quest[SaveParamConst.QUEST_ITEM_PARAM_CLEAR]);
 	}
 
 	//--------------------------------------------------------------------

@@ -137,12 +137,13 @@ namespace UnityEngine
 				List<string> fire = new List<string>();
 				foreach (ClipTable.Event e in s.m_clip.events)
 				{
-					// "@child/path": the clip's curve on that child's active flag, on from its time on
+					// "@child/path": the clip's curve on that child's active flag, on from its time on ("@!child/path": off from its time on)
 					if (e.method.StartsWith("@"))
 					{
-						Transform child = transform.Find(e.method.Substring(1));
+						bool off = e.method.StartsWith("@!");
+						Transform child = transform.Find(e.method.Substring(off ? 2 : 1));
 						if (child != null)
-							child.gameObject.SetActive(to >= e.time);
+							child.gameObject.SetActive((to >= e.time) != off);
 						continue;
 					}
 					bool passed = s.speed >= 0
