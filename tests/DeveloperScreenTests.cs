@@ -12,11 +12,6 @@ public class DeveloperScreenTests : GameTest
 	const int FIELD_MONEY = 3;
 	const int FIELD_CHART = 4;
 
-	public DeveloperScreenTests()
-	{
-		UserDataManager.LoadAll();
-	}
-
 	void Gui(string _label)
 	{
 		EngineHost.ClickGui(_label);

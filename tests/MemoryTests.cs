@@ -7,11 +7,6 @@ using Xunit;
 //--------------------------------------------------------------------
 public class MemoryTests : GameTest
 {
-	public MemoryTests()
-	{
-		UserDataManager.LoadAll();
-	}
-
 	//! enters with the story reached up to that chart ID
 	void Enter(int _chartNew)
 	{
@@ -29,6 +24,18 @@ public class MemoryTests : GameTest
 	static MemoryData Node(string _name)
 	{
 		return FindObject(_name).GetComponent<MemoryData>();
+	}
+
+	//! enters, views the first event and closes it
+	void ViewOpening()
+	{
+		Enter(0);
+		Tap("Chapter_0");
+		Run(0.5f);
+		Tap("ev_00_opening");
+		Run(1.5f);
+		Tap("ButtonEventClose");
+		Run(1.5f);
 	}
 
 	//! taps the story page (outside its buttons) until the title shows
@@ -141,13 +148,7 @@ public class MemoryTests : GameTest
 	public void ReviewOfferedAfterFiveViewsUnlessReviewed()
 	{
 		PlayerPrefs.SetInt(SaveParamConst.VIEW_COUNT_MEMORY, 4);
-		Enter(0);
-		Tap("Chapter_0");
-		Run(0.5f);
-		Tap("ev_00_opening");
-		Run(1.5f);
-		Tap("ButtonEventClose");
-		Run(1.5f);
+		ViewOpening();
 		Assert.Equal(MEMORY_STATE.REVIEW, State());
 		Assert.NotNull(FindObject("DialogReview"));
 		Assert.Equal(0, UserDataManager.GetViewCountMemory());
@@ -159,13 +160,7 @@ public class MemoryTests : GameTest
 		UserDataManager.SetMoveReview(true);
 		PlayerPrefs.SetInt(SaveParamConst.VIEW_COUNT_MEMORY, 4);
 		UserDataManager.LoadAll();
-		Enter(0);
-		Tap("Chapter_0");
-		Run(0.5f);
-		Tap("ev_00_opening");
-		Run(1.5f);
-		Tap("ButtonEventClose");
-		Run(1.5f);
+		ViewOpening();
 		Assert.Equal(MEMORY_STATE.SELECT, State());
 		Assert.Equal(5, UserDataManager.GetViewCountMemory());
 	}

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -225,7 +224,7 @@ public class PointShopTests : GameTest
 	void LoadCollect()
 	{
 		EngineHost.LoadScene("PointShop");
-		typeof(PointShopManager).GetField("listType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Shop(), LIST_TYPE.COLLECT);
+		SceneKit.Wire(Shop(), "listType", LIST_TYPE.COLLECT);
 		Run(1f);
 	}
 

@@ -7,11 +7,6 @@ using Xunit;
 //--------------------------------------------------------------------
 public class QuestTests : GameTest
 {
-	public QuestTests()
-	{
-		UserDataManager.LoadAll();
-	}
-
 	//! saves a quest record: started, cleared, reward taken, progress
 	static void Record(int _questId, bool _clear, bool _getReward, int _num)
 	{

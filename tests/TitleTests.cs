@@ -10,11 +10,6 @@ public class TitleTests : GameTest
 {
 	const string STORE_URL = "https://play.google.com/store/apps/details?id=com.example.aaaa";
 
-	public TitleTests()
-	{
-		UserDataManager.LoadAll();
-	}
-
 	//! loads Title and waits (by the clock) for the first second to pass
 	TitleManager LoadTitle()
 	{
