@@ -5,7 +5,7 @@ using Xunit;
 
 //--------------------------------------------------------------------
 //!	@brief The picture book (Data): tabs, locked entries and the release rate, a page with the
-//!	picture server's error image, sending a page to LINE and Twitter through the SNS stand-in,
+//!	picture server's image or its error image, sending a page to LINE and Twitter through the SNS stand-in,
 //!	the review offer, the badge and the Data/SNS tutorials
 //--------------------------------------------------------------------
 public class DataTests : GameTest
@@ -122,7 +122,7 @@ public class DataTests : GameTest
 		Assert.Equal(1, UserDataManager.GetViewCountData());
 		DataPage page = Find<DataPage>();
 		Assert.Equal("小雪\n★★★\n陽太に憑いた白狐の子。\n油揚げに目がない。", page.GetSendText());
-		// 画像サーバーには届かない: ローカルのエラー画像
+		// 画像サーバーにない画像(pb_p02): ローカルのエラー画像
 		Assert.True(page.IsDownloadedErrorImage());
 		Assert.Equal("pb_load_error", page.GetImage().sprite.name);
 
@@ -145,8 +145,12 @@ public class DataTests : GameTest
 		Step("ButtonSend");
 
 		Assert.Contains("送信しました", Texts());
+		// 画像サーバーから届いた画像: 投稿はページの文章
+		DataPage page = Find<DataPage>();
+		Assert.False(page.IsDownloadedErrorImage());
+		Assert.Equal("pb_p01.img(Clone)", page.GetImage().sprite.name);
 		string post = File.ReadAllText(Path.Combine(outboxPath, "line_1.txt"));
-		Assert.EndsWith("\n\nhttp://dl.example/line", post);
+		Assert.Equal("陽太\n★★★\n鬼切りの里の見習い剣士。\nまっすぐすぎるのが玉に瑕。\n\nhttp://dl.example/line", post);
 		Assert.False(File.Exists(Path.Combine(outboxPath, "line_1.png")));
 		bool isClear;
 		Assert.Equal(1, QuestCount(9001, out isClear));

@@ -111,10 +111,15 @@ public class MemoryTests : GameTest
 		Assert.Equal(MEMORY_STATE.MEMORY, State());
 		Assert.Contains("序章　見習いの朝", Texts());
 		Assert.Equal(1, UserDataManager.GetViewCountMemory());
+		// 背景は画像サーバーから
+		MemoryPage page = Find<MemoryPage>();
+		Assert.Equal("village.img(Clone)", page.GetImagePicture1().sprite.name);
 
-		// 最後のページの次は、解放済みの次のイベント
+		// 最後のページの次は、解放済みの次のイベント: 背景(road)は画像サーバーになく、エラー画像
 		Assert.True(ReadUntil("第1章　茶屋の娘"));
 		Assert.Equal(MEMORY_STATE.MEMORY, State());
+		Assert.Equal("ev_load_error", page.GetImagePicture1().sprite.name);
+		Assert.True(page.IsDownloadedErrorImage());
 
 		Tap("ButtonEventClose");
 		Run(1.5f);

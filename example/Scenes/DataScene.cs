@@ -23,6 +23,7 @@ public static class DataScene
 		DataPage dataPage = page.AddComponent<DataPage>();
 		Wire(dataPage, "pageParant", page);
 		Wire(dataPage, "image", Sprite("Image", page.transform, 0f, 1.0f, true));
+		Wire(dataPage, "downloader", Downloader(page.transform));
 
 		DataManager manager = dataCamera.gameObject.AddComponent<DataManager>();
 		Wire(dataPage, "dataManager", manager);
