@@ -109,6 +109,7 @@ public class DataTests : GameTest
 	public void ReleasedEntryOpensItsPageLockedEntryOnlySounds()
 	{
 		NewSave(new string[] { "3" });
+		PictureServerWithout("pb_p02");
 		Load("Data");
 		Run(1f);
 

@@ -12,6 +12,7 @@ public abstract class GameTest : IDisposable
 	protected readonly GameHost host = new GameHost(false);
 	protected readonly string prefsPath;
 	protected readonly string outboxPath;
+	protected readonly string assetServerPath = Path.Combine(Path.GetTempPath(), "assets_" + Guid.NewGuid().ToString("N"));
 
 	protected GameTest()
 	{
@@ -29,6 +30,11 @@ public abstract class GameTest : IDisposable
 	public virtual void Dispose()
 	{
 		EngineHost.Reset();
+		Environment.SetEnvironmentVariable("ASSET_SERVER", null);
+		if (Directory.Exists(assetServerPath))
+		{
+			Directory.Delete(assetServerPath, true);
+		}
 		if (File.Exists(prefsPath))
 		{
 			File.Delete(prefsPath);
@@ -44,6 +50,21 @@ public abstract class GameTest : IDisposable
 	{
 		EngineHost.LoadScene(_scene);
 		host.Step();
+	}
+
+	//! points ASSET_SERVER (read as a scene is built) at a copy of the stand-in picture server that lacks that image
+	protected void PictureServerWithout(string _name)
+	{
+		string android = Path.Combine(assetServerPath, "android");
+		Directory.CreateDirectory(android);
+		foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "AssetServer", "android")))
+		{
+			if (Path.GetFileNameWithoutExtension(file) != _name)
+			{
+				File.Copy(file, Path.Combine(android, Path.GetFileName(file)));
+			}
+		}
+		Environment.SetEnvironmentVariable("ASSET_SERVER", new Uri(assetServerPath).AbsoluteUri);
 	}
 
 	//! runs frames for that many seconds of game time, without waiting for the clock

@@ -102,6 +102,7 @@ public class MemoryTests : GameTest
 	[Fact]
 	public void TapEventReplaysItAndGoesOnWithNextUnlocked()
 	{
+		PictureServerWithout("road");
 		Enter(4);
 		Tap("Chapter_0");
 		Run(0.5f);
