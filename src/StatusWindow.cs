@@ -49,13 +49,10 @@ public class StatusWindow : MonoBehaviour
 		expBar.Set(UserDataManager.GetExp(), int.Parse(levelData[6]));
 
 		UpDateHp();
-
-		// 所持金
-		money.Set(UserDataManager.GetMoney());
 	}
 
 	//--------------------------------------------------------------------
-	//!	@brief HPの表示を更新する
+	//!	@brief HPと所持金の表示を更新する (毎フレーム呼ばれる)
 	//!	@return		-
 	//--------------------------------------------------------------------
 	public void UpDateHp()
@@ -63,5 +60,8 @@ public class StatusWindow : MonoBehaviour
 		int hp = UserDataManager.GetHP();
 		nowHp.Set(hp);
 		hpBar.Set(hp, maxHp.GetNumber());
+
+		// 所持金
+		money.Set(UserDataManager.GetMoney());
 	}
 }

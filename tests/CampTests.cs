@@ -79,6 +79,7 @@ public class CampTests : GameTest
 		Assert.Equal(1000 - (maxHp - 10), UserDataManager.GetMoney());
 		Assert.Equal(maxHp, PlayerPrefs.GetInt(SaveParamConst.NOW_HP));
 		Assert.Equal(maxHp, Shown("StatusWindow", "NowHp"));
+		Assert.Equal(1000 - (maxHp - 10), Shown("StatusWindow", "Money"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
