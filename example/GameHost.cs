@@ -27,8 +27,8 @@ public class GameHost
 		"  type N TEXT           type TEXT into the N-th GUI text field (0-based)\n" +
 		"  slide N VALUE         set the N-th GUI slider (0-based) to VALUE\n" +
 		"  texts                 print the texts on screen\n" +
-		"  gui?                  print the GUI labels, buttons and fields\n" +
-		"  taps                  print the objects that can be tapped now\n" +
+		"  gui?                  print the GUI labels, buttons, fields, toggles ([x] on) and sliders (N: value)\n" +
+		"  taps                  print the objects whose colliders TouchManager checks now (also out of view)\n" +
 		"  scene                 print the scenes loaded so far\n" +
 		"  help                  this list\n" +
 		"  quit                  end";

@@ -1,9 +1,11 @@
 // Part of the plain stand-in for the Unity engine (Unity isn't on these machines).
 // This file: GUILayout (immediate-mode GUI of OnGUI) — nothing is drawn; the host clicks buttons by
 // label (EngineHost.ClickGui), types into the n-th text field (EngineHost.TypeGui), moves the n-th
-// slider (EngineHost.SlideGui) and reads what a pass showed (EngineHost.GuiTexts).
+// slider (EngineHost.SlideGui) and reads what a pass showed (EngineHost.GuiTexts: labels, buttons,
+// fields, toggles as "[x] label" / "[ ] label", sliders as "slider N: value").
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -71,7 +73,9 @@ namespace UnityEngine
 
 		public static bool Toggle(bool _value, string _text, params GUILayoutOption[] _options)
 		{
-			return Clicked(_text) ? !_value : _value;
+			bool value = s_clicks.Remove(_text) ? !_value : _value;
+			s_texts.Add((value ? "[x] " : "[ ] ") + _text);
+			return value;
 		}
 
 		public static float HorizontalSlider(float _value, float _leftValue, float _rightValue, params GUILayoutOption[] _options)
@@ -83,6 +87,7 @@ namespace UnityEngine
 				s_slid.Remove(index);
 				_value = Math.Max(_leftValue, Math.Min(_rightValue, slid));
 			}
+			s_texts.Add("slider " + index + ": " + _value.ToString("0.##", CultureInfo.InvariantCulture));
 			return _value;
 		}
 
