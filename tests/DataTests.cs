@@ -79,7 +79,7 @@ public class DataTests : GameTest
 	[Fact]
 	public void TabsShowReleasedAndLockedEntriesWithTheRate()
 	{
-		// 3: 陽太,小雪 / 1: 朱音 / 5: 鬼ヶ原,青だま
+		// 3: 陽太,小雪 / 1: 朱音 / 5: 青葉の街道,青だま
 		NewSave(new string[] { "3", "1", "5" });
 		Load("Data");
 		Run(1f);
