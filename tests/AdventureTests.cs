@@ -400,14 +400,17 @@ public class AdventureTests : GameTest
 	{
 		NewSave(CHART_MISSION);
 		UserDataManager.SetTutorialFlag(SaveParamConst.TUTORIAL_CAMP, true);
+		UserDataManager.SetMoney(115);
+		UserDataManager.SetNowMissonKillCount(2);
+		SetField(0, 1001, 20, 2, 1002, 20, 5, 1003, 20);
 		Load("Adventure");
-		Run(8f);
-		Assert.True(RunUntil(() => Field().Count >= 2, 6f), "enemies pop");
+		Assert.True(RunUntil(() => Find<GameMainManager>().GetState() == MAIN_STATE.MAIN, 10f), "the battle starts");
+		Run(0.5f);
 		SortedDictionary<int, string> before = Field();
-		foreach (string enemy in before.Values)
-		{
-			Assert.Contains(enemy.Split(' ')[0], new string[] { "1001", "1002", "1003", "1" });
-		}
+		Assert.Equal("1001 HP20", before[0]);
+		Assert.Equal("1003 HP20", before[5]);
+		Assert.Equal(115, FindObject("UIMoney/MyMoney").GetComponent<SpriteNumber>().GetNumber());
+		Assert.Equal(8, FindObject("TargetCount").GetComponent<SpriteNumber>().GetNumber());
 
 		Tap("ButtonCamp");
 		Run(2f);
@@ -420,6 +423,9 @@ public class AdventureTests : GameTest
 			Assert.Equal(enemy.Value, after[enemy.Key]);
 		}
 		Assert.Equal(MAIN_STATE.MAIN, Find<GameMainManager>().GetState());
+		Assert.Empty(EngineHost.Exceptions);
+		Assert.Equal(115, FindObject("UIMoney/MyMoney").GetComponent<SpriteNumber>().GetNumber());
+		Assert.Equal(8, FindObject("TargetCount").GetComponent<SpriteNumber>().GetNumber());
 	}
 
 	//--------------------------------------------------------------------

@@ -63,6 +63,7 @@ public static class AdventureScene
 			effects[i] = Effect("AttackEffect_" + i);
 		}
 		Wire(playerManager, "attackEffectList", effects);
+		Wire(playerManager, "effectLevelUp", Effect("EffectLevelUp").GetComponent<AttackEffect>());
 		SpriteNumber attackPoint = Number("AttackPoint", null);
 		attackPoint.gameObject.AddComponent<Animation>();
 		attackPoint.gameObject.SetActive(false);
@@ -83,6 +84,9 @@ public static class AdventureScene
 		ComboChecker comboChecker = combo.AddComponent<ComboChecker>();
 		Wire(comboChecker, "hpBonus", hpBonus);
 		Wire(playerManager, "comboChecker", comboChecker);
+
+		// ミッションの残り討伐数(UIカメラ側)
+		SpriteNumber targetCount = Number("TargetCount", null, UI_VIEW.x - 1.6f, UI_VIEW.y + 1.9f);
 
 		// アイテムボタン(UIカメラ側)
 		ButtonObject buttonItem = Button("ButtonItem", null, UI_VIEW.x - 2.3f, UI_VIEW.y - 2.7f, 0.8f, 0.8f);
@@ -115,6 +119,7 @@ public static class AdventureScene
 		Wire(main, "bgManager", bgManager);
 		Wire(main, "enemyManager", enemyManager);
 		Wire(main, "playerManager", playerManager);
+		Wire(main, "targetCount", targetCount);
 		Wire(main, "dialogStay", Stay("DialogStay", dialogCamera));
 		Wire(main, "dialogResult", OneButton("DialogResult", dialogCamera));
 		Wire(main, "dialogMovePointShop", YesNo("DialogMovePointShop", dialogCamera));
