@@ -11,7 +11,7 @@ using UnityEngine;
 //--------------------------------------------------------------------
 public static class Program
 {
-	const string USAGE = "usage: Example [SCENE] [--script FILE]   (SCENE: Logo Title Adventure Camp Shop PointShop Quest Memory Data HowTo Debug SoundCheck)";
+	const string USAGE = "usage: Example [SCENE] [--script FILE]   (SCENE: Logo Title Adventure Camp Shop PointShop Quest Memory Data HowTo WorldMap Debug SoundCheck)";
 
 	public static int Main(string[] _args)
 	{

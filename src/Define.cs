@@ -423,3 +423,12 @@ public enum WORLD_STATE
 {
     ALL,        // 全体
 }
+///////////////////
+// ワールドマップ画面の状態
+///////////////////
+public enum WORLD_MAP_STATE
+{
+    INIT,       // 初期化
+    MAIN,       // 移動先選択
+    SCENE_MOVE, // シーン移動
+}

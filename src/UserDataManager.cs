@@ -356,6 +356,12 @@ public class UserDataManager
 		return movePosition;
 	}
 
+	public static void SetMovePosition(int _id)
+	{
+		movePosition = _id;
+		PlayerPrefs.SetInt(SaveParamConst.MOVE_POSITION, movePosition);
+	}
+
 	public static void ResetMovePosition()
 	{
 		movePosition = -1;

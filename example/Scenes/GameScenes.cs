@@ -5,7 +5,7 @@ using UnityEngine;
 //--------------------------------------------------------------------
 public static class GameScenes
 {
-	public static readonly string[] NAMES = { "Logo", "Title", "Adventure", "Camp", "Shop", "PointShop", "Quest", "Memory", "Data", "HowTo", "Debug", "SoundCheck" };
+	public static readonly string[] NAMES = { "Logo", "Title", "Adventure", "Camp", "Shop", "PointShop", "Quest", "Memory", "Data", "HowTo", "WorldMap", "Debug", "SoundCheck" };
 
 	static bool isRegistered;
 
@@ -27,6 +27,7 @@ public static class GameScenes
 		EngineHost.RegisterScene("Memory", MemoryScene.Build);
 		EngineHost.RegisterScene("Data", DataScene.Build);
 		EngineHost.RegisterScene("HowTo", HowToScene.Build);
+		EngineHost.RegisterScene("WorldMap", WorldMapScene.Build);
 		EngineHost.RegisterScene("Debug", DebugScene.Build);
 		EngineHost.RegisterScene("SoundCheck", SoundCheckScene.Build);
 		Prefabs.RegisterAll();

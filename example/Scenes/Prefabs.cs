@@ -14,6 +14,7 @@ public static class Prefabs
 		EngineHost.RegisterPrefab("Prefabs/AfterImage", AfterImage);
 		EngineHost.RegisterPrefab("Prefabs/QuestItem", QuestItem);
 		EngineHost.RegisterPrefab("Prefabs/DataLine", DataLine);
+		EngineHost.RegisterPrefab("Prefabs/WorldMapItem", WorldMapItem);
 		EngineHost.RegisterPrefab("Prefabs/VirticalLine", () => Sprite("VirticalLine", null).gameObject);
 		for (int i = 0; i < 20; i++)
 		{
@@ -96,6 +97,14 @@ public static class Prefabs
 		Sprite("iconClaer", button.transform, 2.2f, 0.2f);
 		Sprite("iconReceipt", button.transform, 2.2f, 0.2f);
 		button.gameObject.AddComponent<QuestItem>();
+		return button.gameObject;
+	}
+
+	//!	@brief A world map row: the place's title
+	static GameObject WorldMapItem()
+	{
+		ButtonObject button = Button("WorldMapItem", null, 0f, 0f, 5.2f, 1.0f);
+		Text("PlaceTitle", button.transform);
 		return button.gameObject;
 	}
 
