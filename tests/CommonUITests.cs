@@ -54,7 +54,7 @@ public class CommonUITests : GameTest
 	//--------------------------------------------------------------------
 	[Theory]
 	[InlineData("HowTo", "Adventure", "Title_Adventure", "ButtonAdventure")]
-	[InlineData("HowTo", "WorldMap", null, "ButtonMove")]
+	[InlineData("HowTo", "WorldMap", "Title_WorldMap", "ButtonMove")]
 	[InlineData("HowTo", "Camp", "Title_Camp", "ButtonCamp")]
 	[InlineData("HowTo", "Shop", "Title_ItemShop", "ButtonShop", "ButtonItemShop")]
 	[InlineData("HowTo", "PointShop", "Title_PointShop", "ButtonShop", "ButtonPointShop")]
