@@ -778,6 +778,8 @@ public class GameMainManager : MonoBehaviour
                 UserDataManager.ResetMovePosition();
                 UserDataManager.ResetFieldEnemyData();
                 enemyManager.AllRemove();
+                // 消したフィールドをフェードアウト時に保存し直さない
+                fadeManager.SetGameMainManager(null);
 
                 fadeManager.PlayFadeAnima(new string[] { "WorldMap" });
                 return;

@@ -56,6 +56,8 @@ public class WorldMapTests : GameTest
 		Assert.True(RunUntil(() => Shown<WorldMapManager>() && Find<WorldMapManager>().GetState() == WORLD_MAP_STATE.MAIN, 20f), "back on the world map");
 		Assert.Equal(-1, UserDataManager.GetMovePosition());
 		Assert.Equal(CHART_NOW, UserDataManager.GetChartNowPosition());
+		// 物語のミッションは始めから(旅のフィールドは残らない)
+		Assert.False(UserDataManager.IsFieldEnemyData());
 
 		// 共通メニューでキャンプへ
 		Tap("ButtonCamp");
