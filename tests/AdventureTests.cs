@@ -288,7 +288,7 @@ public class AdventureTests : GameTest
 		EngineHost.Release();
 		Run(0.5f);
 		Assert.DoesNotContain("青だま", Texts());
-		Assert.Equal(1, EngineHost.LoadedScenes.FindAll(s => s == "Adventure").Count);
+		Assert.Single(EngineHost.LoadedScenes, s => s == "Adventure");
 	}
 
 	//--------------------------------------------------------------------

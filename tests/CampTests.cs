@@ -14,10 +14,8 @@ public class CampTests : GameTest
 	const int ITEM_EXP = 4;			// 修行の鉢巻
 
 	//! a save as a player has it: fresh, the clock's HP recovery not due, the tutorials seen or not
-	//! (loaded now: a scene loaded directly reads the save in its first frame, before FadeManager's LoadAll)
 	void NewSave(int _hp, int _money, bool _isTutorialSeen = true)
 	{
-		UserDataManager.LoadAll();
 		UserDataManager.SetHP(_hp);
 		UserDataManager.SetMoney(_money);
 		UserDataManager.SetRecoveryTime(DateTime.Now.AddHours(1));
@@ -25,14 +23,6 @@ public class CampTests : GameTest
 		{
 			UserDataManager.SetTutorialFlag(flag, _isTutorialSeen);
 		}
-	}
-
-	//! leaves the save data of the next test as a new game's (LV 99 and the rest don't carry over)
-	public override void Dispose()
-	{
-		base.Dispose();
-		PlayerPrefs.DeleteAll();
-		UserDataManager.LoadAll();
 	}
 
 	void SetSlot(int _slot, int _item, DateTime _endTime)
@@ -118,7 +108,6 @@ public class CampTests : GameTest
 		Load("Adventure");
 		GameMainManager main = Find<GameMainManager>();
 		Assert.True(RunUntil(() => main.GetState() == MAIN_STATE.MAIN && Enemies().Count >= 2, 15f), "the battle runs");
-		RunRealTime(1.5f);
 
 		// 傷ついたプレイヤーをタップ
 		Step("Player");
@@ -127,7 +116,7 @@ public class CampTests : GameTest
 		Assert.Equal(MAIN_STATE.MAIN, main.GetState());
 
 		// スキル攻撃の反撃でHP0になると宿泊ダイアログが開く(料金は最大HP)
-		Command("swipe " + string.Join(" ", Enemies()));
+		Command("swipe " + string.Join(" ", Enemies().GetRange(0, 2)));
 		Assert.True(RunUntil(() => main.GetState() == MAIN_STATE.STAY, 6f), "the stay dialog opens at HP 0");
 		Assert.Equal(0, UserDataManager.GetHP());
 		Run(1f);
@@ -171,13 +160,13 @@ public class CampTests : GameTest
 		Assert.Equal(Mathf.FloorToInt(reward * 1.2f), UserDataManager.GetMoney());
 	}
 
-	//! the enemies on the field, by path
+	//! the enemies to fight on the field, by path (not the villagers: hitting one heals the player)
 	static List<string> Enemies()
 	{
 		List<string> names = new List<string>();
 		foreach (EnemyData enemy in UnityEngine.Object.FindObjectsOfType(typeof(EnemyData)))
 		{
-			if (enemy.gameObject.activeInHierarchy)
+			if (enemy.gameObject.activeInHierarchy && enemy.GetEnemyType() != ENEMY_TYPE.ENEMY_BAD)
 			{
 				names.Add(enemy.transform.parent.parent.name + "/Enemy/" + enemy.gameObject.name);
 			}

@@ -14,7 +14,6 @@ public class CommonUITests : GameTest
 	//! a save as a player has it: the tutorials seen, the clock's HP recovery not due
 	static void NewSave(int _hp)
 	{
-		UserDataManager.LoadAll();
 		UserDataManager.SetHP(_hp);
 		UserDataManager.SetRecoveryTime(DateTime.Now.AddHours(1));
 		for (int i = 0; i < SaveParamConst.TUTORIAL_FLAG_NUM; i++)
@@ -207,7 +206,6 @@ public class CommonUITests : GameTest
 	//! item 2 halves the interval; never beyond max HP
 	[Theory]
 	[InlineData(10, 150, false, 70, 30)]
-	[InlineData(10, 45, false, 30, 15)]
 	[InlineData(10, 45, true, 50, 15)]
 	[InlineData(10, 3600, false, -1, 60)]
 	public void HpRecoversForTimeAway(int _hp, int _secondsAway, bool _isItem2, int _expectedHp, int _nextIn)

@@ -13,7 +13,6 @@ public class DataTests : GameTest
 	//! a save with the picture book flags released and the Data tutorial seen or not
 	void NewSave(string[] _flags, bool _isTutorialSeen = true)
 	{
-		UserDataManager.LoadAll();
 		foreach (string flag in _flags)
 		{
 			UserDataManager.AddPictureBookReleaseFlag(flag);

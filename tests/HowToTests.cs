@@ -11,7 +11,6 @@ public class HowToTests : GameTest
 	//! a save as a player has it: the clock's HP recovery not due
 	static void NewSave()
 	{
-		UserDataManager.LoadAll();
 		UserDataManager.SetRecoveryTime(DateTime.Now.AddHours(1));
 	}
 

@@ -13,7 +13,6 @@ public class PointShopTests : GameTest
 	//! a fresh save with that much G, the tutorial seen or not
 	void NewSave(int _money, bool _isTutorialSeen = true)
 	{
-		UserDataManager.LoadAll();
 		UserDataManager.SetMoney(_money);
 		UserDataManager.SetTutorialFlag(7, _isTutorialSeen);
 	}

@@ -12,7 +12,6 @@ public class ShopTests : GameTest
 	//! a fresh save with that much G, the tutorial seen or not
 	void NewSave(int _money, bool _isTutorialSeen = true)
 	{
-		UserDataManager.LoadAll();
 		UserDataManager.SetMoney(_money);
 		UserDataManager.SetTutorialFlag(6, _isTutorialSeen);
 	}
@@ -28,53 +27,51 @@ public class ShopTests : GameTest
 		return Find<ShopManager>();
 	}
 
-	[Theory]
-	[InlineData(false, "100G", "値段：100G")]
-	[InlineData(true, "50G", "値段：50G")]
-	public void ListShowsNamePriceAndOwnedCount(bool _isHalfPrice, string _price, string _detailPrice)
+	//! the list and its dialog show name, price and owned count; Yes buys one, No nothing; cheat 6
+	//! halves the price in the list, the dialog and the purchase
+	[Fact]
+	public void ListShowsNamePriceAndOwnedCount_YesBuysOne_HalfPriceWithCheat6()
 	{
-		NewSave(0);
-		UserDataManager.SetCheat(6, _isHalfPrice);
+		NewSave(1000);
 		UserDataManager.SetItemStock(ITEM, 3);
 		Load("Shop");
 		Run(1f);
 
 		Assert.Contains("薬草茶", Texts());
-		Assert.Contains(_price, Texts());
+		Assert.Contains("100G", Texts());
 		Assert.Contains("雷の札", Texts());
-		Assert.Equal(_isHalfPrice, FindObject("ShopItem_0/HalfPrice") != null);
+		Assert.Null(FindObject("ShopItem_0/HalfPrice"));
 
 		Step("ShopItem_0");
 		Assert.Equal(SHOP_STATE.DIALOG_BUY, Shop().Getstate());
-		Assert.Contains(_detailPrice, Texts());
+		Assert.Contains("値段：100G", Texts());
 		Assert.Contains("所持数：3", Texts());
-		Assert.Empty(EngineHost.Exceptions);
-	}
 
-	[Theory]
-	[InlineData(false, 900)]
-	[InlineData(true, 950)]
-	public void YesWithEnoughMoneyBuysOne(bool _isHalfPrice, int _moneyAfter)
-	{
-		NewSave(1000);
-		UserDataManager.SetCheat(6, _isHalfPrice);
-		Load("Shop");
-		Run(1f);
+		// No buys nothing
+		Step("ButtonNo");
+		Assert.Equal(3, UserDataManager.GetItemStock(ITEM));
+		Assert.Equal(1000, UserDataManager.GetMoney());
+		Assert.Equal(SHOP_STATE.SELECT, Shop().Getstate());
 
 		Step("ShopItem_0");
 		Step("ButtonYes");
-
-		Assert.Equal(1, UserDataManager.GetItemStock(ITEM));
-		Assert.Equal(_moneyAfter, UserDataManager.GetMoney());
+		Assert.Equal(4, UserDataManager.GetItemStock(ITEM));
+		Assert.Equal(900, UserDataManager.GetMoney());
 		Assert.Equal(SHOP_STATE.SELECT, Shop().Getstate());
 
-		// No buys nothing
+		// half price
+		UserDataManager.SetCheat(6, true);
+		Load("Shop");
+		Run(1f);
+		Assert.Contains("50G", Texts());
+		Assert.NotNull(FindObject("ShopItem_0/HalfPrice"));
+
 		Step("ShopItem_0");
-		Assert.Contains("所持数：1", Texts());
-		Step("ButtonNo");
-		Assert.Equal(1, UserDataManager.GetItemStock(ITEM));
-		Assert.Equal(_moneyAfter, UserDataManager.GetMoney());
-		Assert.Equal(SHOP_STATE.SELECT, Shop().Getstate());
+		Assert.Contains("値段：50G", Texts());
+		Assert.Contains("所持数：4", Texts());
+		Step("ButtonYes");
+		Assert.Equal(5, UserDataManager.GetItemStock(ITEM));
+		Assert.Equal(850, UserDataManager.GetMoney());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

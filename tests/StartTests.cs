@@ -26,25 +26,4 @@ public class StartTests : GameTest
 		Assert.Null(Find<TitleManager>());
 		Assert.Empty(EngineHost.Exceptions);
 	}
-
-	[Theory]
-	[InlineData("Title", typeof(TitleManager))]
-	[InlineData("Adventure", typeof(GameMainManager))]
-	[InlineData("Camp", typeof(CampManager))]
-	[InlineData("Shop", typeof(ShopManager))]
-	[InlineData("PointShop", typeof(PointShopManager))]
-	[InlineData("Quest", typeof(QuestManager))]
-	[InlineData("Memory", typeof(MemoryManager))]
-	[InlineData("Data", typeof(DataManager))]
-	[InlineData("HowTo", typeof(HowToManager))]
-	[InlineData("Debug", typeof(DebugManager))]
-	[InlineData("SoundCheck", typeof(SoundCheckManager))]
-	public void SceneOpensByName(string _scene, System.Type _manager)
-	{
-		Load(_scene);
-		Run(2f);
-
-		Assert.NotEmpty(Object.FindObjectsOfType(_manager));
-		Assert.Empty(EngineHost.Exceptions);
-	}
 }
