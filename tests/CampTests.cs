@@ -140,7 +140,6 @@ public class CampTests : GameTest
 		Load("Adventure");
 		GameMainManager main = Find<GameMainManager>();
 		Assert.True(RunUntil(() => main.GetState() == MAIN_STATE.MAIN && Enemies().Count >= 1, 15f), "the battle runs");
-		RunRealTime(1.5f);
 
 		EnemyData enemy = null;
 		foreach (EnemyData e in UnityEngine.Object.FindObjectsOfType(typeof(EnemyData)))

@@ -10,8 +10,7 @@ public class StartTests : GameTest
 	public void LogoToTitleToAdventure()
 	{
 		Load("Logo");
-		Assert.True(RunUntil(() => IsLoaded("Title"), 20f), "Title is loaded after the logos");
-		RunRealTime(1.2f);
+		Assert.True(RunUntil(() => IsLoaded("Title") && Find<TitleManager>().GetState() == TITLE_STATE.MAIN, 20f), "Title takes taps after the logos");
 
 		// 画面の何もない所(ボタンの外)をタップ
 		Tap("TitleBack");
