@@ -30,7 +30,7 @@ public class ShopTests : GameTest
 	//! the list and its dialog show name, price and owned count; Yes buys one, No nothing; cheat 6
 	//! halves the price in the list, the dialog and the purchase
 	[Fact]
-	public void ListShowsNamePriceAndOwnedCount_YesBuysOne_HalfPriceWithCheat6()
+	public void ListShowsNamePriceAndOwnedCountAndYesBuysOneAtFullOrHalfPrice()
 	{
 		NewSave(1000);
 		UserDataManager.SetItemStock(ITEM, 3);
