@@ -12,13 +12,14 @@ public abstract class GameTest : IDisposable
 	protected readonly GameHost host = new GameHost(false);
 	protected readonly string prefsPath;
 	protected readonly string outboxPath;
-	protected readonly string assetServerPath = Path.Combine(Path.GetTempPath(), "assets_" + Guid.NewGuid().ToString("N"));
+	protected readonly string assetServerPath;
 
 	protected GameTest()
 	{
 		string id = Guid.NewGuid().ToString("N");
 		prefsPath = Path.Combine(Path.GetTempPath(), "prefs_" + id + ".txt");
 		outboxPath = Path.Combine(Path.GetTempPath(), "outbox_" + id);
+		assetServerPath = Path.Combine(Path.GetTempPath(), "assets_" + id);
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", prefsPath);
 		Environment.SetEnvironmentVariable("SNS_OUTBOX", outboxPath);
 		GameScenes.RegisterAll();
