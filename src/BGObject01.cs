@@ -23,6 +23,7 @@ public class BGObject01 : BGObject {
 		bgSpriteIndex = _spriteIndex;
 		scrollAnimaName = _animaName;
 		GetChild ();
+		SetSprite ();
 		bgGround01.gameObject.SetActive (false);
 	}
 

@@ -23,6 +23,7 @@ public class BGObject02 : BGObject {
 		bgSpriteIndex = _spriteIndex;
 		scrollAnimaName = _animaName;
 		GetChild ();
+		SetSprite ();
 		bgGround01.gameObject.SetActive (false);
 	}
 

@@ -27,6 +27,7 @@ public class BGObject06 : BGObject
         scrollAnimaName = _animaName;
 
         GetChild();
+        SetSprite();
         bgGround01.gameObject.SetActive(false);
     }
 

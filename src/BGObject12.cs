@@ -63,6 +63,7 @@ public class BGObject12 : BGObject {
 		scrollAnimaName = _animaName;
 
 		GetChild();
+		SetSprite();
 
 		bgGround01.gameObject.SetActive( false );
 	}

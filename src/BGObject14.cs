@@ -63,6 +63,7 @@ public class BGObject14 : BGObject {
 		scrollAnimaName = _animaName;
 
 		GetChild();
+		SetSprite();
 
 		bgGround01.gameObject.SetActive( false );
 	}

@@ -28,6 +28,7 @@ public class BGObject16 : BGObject
 		scrollAnimaName = _animaName;
 		
 		GetChild();
+		SetSprite();
 		
 		bgGround01.gameObject.SetActive(false);
 	}

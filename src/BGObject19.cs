@@ -28,6 +28,7 @@ public class BGObject19 : BGObject
 		scrollAnimaName = _animaName;
 		
 		GetChild();
+		SetSprite();
 		
 		bgGround01.gameObject.SetActive(false);
 	}

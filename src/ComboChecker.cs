@@ -208,7 +208,7 @@ public class ComboChecker : MonoBehaviour
 	{
 		if(state != COMB_STATE.WAIT) return;
 		
-		lastAttackTime = System.DateTime.Now.AddSeconds(remainingTime.TotalSeconds);
+		lastAttackTime = System.DateTime.Now.AddSeconds(-remainingTime.TotalSeconds);
 		state = COMB_STATE.COMB;
 	}
 	

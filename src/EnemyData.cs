@@ -486,7 +486,7 @@ public class EnemyData : MonoBehaviour {
 			string[] param_str = param_line[i].Split(","[0]);
 
 			//渡されたインデックスに一致しなければ
-			if(int.Parse(param_str[0]) != id)
+			if(param_str[0] != id.ToString())
 			{
 				//continue
 				continue;

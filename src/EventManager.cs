@@ -1251,9 +1251,9 @@ public class EventManager : MonoBehaviour {
 		}
 	}
 
-	//アセットのローカルインポートしない設定
+	//アセットをローカルから読み込む設定
 	public void SetResourceLocalLoad()
 	{
-		isLocalResorceLoad = false;
+		isLocalResorceLoad = true;
 	}
 }

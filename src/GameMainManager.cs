@@ -503,7 +503,7 @@ public class GameMainManager : MonoBehaviour
         if (dialogMovePointShop.GetState() == DIALOG_STATE.END)
         {
             touchManager.UseCameraAll();
-            dialogStay.SetActive(false);
+            dialogMovePointShop.SetActive(false);
             dialogCmaera.enabled = false;
             SetMainState();
             return;
@@ -667,14 +667,14 @@ public class GameMainManager : MonoBehaviour
             cameraObj.enabled = true;
         }
 
+        soundManager.StopBGM();
+        soundManager.RemoveAudioClip();
+
         CheckChartID(false, true, false);
 
         eventManager.animation["gameMain_event_in"].time = eventManager.animation["gameMain_event_in"].length;
         eventManager.animation["gameMain_event_in"].speed = -1;
         eventManager.animation.Play("gameMain_event_in");
-
-        soundManager.StopBGM();
-        soundManager.RemoveAudioClip();
 
         state = MAIN_STATE.OUT_ANIMA;
     }

@@ -127,7 +127,7 @@ public class HpRecoveryTime : MonoBehaviour {
 		int recoveyValue = CommonProcess.CheckRecoveryHpBouns(20);
 		
 		//HPの増強が完了するまでの時間を秒数で取得
-		hpDiff = hpDiff / recoveyValue * CommonProcess.GetHpRecoveryTime();
+		hpDiff = (hpDiff - 1) / recoveyValue * CommonProcess.GetHpRecoveryTime();
 
 
 

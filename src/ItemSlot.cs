@@ -105,7 +105,7 @@ public class ItemSlot : MonoBehaviour {
 			return;
 		}
 		
-		timeList[INDEX_HOUR].Set(fTimeSpan.Hours);
+		timeList[INDEX_HOUR].Set((int)fTimeSpan.TotalHours);
 		timeList[INDEX_MINUTE].Set(fTimeSpan.Minutes);
 		timeList[INDEX_SECOND].Set(fTimeSpan.Seconds);
 	}

@@ -1185,10 +1185,10 @@ public class PlayerManager : MonoBehaviour
 		}
 		
 		// The bonus scales the base chance. Items 9 and 11 give 1.8, so 18; rnd is 0 to 99 and
-		// passes when it is at most percent, so with no items the rolls 0 through 10 pass.
+		// passes when it is below percent, so with no items the rolls 0 through 9 pass.
 		percent = percent*bouns;
 		
-		if( rnd <= percent )
+		if( rnd < percent )
 		{
 			return true;
 		}

@@ -339,7 +339,7 @@ public class PoPManager : MonoBehaviour
 
         // A message window removes its enemy when it closes, which clears the field and lets Wait
         // move on.
-        if ( popWindow.GetWindowType() == WINDOW_TYPE.MESSAGE )
+        if ( popWindow.GetWindowType() == WINDOW_TYPE.MESSAGE && enemy != null )
         {
             enemy.Remove( true );
             enemy = null;

@@ -475,8 +475,9 @@ public class QuestManager : MonoBehaviour {
     void Select()
     {
         // A tab change is handled first and ends the frame. The old items are destroyed, the list
-        // is reloaded with that tab's filter (0 all, 1 uncleared only, others cleared only) and
-        // the scroll range is recomputed, so a tap in the same frame is ignored.
+        // is reloaded with that tab's filter (0 all, 1 uncleared only, others cleared only), the
+        // scroll range is recomputed and the claim button shows only when that list has a reward
+        // to claim, so a tap in the same frame is ignored.
         int uiSelect = uiTab.GetSelectIndex();
         if (selectIndex != uiSelect)
         {
@@ -497,6 +498,7 @@ public class QuestManager : MonoBehaviour {
                 LoadQuest(true, false);
                 SetScrollItem(false);
             }
+            buttonGetReward.SetActive(CheckGetReward());
             return;
         }
 

@@ -245,6 +245,15 @@ public class AdventureTests : GameTest
 		Assert.Equal(10, EnemyAt(3).GetHP());
 		Run(0.5f);
 		Assert.Contains(Texts(), t => "旅のお方、気をつけて。 叩かないでください！ お茶でもいかが？ 街道は物騒ですよ。 お元気で！".Split(' ').Contains(t));
+
+		// 話している間にフィールドが片付けられても(旅の帰り)、窓は閉じる
+		PoPManager pop = FindObject("Pop_3").GetComponent<PoPManager>();
+		Assert.True(pop.IsStatusShow());
+		Find<EnemyManager>().AllRemove();
+		Run(0.5f);
+		Assert.Null(EnemyAt(3));
+		Assert.False(pop.IsStatusShow());
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]
@@ -267,6 +276,24 @@ public class AdventureTests : GameTest
 		Assert.True(RunUntil(() => EnemyAt(3).GetHP() < hp, 3f), "the next hit");
 		Assert.Equal(50, combo.transform.Find("Num").GetComponent<SpriteNumber>().GetNumber());
 		Assert.Equal(150, UserDataManager.GetHP());
+	}
+
+	[Fact]
+	public void ACombosPauseKeepsTheTimeAlreadyGone()
+	{
+		NewSave(CHART_MISSION);
+		SetField(3, 1001, 1);
+		Load("Adventure");
+		Run(0.5f);
+
+		Tap(ENEMY);
+		ComboChecker combo = Find<ComboChecker>();
+		Assert.True(RunUntil(() => combo.GetState() == COMB_STATE.COMB, 3f), "the first hit starts a combo");
+		// 3秒たってから背景のスクロールで止まり、また動き出す: 5秒の残りは2秒
+		System.Threading.Thread.Sleep(3000);
+		combo.WaitCombo();
+		combo.RestartCombo();
+		Assert.True(RunUntil(() => combo.GetState() == COMB_STATE.NONE, 3f), "the combo ends 5 s after the last hit");
 	}
 
 	[Fact]

@@ -222,6 +222,8 @@ public class CampTests : GameTest
 		Assert.Equal(ITEM_MONEY, UserDataManager.itemSlotList[1].itemIndex);
 		Assert.InRange((UserDataManager.itemSlotList[1].endTime - DateTime.Now).TotalHours, 99.9, 100.0);
 		Assert.Equal(1, UserDataManager.GetItemStock(ITEM_MONEY));
+		// 残り時間は日をまたいでも時間で出る
+		Assert.Equal(99, Shown("ItemSlot_1", "Time/Hour"));
 	}
 
 	[Fact]

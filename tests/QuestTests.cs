@@ -106,6 +106,25 @@ public class QuestTests : GameTest
 	}
 
 	[Fact]
+	public void RewardButtonFollowsTheTabsList()
+	{
+		Record(9001, true, false, 1);		// 薬草茶(0)×1
+		Enter();
+
+		// 未達成の一覧には受け取れる報酬が無い
+		Tap("TabNotClear");
+		Run(0.2f);
+		Assert.Null(FindObject("ButtonGetReward"));
+
+		Tap("TabClear");
+		Run(0.2f);
+		Tap("ButtonGetReward");
+		Run(0.5f);
+		Assert.Equal(1, UserDataManager.GetItemStock(0));
+		Assert.Equal("True", Saved(9001)[2]);
+	}
+
+	[Fact]
 	public void RewardLeavesItemsOverStockCapAndButtonWithoutClearedQuestIsHidden()
 	{
 		UserDataManager.SetItemStock(0, SaveParamConst.ITEM_STOK_MAX);
