@@ -64,7 +64,7 @@ public class AsyncAseetBundleDownloader : MonoBehaviour {
 
 			if (!string.IsNullOrEmpty(www.error))
 			{
-				exception = new Exception(string.Format("", www.error));
+				exception = new Exception(string.Format("{0}", www.error));
 				Debug.LogWarning(exception.Message);
 			}
 			else

@@ -49,6 +49,9 @@ public class DataPage : MonoBehaviour {
 
 			isDownloading = false;
 			isDownloadedErrorImage = true;
+			if (connecting != null) {
+				connecting.SetActive(false);
+			}
 			return ;
 		}
 	}

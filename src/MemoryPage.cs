@@ -75,7 +75,7 @@ public class MemoryPage : MonoBehaviour
 
 	public void SetLocalResorceLoad(bool _flag)
 	{
-		this.isLocalResorceLoad = false;
+		this.isLocalResorceLoad = _flag;
 		return;
 	}
 	
@@ -129,6 +129,10 @@ public class MemoryPage : MonoBehaviour
 			SetDownloadErrorImage();
 			isDownloading = false;
 			isDownloadedErrorImage = true;
+			if (connecting != null)
+			{
+				connecting.SetActive(false);
+			}
 		}
 	}
 
@@ -284,6 +288,13 @@ public class MemoryPage : MonoBehaviour
 		}
 
 		if (isLocalResorceLoad)
+		{
+			imagePicture_1.sprite = null;
+			return;
+		}
+
+		//クロスフェード中は image_2 がまだ表示しているので消さない
+		if (imagePicture_1.sprite == imagePicture_2.sprite)
 		{
 			imagePicture_1.sprite = null;
 			return;
@@ -870,6 +881,7 @@ public class MemoryPage : MonoBehaviour
 		else
 		{
 			imagePicture_1.color = new Color(1f, 1f, 1f, 1f);
+			RemoveImagePicture1();
 			imagePicture_1.sprite = (Sprite)Instantiate(loadedObj[0]);
 			isDownloading = false;
 		}
@@ -948,6 +960,7 @@ public class MemoryPage : MonoBehaviour
 	{
 		Sprite[] image = Resources.LoadAll<Sprite> ("EventImage/ev_load_error");
 		
+		RemoveImagePicture1();
 		imagePicture_1.sprite = image[0];
 		imagePicture_1.color = new Color(1f, 1f, 1f, 1f);
 	}

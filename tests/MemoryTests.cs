@@ -131,6 +131,24 @@ public class MemoryTests : GameTest
 	}
 
 	[Fact]
+	public void LocalLoadTakesBackgroundsFromTheAppNotTheServer()
+	{
+		PictureServerWithout("village");
+		Enter(4);
+		// デザイナーが EventManager でローカル読み込みにした場面
+		SceneKit.Wire(Find<EventManager>(), "isLocalResorceLoad", true);
+		Tap("Chapter_0");
+		Run(0.5f);
+
+		Tap("ev_03_awakening");
+		Run(1.5f);
+		Assert.Contains("序章　見習いの朝", Texts());
+		MemoryPage page = Find<MemoryPage>();
+		Assert.Equal("village", page.GetImagePicture1().sprite.name);
+		Assert.False(page.IsDownloading());
+	}
+
+	[Fact]
 	public void PlaybackStopsBeforeLockedEvent()
 	{
 		Enter(3);
