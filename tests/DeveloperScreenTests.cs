@@ -9,6 +9,7 @@ public class DeveloperScreenTests : GameTest
 {
 	// the Debug panel's text fields in OnGUI order
 	const int FIELD_LV = 0;
+	const int FIELD_EXP = 2;
 	const int FIELD_MONEY = 3;
 	const int FIELD_CHART = 4;
 
@@ -71,6 +72,33 @@ public class DeveloperScreenTests : GameTest
 		UserDataManager.LoadAll();
 		Assert.Equal(10, UserDataManager.GetLV());
 		Assert.Equal(5000, UserDataManager.GetMoney());
+	}
+
+	[Fact]
+	public void DebugKeepsAValueWhoseFieldIsEmptiedOrNotANumber()
+	{
+		UserDataManager.SetLV(5);
+		UserDataManager.SetExp(3);
+		UserDataManager.SetMoney(300);
+		UserDataManager.SetChartNowPosition(7);
+		int hp = UserDataManager.GetHP();
+		Load("Debug");
+		host.Step();
+
+		// 書き直すために消した欄、数字でない欄
+		for (int i = FIELD_LV; i <= FIELD_CHART; i++)
+		{
+			EngineHost.TypeGui(i, i == FIELD_EXP ? "a" : "");
+		}
+		host.Step();
+		Gui("Save");
+
+		Assert.Empty(EngineHost.Exceptions);
+		Assert.Equal(5, UserDataManager.GetLV());
+		Assert.Equal(hp, UserDataManager.GetHP());
+		Assert.Equal(3, UserDataManager.GetExp());
+		Assert.Equal(300, UserDataManager.GetMoney());
+		Assert.Equal(7, UserDataManager.GetChartNowPosition());
 	}
 
 	[Fact]
