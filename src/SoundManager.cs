@@ -71,11 +71,11 @@ public class SoundManager : MonoBehaviour
     string filename = _filePath.Substring(index + 1);
     for (int i = 0; i < bgmList.Count; i++)
     {
-      if (bgmList[i].name == filename) { return i; }
+      if (bgmList[i] != null && bgmList[i].name == filename) { return i; }
     }
 
     AudioClip clip = Resources.Load(_filePath) as AudioClip;
-    clip.name = filename;
+    if (clip != null) { clip.name = filename; }
 
     return AddBGM(clip);
   }
@@ -113,11 +113,11 @@ public class SoundManager : MonoBehaviour
     string filename = _filePath.Substring(index + 1);
     for (int i = 0; i < seList.Count; i++)
     {
-      if (seList[i].name == filename) { return i; }
+      if (seList[i] != null && seList[i].name == filename) { return i; }
     }
 
     AudioClip clip = Resources.Load(_filePath) as AudioClip;
-    clip.name = filename;
+    if (clip != null) { clip.name = filename; }
 
     return AddSE(clip);
   }
@@ -258,6 +258,7 @@ public class SoundManager : MonoBehaviour
   public void PlaySE(AudioClip _clip)
   {
     if (!UserDataManager.IsPlaySound()) { return; }
+    if (!isPlaySound) { return; }
 
     if (_clip == null) { return; }
 
@@ -268,7 +269,7 @@ public class SoundManager : MonoBehaviour
   {
     for (int i = 0; i < bgmList.Count; i++)
     {
-      if (bgmList[i].name == _fileName) { return i; }
+      if (bgmList[i] != null && bgmList[i].name == _fileName) { return i; }
     }
 
     return -1;
@@ -278,7 +279,7 @@ public class SoundManager : MonoBehaviour
   {
     for (int i = 0; i < seList.Count; i++)
     {
-      if (seList[i].name == _fileName) { return i; }
+      if (seList[i] != null && seList[i].name == _fileName) { return i; }
     }
 
     return -1;
@@ -398,11 +399,12 @@ public class SoundManager : MonoBehaviour
 
   /// <summary>
   /// Starts a fade-in of the given music clip on the given channel, skipped when the saved sound
-  /// setting is off.
+  /// setting or the local mute switch is off.
   /// </summary>
   public void PlayFadein(int _index, int _bgmIndex)
   {
     if (!UserDataManager.IsPlaySound()) { return; }
+    if (!isPlaySound) { return; }
     audioSource[_index].StartFadeIn(bgmList[_bgmIndex]);
   }
 
