@@ -189,7 +189,7 @@ public class TouchManager : MonoBehaviour
         if (_index < 0)
             return;
 
-        cameraList.RemoveAt(_index);
+        cameraList[_index] = null;
 
         cameraNum = cameraList.Count;
 
@@ -412,10 +412,9 @@ public class TouchManager : MonoBehaviour
 
             nearDepth = cameraList[i].camera.depth;
             isHit = true;
-            break;
         }
 
-        if (isHit)
+        if (!isHit)
             return;
 
         for (int i = 0; i < cameraNum; i++)
