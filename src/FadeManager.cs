@@ -445,7 +445,7 @@ public class FadeManager : MonoBehaviour
 		}
 
 		// 親がこのシーンに存在したオブジェクトだったら
-		if (_object == transform.parent.gameObject)
+		if (_object == transform.root.gameObject)
 			return false;
 
 		return true;

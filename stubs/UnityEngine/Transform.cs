@@ -43,7 +43,7 @@ namespace UnityEngine
 
 		static float Div(float _a, float _b) { return _b == 0 ? 0 : _a / _b; }
 
-		internal Transform root
+		public Transform root
 		{
 			get
 			{
