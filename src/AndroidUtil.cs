@@ -7,13 +7,13 @@ public static class AndroidUtil {
 	// 2         屏幕解析率(320dpi)
 	public static float GetScreenDensity()
 	{
-		AndroidJavaObject dm = new AndroidJavaObject ("android.util.DisplayMetrics");
+		using AndroidJavaObject dm = new AndroidJavaObject ("android.util.DisplayMetrics");
 		
-		AndroidJavaClass up = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject ca = up.GetStatic<AndroidJavaObject> ("currentActivity");
+		using AndroidJavaClass up = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		using AndroidJavaObject ca = up.GetStatic<AndroidJavaObject> ("currentActivity");
 
-		AndroidJavaObject windowManager = ca.Call<AndroidJavaObject> ("getWindowManager");
-		AndroidJavaObject defaultDisplay = windowManager.Call<AndroidJavaObject> ("getDefaultDisplay");
+		using AndroidJavaObject windowManager = ca.Call<AndroidJavaObject> ("getWindowManager");
+		using AndroidJavaObject defaultDisplay = windowManager.Call<AndroidJavaObject> ("getDefaultDisplay");
 		defaultDisplay.Call ("getMetrics",dm);
 
 		return dm.Get<float> ("density");

@@ -100,7 +100,9 @@ public class BgmFade : MonoBehaviour
 	
 	public void StartFadeIn(AudioClip _clip)
 	{
-		SetClip(_clip);
+		if(!SetClip(_clip)){
+			return;
+		}
 		Play(true);
 		audioSource.volume = 0.0f;
 		state = BGM_FADE_STATE.FADE_IN;

@@ -70,9 +70,9 @@ public class FixityAspect : MonoBehaviour {
 		float rate = _base / _now;
 
 		//表示範囲がなければカメラを無効にする
-		if(rate <= 0.0f)
+		if(1.0f - rate <= 0.0f)
 		{
-			camera.enabled = false;
+			_camera.enabled = false;
 			return;
 		}
 

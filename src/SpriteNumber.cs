@@ -227,7 +227,7 @@ public class SpriteNumber : MonoBehaviour
 
 
 		// The count comes from GetDigit, so 0 gives 1 and 123 gives 3.
-		int numDigit = GetDigit ((int)_num);
+		int numDigit = GetDigit (_num);
 
 		// 桁数が違う場合,オブジェクトの修正.
 		if(nowDigit != numDigit)
@@ -294,7 +294,7 @@ public class SpriteNumber : MonoBehaviour
 	/// <summary>
 	/// 桁数を求める.
 	/// </summary>
-	private int GetDigit ( int _num )
+	private int GetDigit ( long _num )
 	{
 		int digit = 0;
 
