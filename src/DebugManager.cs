@@ -158,7 +158,7 @@ public class DebugManager : MonoBehaviour {
 			GUILayout.BeginHorizontal("box");
 				GUILayout.Space(20);
 				GUILayout.Label("LV:");
-				nowLv = int.TryParse( GUILayout.TextField( lv.ToString() ), out int typed_lv ) ? typed_lv : nowLv;
+				nowLv = int.TryParse( GUILayout.TextField( lv.ToString() ), out int typedLv ) ? typedLv : nowLv;
 
 			GUILayout.EndHorizontal();
 			nowLv = (int) GUILayout.HorizontalSlider( (float) nowLv, 1, 99, GUILayout.Height(50) );
@@ -169,7 +169,7 @@ public class DebugManager : MonoBehaviour {
 			GUILayout.BeginHorizontal("box");
 				GUILayout.Space(20);
 				GUILayout.Label("HP:");
-				nowHP = int.TryParse( GUILayout.TextField( nowHP.ToString() ), out int typed_hp ) ? typed_hp : nowHP;
+				nowHP = int.TryParse( GUILayout.TextField( nowHP.ToString() ), out int typedHp ) ? typedHp : nowHP;
 			GUILayout.EndHorizontal();
 			nowHP = (int) GUILayout.HorizontalSlider( (float) nowHP, 0, (float)maxHP, GUILayout.Height(50) );
 		GUILayout.EndVertical();
@@ -178,7 +178,7 @@ public class DebugManager : MonoBehaviour {
 			GUILayout.BeginHorizontal("box");
 				GUILayout.Space(20);
 				GUILayout.Label("EXP:");
-				nowExp = int.TryParse( GUILayout.TextField( nowExp.ToString(), maxExp ), out int typed_exp ) ? typed_exp : nowExp;
+				nowExp = int.TryParse( GUILayout.TextField( nowExp.ToString(), maxExp ), out int typedExp ) ? typedExp : nowExp;
 			GUILayout.EndHorizontal();
 			nowExp = (int) GUILayout.HorizontalSlider( (float) nowExp, 0, (float)maxExp, GUILayout.Height(50) );
 		GUILayout.EndVertical();
@@ -187,7 +187,7 @@ public class DebugManager : MonoBehaviour {
 			GUILayout.BeginHorizontal("box");
 				GUILayout.Space(20);
 				GUILayout.Label("所持金:");
-				myMoney = int.TryParse( GUILayout.TextField( myMoney.ToString(), 999999999 ), out int typed_money ) ? typed_money : myMoney;
+				myMoney = int.TryParse( GUILayout.TextField( myMoney.ToString(), 999999999 ), out int typedMoney ) ? typedMoney : myMoney;
 			GUILayout.EndHorizontal();
 			myMoney = (int) GUILayout.HorizontalSlider( (float) myMoney, 0, 1000000000, GUILayout.Height(50) );
 		GUILayout.EndVertical();
@@ -217,7 +217,7 @@ public class DebugManager : MonoBehaviour {
 		
 		GUILayout.BeginHorizontal("box");
 			GUILayout.Label( "Chart ID:" );
-			chartID = int.TryParse( GUILayout.TextField( chartID.ToString() ), out int typed_chart ) ? typed_chart : chartID;
+			chartID = int.TryParse( GUILayout.TextField( chartID.ToString() ), out int typedChartID ) ? typedChartID : chartID;
 		GUILayout.EndHorizontal();
 		
 		
