@@ -71,8 +71,8 @@ public class BGManager : MonoBehaviour {
 	public void Load(){
 		Debug.Log("BGManager.Load()");
 
-		int missonID = UserDataManager.GetCurrentMissonID();
-		int bgIndex = CommonProcess.GetBGSpriteIndex(missonID);
+		int missionID = UserDataManager.GetCurrentMissionID();
+		int bgIndex = CommonProcess.GetBGSpriteIndex(missionID);
 		if(bgIndex == bgSpriteIndex && bgObject != null){
 			state = BG_STATE.WAIT;
 			return;

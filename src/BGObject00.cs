@@ -68,7 +68,7 @@ public class BGObject00 : BGObject {
 	}
 
 	void SetSprite(){
-		bgSpriteIndex = CommonProcess.GetBGSpriteIndex(UserDataManager.GetCurrentMissonID());
+		bgSpriteIndex = CommonProcess.GetBGSpriteIndex(UserDataManager.GetCurrentMissionID());
 
 		string fileName = "field_bg" + bgSpriteIndex.ToString ();
 		if (bgSpriteIndex < 10) {

@@ -53,7 +53,7 @@ public class BGObject01 : BGObject {
 
 	private void SetSprite(){
 
-		bgSpriteIndex = CommonProcess.GetBGSpriteIndex (UserDataManager.GetCurrentMissonID () );
+		bgSpriteIndex = CommonProcess.GetBGSpriteIndex (UserDataManager.GetCurrentMissionID () );
 
 		string fileName = "field_bg" + bgSpriteIndex.ToString ();
 

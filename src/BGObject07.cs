@@ -72,7 +72,7 @@ public class BGObject07 : BGObject
 
     void SetSprite()
     {
-        bgSpriteIndex = CommonProcess.GetBGSpriteIndex(UserDataManager.GetCurrentMissonID());
+        bgSpriteIndex = CommonProcess.GetBGSpriteIndex(UserDataManager.GetCurrentMissionID());
 
         string fileName = "field_bg" + bgSpriteIndex.ToString();
 

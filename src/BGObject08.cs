@@ -76,7 +76,7 @@ public class BGObject08 : BGObject
 
     void SetSprite()
     {
-        bgSpriteIndex = CommonProcess.GetBGSpriteIndex(UserDataManager.GetCurrentMissonID());
+        bgSpriteIndex = CommonProcess.GetBGSpriteIndex(UserDataManager.GetCurrentMissionID());
 
         string fileName = "field_bg" + bgSpriteIndex.ToString();
 

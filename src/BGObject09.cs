@@ -55,7 +55,7 @@ public class BGObject09 : BGObject
 
     void SetSprite()
     {
-        bgSpriteIndex = CommonProcess.GetBGSpriteIndex(UserDataManager.GetCurrentMissonID());
+        bgSpriteIndex = CommonProcess.GetBGSpriteIndex(UserDataManager.GetCurrentMissionID());
 
         string fileName = "field_bg" + bgSpriteIndex.ToString();
 

@@ -57,7 +57,7 @@ public class BGObject10 : BGObject
 
     void SetSprite()
     {
-        bgSpriteIndex = CommonProcess.GetBGSpriteIndex(UserDataManager.GetCurrentMissonID());
+        bgSpriteIndex = CommonProcess.GetBGSpriteIndex(UserDataManager.GetCurrentMissionID());
 
         string fileName = "field_bg" + bgSpriteIndex.ToString();
 

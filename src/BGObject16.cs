@@ -64,7 +64,7 @@ public class BGObject16 : BGObject
 	// ------------------------------------------------
 	private void SetSprite()
 	{
-		bgSpriteIndex = CommonProcess.GetBGSpriteIndex(UserDataManager.GetCurrentMissonID());
+		bgSpriteIndex = CommonProcess.GetBGSpriteIndex(UserDataManager.GetCurrentMissionID());
 		string fileName = "field_bg" + bgSpriteIndex.ToString();
 		if(bgSpriteIndex < 10){
 			fileName = "field_bg0" + bgSpriteIndex.ToString();

@@ -67,7 +67,7 @@ public class CampManager : MonoBehaviour {
 				uiCamera.orthographicSize = 5.9f;
 			}
 
-			CommonProcess.CheckCommmonObject();
+			CommonProcess.CheckCommonObject();
 			
 			if(dialogStay != null) dialogStay.SetActive(false);
 			if(dialogItemList != null) dialogItemList.SetActive(false);
@@ -117,7 +117,7 @@ public class CampManager : MonoBehaviour {
 	
 		GameObject fadeObj = GameObject.Find("FadeManager");
 		fadeManager = fadeObj.GetComponent<FadeManager>();
-		touchManager = fadeManager.GetTouchMnager();
+		touchManager = fadeManager.GetTouchManager();
 		soundManager = fadeManager.GetSoundManager();
 		
 		uiCameraIndex = touchManager.AddCamera(uiCamera);

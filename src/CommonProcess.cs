@@ -218,7 +218,7 @@ public class CommonProcess
 	//!	@param		-
 	//!	@return		-
 	//--------------------------------------------------------------------
-	public static void CheckCommmonObject()
+	public static void CheckCommonObject()
 	{
 		GameObject obj = GameObject.Find ("CommonObject");
 		if (obj == null)
@@ -240,13 +240,13 @@ public class CommonProcess
 		// ミッションデータのファイルを読み込み
 		TextAsset missionData	= Resources.Load ("DATA/mission_data") as TextAsset;
 		
-		string[] missonList		= missionData.text.Split('\n');
+		string[] missionList		= missionData.text.Split('\n');
 		
-		for(int i = 0; i < missonList.Length; ++i)
+		for(int i = 0; i < missionList.Length; ++i)
 		{
-			if(missonList[i] == "eof") break;		
+			if(missionList[i] == "eof") break;		
 			
-			_param					= missonList[i].Split(',');
+			_param					= missionList[i].Split(',');
 			
 			int id   				= int.Parse(_param[0]);
 			
@@ -600,7 +600,7 @@ public class CommonProcess
 	//!	@param		(int)	_add	元値
 	//!	@return		(int)	回復量
 	//--------------------------------------------------------------------
-	public static int CheckRecoveryHpBouns(int _add)
+	public static int CheckRecoveryHpBonus(int _add)
 	{
 		if(_add <= 0)
 		{

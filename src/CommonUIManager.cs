@@ -139,7 +139,7 @@ public class CommonUIManager : MonoBehaviour {
 			secTotal *= -1;
 
 			int addHp = (secTotal / time) * 20 + 20;
-			UserDataManager.AddHP(CommonProcess.CheckRecoveryHpBouns(addHp));
+			UserDataManager.AddHP(CommonProcess.CheckRecoveryHpBonus(addHp));
 			
 			System.DateTime newTime = System.DateTime.Now;
 			UserDataManager.SetRecoveryTime(newTime.AddSeconds(time - (secTotal % time)));
@@ -175,7 +175,7 @@ public class CommonUIManager : MonoBehaviour {
 	private void Init(){
 		GameObject obj = GameObject.Find ("FadeManager");
 		fadeManager = obj.GetComponent<FadeManager>();
-		touchManager = fadeManager.GetTouchMnager();
+		touchManager = fadeManager.GetTouchManager();
 		soundManager = fadeManager.GetSoundManager();
 
 		cameraIndex = touchManager.AddCamera(uICamera);

@@ -151,7 +151,7 @@ public class DataManager : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		CommonProcess.CheckCommmonObject();
+		CommonProcess.CheckCommonObject();
 
 		if( dialogTutorial != null )
 		{
@@ -299,7 +299,7 @@ public class DataManager : MonoBehaviour
 		
 		GameObject temp = GameObject.Find( "FadeManager" );
 		fadeManager = temp.GetComponent<FadeManager>();
-		touchManager = fadeManager.GetTouchMnager();
+		touchManager = fadeManager.GetTouchManager();
 		soundManager = fadeManager.GetSoundManager();
 
 		temp = GameObject.Find( "AdManager" );
@@ -312,7 +312,7 @@ public class DataManager : MonoBehaviour
 		commonUIManager = temp.GetComponent<CommonUIManager>();
 
 		// The return value decides whether the top ad is hidden while a page is open.
-		isHideAd = fadeManager.CameraAspavtSetting( dataCamera );
+		isHideAd = fadeManager.CameraAspectSetting( dataCamera );
 
 		float widthOriginal = 0.0f;
 		float widthNow = 0.0f;

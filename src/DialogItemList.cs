@@ -321,7 +321,7 @@ public class DialogItemList : MonoBehaviour {
 		// FadeManagerによって破壊されるのでここで取得
 		GameObject obj = GameObject.Find("FadeManager");
 		fadeManager = obj.GetComponent<FadeManager>();
-		touchManager = fadeManager.GetTouchMnager();
+		touchManager = fadeManager.GetTouchManager();
 		soundManager = fadeManager.GetSoundManager();
 		// ウインドウを表示
 		window.SetActive(true);

@@ -115,7 +115,7 @@ public class DialogReview : MonoBehaviour {
 
 		// ダイアログ用のカメラの設定
 		// TouchManagerを参照として持っておく
-		touchManager = _fm.GetTouchMnager();
+		touchManager = _fm.GetTouchManager();
 		soundManager = _fm.GetSoundManager();
 		// ダイアログが使うカメラのみ有効化
 		cameraIndex = touchManager.AddCamera(viewCamera);

@@ -156,7 +156,7 @@ public class DialogSendSNS : MonoBehaviour, ITwitterEventListener, ILineEventLis
 
 		// ダイアログ用のカメラの設定
 		// TouchManagerを参照として持っておく
-		touchManager = _fm.GetTouchMnager();
+		touchManager = _fm.GetTouchManager();
 		soundManager = _fm.GetSoundManager();
 		// SNSタイプをセット
 		snsType = _type;

@@ -196,7 +196,7 @@ public class DialogTutorial : MonoBehaviour {
 		}
 
 		//TouchManagerの取得
-		touchManager = _fm.GetTouchMnager();
+		touchManager = _fm.GetTouchManager();
 
 		//SoundManagerの取得
 		soundManager = _fm.GetSoundManager();

@@ -166,7 +166,7 @@ public class DialogYesNo : MonoBehaviour {
 		}
 
 		//TouchManagerを取得
-		touchManager = _fm.GetTouchMnager();
+		touchManager = _fm.GetTouchManager();
 
 		//SoundManagerの取得
 		soundManager = _fm.GetSoundManager();

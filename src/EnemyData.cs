@@ -329,7 +329,7 @@ public class EnemyData : MonoBehaviour {
 		//現在のミッションにトレーナー撃破数を加算
 		if( id < 3000 )
 		{
-			UserDataManager.AddNowMissonKillCount();
+			UserDataManager.AddNowMissionKillCount();
 		}
 
 
@@ -366,7 +366,7 @@ public class EnemyData : MonoBehaviour {
 		//撃破数を加算
 		if(_isCount)
 		{
-			UserDataManager.AddNowMissonKillCount();
+			UserDataManager.AddNowMissionKillCount();
 		}
 
 

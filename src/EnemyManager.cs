@@ -25,7 +25,7 @@ public class EnemyManager : MonoBehaviour {
 	{	
 		GameObject fadeManager = GameObject.Find("FadeManager");
 		FadeManager fadeManagerClass = fadeManager.GetComponent<FadeManager>();
-		touchManager = fadeManagerClass.GetTouchMnager();
+		touchManager = fadeManagerClass.GetTouchManager();
 		cameraIndex = touchManager.AddCamera(mainCamera);
 		
 		// Auto Popの監視情報を取得。
@@ -157,14 +157,14 @@ public class EnemyManager : MonoBehaviour {
 		string[] this_save_data = null;
 		
 		// 現在対象の任務を探す。
-		int current_mission_index = UserDataManager.GetCurrentMissonID();
+		int current_mission_index = UserDataManager.GetCurrentMissionID();
 		
 		CommonProcess.GetMissionData( current_mission_index, out mission_data );
 		
 		targetPopCount = int.Parse( mission_data[8] );
 		
 		// 敵を倒した状態のデータを取得。
-		nowPopCount += UserDataManager.GetNowMissonKillCount();
+		nowPopCount += UserDataManager.GetNowMissionKillCount();
 		
 		// 敵を倒した状態のデータを取得。
 		
@@ -288,7 +288,7 @@ public class EnemyManager : MonoBehaviour {
 	public bool BossBattaleEndCheck()
 	{
 		// 現在対象の任務を探す。
-		int current_mission_index = UserDataManager.GetCurrentMissonID();
+		int current_mission_index = UserDataManager.GetCurrentMissionID();
 		// ミッションデータを抽出。
 		string [] mission_data = null;
 		CommonProcess.GetMissionData(current_mission_index, out mission_data );

@@ -383,7 +383,7 @@ public class EventManager : MonoBehaviour {
 		if (textLine[1] == "mission") {
 			//Mission情報を設定して返す
 			int missionID = int.Parse(textLine[3]);
-			UserDataManager.SetCurrentMissonID(missionID);
+			UserDataManager.SetCurrentMissionID(missionID);
 			return false;
 		}
 
@@ -574,7 +574,7 @@ public class EventManager : MonoBehaviour {
 		if (fadeManager == null) {
 			GameObject nowFade = GameObject.Find("FadeManager");
 			fadeManager = nowFade.GetComponent<FadeManager>();
-			touchManager = fadeManager.GetTouchMnager();
+			touchManager = fadeManager.GetTouchManager();
 			soundManager = fadeManager.GetSoundManager();
 		}
 

@@ -102,10 +102,10 @@ public class FadeManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Gets the touch mnager.
+	/// Gets the touch manager.
 	/// </summary>
-	/// <returns>The touch mnager.</returns>
-	public TouchManager GetTouchMnager()
+	/// <returns>The touch manager.</returns>
+	public TouchManager GetTouchManager()
 	{
 		return touchManager;
 	}
@@ -681,7 +681,7 @@ public class FadeManager : MonoBehaviour
 	/// </summary>
 	/// <returns>The TURE 指定エリアより大きく移動する</returns>
 	/// <param name="_camera">Camera.</param>
-	public bool CameraAspavtSetting(Camera _camera)
+	public bool CameraAspectSetting(Camera _camera)
 	{
 		bool flag = false;
 

@@ -139,7 +139,7 @@ public class GameMainManager : MonoBehaviour
     {
         mainCamera = GetComponent<Camera>();
 
-        CommonProcess.CheckCommmonObject();
+        CommonProcess.CheckCommonObject();
 
         if (dialogStay != null)
         {
@@ -184,12 +184,12 @@ public class GameMainManager : MonoBehaviour
         {
             case MAIN_STATE.INIT:
                 Init();
-                targetCount.Set(targetNum - UserDataManager.GetNowMissonKillCount());
+                targetCount.Set(targetNum - UserDataManager.GetNowMissionKillCount());
                 break;
             case MAIN_STATE.MAIN:
                 MainProcess();
                 enemyManager.PopWindowClose();
-                targetCount.Set(targetNum - UserDataManager.GetNowMissonKillCount());
+                targetCount.Set(targetNum - UserDataManager.GetNowMissionKillCount());
                 break;
             case MAIN_STATE.SHOW_STATUS:
                 ShowStatus();
@@ -270,7 +270,7 @@ public class GameMainManager : MonoBehaviour
         //シーン越えて保持する
         GameObject fm = GameObject.Find("FadeManager");
         fadeManager = fm.GetComponent<FadeManager>();
-        touchManager = fadeManager.GetTouchMnager();
+        touchManager = fadeManager.GetTouchManager();
         soundManager = fadeManager.GetSoundManager();
         fadeManager.SetGameMainManager(this);
 
@@ -304,7 +304,7 @@ public class GameMainManager : MonoBehaviour
         selectSEIndex = soundManager.AddSE(seleceSE);
 		staySeIndex = soundManager.AddSE(staySE);
 
-        isHideAd = fadeManager.CameraAspavtSetting(eventCamera);
+        isHideAd = fadeManager.CameraAspectSetting(eventCamera);
 
         SetMemoryPageScale();
 
@@ -572,22 +572,22 @@ public class GameMainManager : MonoBehaviour
 
     public void RestartPop()
     {
-        int missionIndex = UserDataManager.GetCurrentMissonID();
+        int missionIndex = UserDataManager.GetCurrentMissionID();
         string[] missionParams;
         CommonProcess.GetMissionData(missionIndex, out missionParams);
 
         int killtarget = int.Parse(missionParams[8]);
 
-        enemyManager.ResetKillCount(killtarget - UserDataManager.GetNowMissonKillCount());
+        enemyManager.ResetKillCount(killtarget - UserDataManager.GetNowMissionKillCount());
     }
 
     public void SetInterrupt()
     {
-        int missionIndex = UserDataManager.GetCurrentMissonID();
+        int missionIndex = UserDataManager.GetCurrentMissionID();
         string[] missionParams;
         CommonProcess.GetMissionData(missionIndex, out missionParams);
 
-        UserDataManager.SetNowMissonKillCount(0);
+        UserDataManager.SetNowMissionKillCount(0);
 
         WaitCombo();
 
@@ -794,7 +794,7 @@ public class GameMainManager : MonoBehaviour
 			bgManager.Load();
 			enemyManager.PopStart();
 
-            PlayCurrentMissonBGM();
+            PlayCurrentMissionBGM();
 
 			if (!_isMemory)
 			{
@@ -810,7 +810,7 @@ public class GameMainManager : MonoBehaviour
                 UserDataManager.ResetFieldEnemyData();
             }
             int missionIndex = int.Parse(chartParams[3]);
-            UserDataManager.SetCurrentMissonID(missionIndex);
+            UserDataManager.SetCurrentMissionID(missionIndex);
             string[] missionParams;
             CommonProcess.GetMissionData(missionIndex, out missionParams);
 
@@ -831,7 +831,7 @@ public class GameMainManager : MonoBehaviour
             }
             else
             {
-                PlayCurrentMissonBGM();
+                PlayCurrentMissionBGM();
                 enemyManager.PopStart();
 
                 SetMainState();
@@ -900,7 +900,7 @@ public class GameMainManager : MonoBehaviour
         }
         else
         {
-            PlayCurrentMissonBGM();
+            PlayCurrentMissionBGM();
 
 			if (!UserDataManager.GetTutorialFlag(TutorialType.MAIN_BATTLE))
 			{
@@ -920,10 +920,10 @@ public class GameMainManager : MonoBehaviour
         }
     }
 
-    private void PlayCurrentMissonBGM()
+    private void PlayCurrentMissionBGM()
     {
         string[] missionParams;
-        CommonProcess.GetMissionData(UserDataManager.GetCurrentMissonID(), out missionParams);
+        CommonProcess.GetMissionData(UserDataManager.GetCurrentMissionID(), out missionParams);
         string bgm = missionParams[7];
         bgmIndex = soundManager.AddBGM("Sound/BGM/" + bgm);
         soundManager.PlayBGM(0, bgmIndex);

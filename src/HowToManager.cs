@@ -53,7 +53,7 @@ public class HowToManager : MonoBehaviour
     // Use this for initialization
     void Awake()
     {
-        CommonProcess.CheckCommmonObject();
+        CommonProcess.CheckCommonObject();
     }
 
     // Use this for initialization
@@ -85,7 +85,7 @@ public class HowToManager : MonoBehaviour
 		//シーン越えて保持する
 		GameObject fm = GameObject.Find("FadeManager");
 		fadeManager = fm.GetComponent<FadeManager>();
-		touchManager = fadeManager.GetTouchMnager();
+		touchManager = fadeManager.GetTouchManager();
 		soundManager = fadeManager.GetSoundManager();
 
         scrollListCameraIndex = touchManager.AddCamera(scrollListCamera);

@@ -124,7 +124,7 @@ public class HpRecoveryTime : MonoBehaviour {
 
 		//現在回復の秒数を特定
 		//現在の回復量をアイテムレベルに合わせて増強した物を取得
-		int recoveyValue = CommonProcess.CheckRecoveryHpBouns(20);
+		int recoveyValue = CommonProcess.CheckRecoveryHpBonus(20);
 		
 		//HPの増強が完了するまでの時間を秒数で取得
 		hpDiff = (hpDiff - 1) / recoveyValue * CommonProcess.GetHpRecoveryTime();

@@ -65,7 +65,7 @@ public class MemoryManager : MonoBehaviour
 	
 	private void Awake()
 	{
-		CommonProcess.CheckCommmonObject();
+		CommonProcess.CheckCommonObject();
 		if (dialogTutorial != null)
 		{
 			dialogTutorial.SetActive(false);
@@ -117,7 +117,7 @@ public class MemoryManager : MonoBehaviour
 		GameObject obj;
 		obj = GameObject.Find("FadeManager");
 		fadeManager = obj.GetComponent<FadeManager>();
-		touchManager = fadeManager.GetTouchMnager();
+		touchManager = fadeManager.GetTouchManager();
 		soundManager = fadeManager.GetSoundManager();
 
 		obj = GameObject.Find("AdManager");
@@ -138,7 +138,7 @@ public class MemoryManager : MonoBehaviour
 		GetChildMemoryData(baseList.transform);
 		MemoriDataUnlockCheck();
 
-		isHideAd = fadeManager.CameraAspavtSetting(memoryCamera);
+		isHideAd = fadeManager.CameraAspectSetting(memoryCamera);
 
 		SetMemoryPageScale();
 		memoryCamera.enabled = false;
@@ -369,7 +369,7 @@ public class MemoryManager : MonoBehaviour
 			}
 			// メモリーシーン開始
 			StartMemoryPage(memory.GetEventData());
-			UserDataManager.AddViewCoundMemory();
+			UserDataManager.AddViewCountMemory();
 			state = MEMORY_STATE.MEMORY_IN_ANIMA;
 			break;
 		}

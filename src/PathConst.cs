@@ -11,7 +11,7 @@ public class PathConst
 {
 	//フォルダ
 	public const string PATH_PREFAB              = "Prefabs/" ;
-	public const string PATH_TEXTUTRE            = "Textures/" ;
+	public const string PATH_TEXTURE             = "Textures/" ;
 	public const string PATH_EVENT_FILE          = "EventFile/" ;
 	public const string PATH_EVENT_IMAGE_FILE    = "EventImage/" ;
 	public const string PATH_ENEMY_IMAGE_FILE    = "EnemyImage/" ;
@@ -23,7 +23,7 @@ public class PathConst
 	/// </summary>
 	public const string PATH_BGM                 = "Sound/BGM/" ;
 	public const string PATH_SE                  = "Sound/SE/" ;
-	public const string PAHT_ANIMATION           = "Animation/" ;
+	public const string PATH_ANIMATION           = "Animation/" ;
 	/// <summary>
 	/// Every data-table path near the end of this class is this prefix joined with a table name,
 	/// e.g. PATH_DATA plus "item_list" gives "DATA/item_list", so changing this value moves all the
@@ -46,17 +46,17 @@ public class PathConst
 	/// The full path is the event image folder plus the image name, written out by hand, so a
 	/// change to PATH_EVENT_IMAGE_FILE or to the name above does not carry over here.
 	/// </summary>
-	public const string EVENT_DOWNLOAD_FAILED_IMAGE_PARH       = "EventImage/ev_load_error" ;
+	public const string EVENT_DOWNLOAD_FAILED_IMAGE_PATH       = "EventImage/ev_load_error" ;
 
 	public const string PICTURE_BOOK_DOWNLOAD_FAILED_IMAGE_NAME = "pb_load_error" ;
 	/// <summary>
 	/// Unlike the event fallback, this path sits under the textures folder rather than
 	/// PATH_PICTURE_BOOK_IMAGE, so joining that folder with the name above would not reach it.
 	/// </summary>
-	public const string PICTURE_BOOK__DOWNLOAD_FAILED_IMAGE_PARH = "Textures/pb_load_error" ;
+	public const string PICTURE_BOOK_DOWNLOAD_FAILED_IMAGE_PATH = "Textures/pb_load_error" ;
 
 	//ポップ画像
-	public const string PAHT_POP_IMAGE_FILE = "Textures/test_pop" ;
+	public const string PATH_POP_IMAGE_FILE = "Textures/test_pop" ;
 
 	//UI画像
 	public const string UI_TEXTURE_00 = "Textures/ui_texture00" ;

@@ -200,7 +200,7 @@ public class PlayerManager : MonoBehaviour
 		GameObject obj = GameObject.Find( "FadeManager" );
 		FadeManager fade = obj.GetComponent<FadeManager>();
 		
-		touchManager = fade.GetTouchMnager();
+		touchManager = fade.GetTouchManager();
 		soundManager = fade.GetSoundManager();
 		
 		cameraIndex = touchManager.AddCamera( mainCamera );
@@ -776,7 +776,7 @@ public class PlayerManager : MonoBehaviour
 		if( _add > 0 )
 		{
 			nameFomat = "Num_%d_green";
-			_add = CommonProcess.CheckRecoveryHpBouns( _add );
+			_add = CommonProcess.CheckRecoveryHpBonus( _add );
 		}
 		else if( _add < 0 )
 		{
@@ -896,9 +896,9 @@ public class PlayerManager : MonoBehaviour
 		}
 
 		//ミッション成功に必要な討伐数を満たしていないか？
-		int currentKillCount = UserDataManager.GetNowMissonKillCount();
+		int currentKillCount = UserDataManager.GetNowMissionKillCount();
 		string[] currentMission;
-		CommonProcess.GetMissionData( UserDataManager.GetCurrentMissonID(),out currentMission );
+		CommonProcess.GetMissionData( UserDataManager.GetCurrentMissionID(),out currentMission );
 		// The mission's required kill count is read as text from the mission table and parsed.
 		int needKillCount = int.Parse( currentMission[(int)ENUM_MISSION_COLUMN.NEEDKILLCOUNT]);
 		if( needKillCount <= currentKillCount )

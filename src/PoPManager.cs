@@ -182,7 +182,7 @@ public class PoPManager : MonoBehaviour
         }
 
         // 敵データを作成します
-        enemy = EnemyData.CreateFromMissionID( UserDataManager.GetCurrentMissonID(), 
+        enemy = EnemyData.CreateFromMissionID( UserDataManager.GetCurrentMissionID(), 
                                                this , enemyParant.transform, Vector3.zero, 11 ,touchManager,cameraIndex);
 
         // もし、敵が作れなかったら、処理を止めます
@@ -204,8 +204,8 @@ public class PoPManager : MonoBehaviour
 
         //-------------------------------------------
         // ミッションを取得
-        string[]        missonData;
-        CommonProcess.GetMissionData( UserDataManager.GetCurrentMissonID(), out missonData );
+        string[]        missionData;
+        CommonProcess.GetMissionData( UserDataManager.GetCurrentMissionID(), out missionData );
 
         // 状態進化カウント
         if ( enemy.GetID() < 3000 )

@@ -94,7 +94,7 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
     public override void Awake()
     {
         base.Awake();
-        CommonProcess.CheckCommmonObject();
+        CommonProcess.CheckCommonObject();
 
         PurchaseManager.init();
         PurchaseManager.registerGameObjectForPurchase(gameObject);
@@ -187,7 +187,7 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
     {
         GameObject fadeManagerObj = GameObject.Find("FadeManager");
         fadeManager = fadeManagerObj.GetComponent<FadeManager>();
-        touchManager = fadeManager.GetTouchMnager();
+        touchManager = fadeManager.GetTouchManager();
         soundManager = fadeManager.GetSoundManager();
         shopCamera = gameObject.GetComponent<Camera>();
         shopCameraIndex = touchManager.AddCamera(shopCamera);

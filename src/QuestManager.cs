@@ -116,7 +116,7 @@ public class QuestManager : MonoBehaviour {
 
     // Use this for initialization
     void Awake() {
-        CommonProcess.CheckCommmonObject();
+        CommonProcess.CheckCommonObject();
 
         // Each dialog is hidden before the first frame so none appears until a state opens it.
         if (dialogQuest != null)
@@ -177,7 +177,7 @@ public class QuestManager : MonoBehaviour {
 
         GameObject obj = GameObject.Find("FadeManager");
         fadeManager = obj.GetComponent<FadeManager>();
-        touchManager = fadeManager.GetTouchMnager();
+        touchManager = fadeManager.GetTouchManager();
         soundManager = fadeManager.GetSoundManager();
 
         // Cameras are registered before LoadQuest because LoadQuestData registers each item's
@@ -444,7 +444,7 @@ public class QuestManager : MonoBehaviour {
     /// <summary>
     /// 下のか画像に合わせてクエスト画面のサイズを設定
     /// </summary>
-    void QuestCameraAspavtSetting()
+    void QuestCameraAspectSetting()
     {
 
         // Fits memoryCamera between the two ad areas in viewport units. With Screen.height 1920

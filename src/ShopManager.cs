@@ -120,7 +120,7 @@ public class ShopManager : MonoBehaviour {
 			dialogTutorial.SetActive(false);
 		}
 
-		CommonProcess.CheckCommmonObject();
+		CommonProcess.CheckCommonObject();
 	}
 	
 	// Use this for initialization
@@ -162,7 +162,7 @@ public class ShopManager : MonoBehaviour {
 	{
 		GameObject obj = GameObject.Find("FadeManager");
 		fadeManager = obj.GetComponent<FadeManager>();
-		touchManager = fadeManager.GetTouchMnager();
+		touchManager = fadeManager.GetTouchManager();
 		soundManager = fadeManager.GetSoundManager();
 
 		// The shop camera is the Camera on this same GameObject; its index keys the taps and

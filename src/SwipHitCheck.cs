@@ -33,7 +33,7 @@ public class SwipHitCheck : MonoBehaviour
 	{
 		GameObject fadeObj = GameObject.Find("FadeManager");
 		FadeManager fadeManager = fadeObj.GetComponent<FadeManager>();
-		touchManager = fadeManager.GetTouchMnager();
+		touchManager = fadeManager.GetTouchManager();
 
 		cameraIndex = touchManager.AddCamera(mainCamera);
 	}

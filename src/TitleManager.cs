@@ -74,7 +74,7 @@ public class TitleManager : MonoBehaviour
   {
     MainCamera = GetComponent<Camera>();
 
-    CommonProcess.CheckCommmonObject();
+    CommonProcess.CheckCommonObject();
 
 
 
@@ -109,7 +109,7 @@ public class TitleManager : MonoBehaviour
     GameObject get = GameObject.Find("FadeManager");
     fadeManager = get.GetComponent<FadeManager>();
     fadeManager.SetCurrentSceneName("Title");
-    touchManager = fadeManager.GetTouchMnager();
+    touchManager = fadeManager.GetTouchManager();
     soundManager = fadeManager.GetSoundManager();
     cameraIndex = touchManager.AddCamera(MainCamera);
 

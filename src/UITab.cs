@@ -29,7 +29,7 @@ public class UITab : MonoBehaviour
 	{
 		GameObject fadeObj = GameObject.Find("FadeManager");
 		FadeManager fadeManager = fadeObj.GetComponent<FadeManager>();
-		touchManager = fadeManager.GetTouchMnager();
+		touchManager = fadeManager.GetTouchManager();
 		SoundManager soundManager = fadeManager.GetSoundManager();
 
 		cameraIndex = touchManager.AddCamera(uiCamera);

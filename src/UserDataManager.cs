@@ -26,8 +26,8 @@ public class UserDataManager
 	private static int		chartNowPosition	= 0;		// 現在のチャート位置
 	private static int		chartNewPosition	= 0;		// 到達した最新のチャート位置
 	private static int		movePosition		= -1;		// 移動先(-1はなし)
-	private static int		currentMissonID		= 0;		// 現在のミッションID
-	private static int		nowMissonKillCount	= 0;		// 現在のミッションで倒した数
+	private static int		currentMissionID		= 0;		// 現在のミッションID
+	private static int		nowMissionKillCount	= 0;		// 現在のミッションで倒した数
 	private static int		storyVersion		= 0;		// 物語バージョン
 	private static bool		isMoveReview		= false;	// レビュー済み
 	private static int		viewCountMemory		= 0;		// 思い出のメモリーの閲覧数
@@ -71,8 +71,8 @@ public class UserDataManager
 		chartNowPosition	= PlayerPrefs.GetInt(SaveParamConst.CHART_NOW_POSITION, 0);
 		chartNewPosition	= PlayerPrefs.GetInt(SaveParamConst.CHART_NEW_POSITION, 0);
 		movePosition		= PlayerPrefs.GetInt(SaveParamConst.MOVE_POSITION, -1);
-		currentMissonID		= PlayerPrefs.GetInt(SaveParamConst.MISSION_CURRENT_POS, 0);
-		nowMissonKillCount	= PlayerPrefs.GetInt(SaveParamConst.NOW_MISSON_KILL_COUNT, 0);
+		currentMissionID		= PlayerPrefs.GetInt(SaveParamConst.MISSION_CURRENT_POS, 0);
+		nowMissionKillCount	= PlayerPrefs.GetInt(SaveParamConst.NOW_MISSION_KILL_COUNT, 0);
 		storyVersion		= PlayerPrefs.GetInt(SaveParamConst.NOW_STORY_VERSION, SaveParamConst.STORY_VERSION_1);
 		isMoveReview		= PlayerPrefs.GetInt(SaveParamConst.IS_MOVE_REVIEW, 0) == 1;
 		viewCountMemory		= PlayerPrefs.GetInt(SaveParamConst.VIEW_COUNT_MEMORY, 0);
@@ -371,34 +371,34 @@ public class UserDataManager
 	//--------------------------------------------------------------------
 	//!	@brief 現在のミッションID
 	//--------------------------------------------------------------------
-	public static int GetCurrentMissonID()
+	public static int GetCurrentMissionID()
 	{
-		return currentMissonID;
+		return currentMissionID;
 	}
 
-	public static void SetCurrentMissonID(int _id)
+	public static void SetCurrentMissionID(int _id)
 	{
-		currentMissonID = _id;
-		PlayerPrefs.SetInt(SaveParamConst.MISSION_CURRENT_POS, currentMissonID);
+		currentMissionID = _id;
+		PlayerPrefs.SetInt(SaveParamConst.MISSION_CURRENT_POS, currentMissionID);
 	}
 
 	//--------------------------------------------------------------------
 	//!	@brief 現在のミッションで倒した数
 	//--------------------------------------------------------------------
-	public static int GetNowMissonKillCount()
+	public static int GetNowMissionKillCount()
 	{
-		return nowMissonKillCount;
+		return nowMissionKillCount;
 	}
 
-	public static void SetNowMissonKillCount(int _count)
+	public static void SetNowMissionKillCount(int _count)
 	{
-		nowMissonKillCount = _count;
-		PlayerPrefs.SetInt(SaveParamConst.NOW_MISSON_KILL_COUNT, nowMissonKillCount);
+		nowMissionKillCount = _count;
+		PlayerPrefs.SetInt(SaveParamConst.NOW_MISSION_KILL_COUNT, nowMissionKillCount);
 	}
 
-	public static void AddNowMissonKillCount()
+	public static void AddNowMissionKillCount()
 	{
-		SetNowMissonKillCount(nowMissonKillCount + 1);
+		SetNowMissionKillCount(nowMissionKillCount + 1);
 	}
 
 	//--------------------------------------------------------------------
@@ -437,7 +437,7 @@ public class UserDataManager
 		return viewCountMemory;
 	}
 
-	public static void AddViewCoundMemory()
+	public static void AddViewCountMemory()
 	{
 		if(viewCountMemory >= SaveParamConst.VIEW_COUNT_MEMORY_MAX)
 		{
@@ -533,12 +533,12 @@ public class UserDataManager
 	//--------------------------------------------------------------------
 	public static bool GetCheat(int _index)
 	{
-		return PlayerPrefs.GetInt(SaveParamConst.CHEART_TYPE + _index, 0) == 1;
+		return PlayerPrefs.GetInt(SaveParamConst.CHEAT_TYPE + _index, 0) == 1;
 	}
 
 	public static void SetCheat(int _index, bool _flag)
 	{
-		PlayerPrefs.SetInt(SaveParamConst.CHEART_TYPE + _index, _flag ? 1 : 0);
+		PlayerPrefs.SetInt(SaveParamConst.CHEAT_TYPE + _index, _flag ? 1 : 0);
 	}
 
 	//--------------------------------------------------------------------
@@ -759,7 +759,7 @@ public class UserDataManager
 	}
 
 	//--------------------------------------------------------------------
-	//!	@brief アイテムストック(ITEM_TYPE_NUM種類、ITEM_STOK_MAXまで)
+	//!	@brief アイテムストック(ITEM_TYPE_NUM種類、ITEM_STOCK_MAXまで)
 	//--------------------------------------------------------------------
 	public static void LoadItemStock()
 	{
@@ -798,11 +798,11 @@ public class UserDataManager
 	//!	@brief アイテムストックに加算できるか
 	//!	@param		(int)	_itemIndex	アイテム番号
 	//!	@param		(int)	_add		加算数
-	//!	@return		bool	true : ITEM_STOK_MAX以内に収まる
+	//!	@return		bool	true : ITEM_STOCK_MAX以内に収まる
 	//--------------------------------------------------------------------
 	public static bool isAddItemStock(int _itemIndex, int _add)
 	{
-		return itemStockList[_itemIndex] + _add <= SaveParamConst.ITEM_STOK_MAX;
+		return itemStockList[_itemIndex] + _add <= SaveParamConst.ITEM_STOCK_MAX;
 	}
 
 	//--------------------------------------------------------------------

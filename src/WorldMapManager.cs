@@ -35,7 +35,7 @@ public class WorldMapManager : MonoBehaviour {
 	public WORLD_MAP_STATE GetState(){return state;}
 
 	void Awake () {
-		CommonProcess.CheckCommmonObject();
+		CommonProcess.CheckCommonObject();
 	}
 
 	// Update is called once per frame
@@ -54,7 +54,7 @@ public class WorldMapManager : MonoBehaviour {
 
 		GameObject fadeObj = GameObject.Find("FadeManager");
 		fadeManager = fadeObj.GetComponent<FadeManager>();
-		touchManager = fadeManager.GetTouchMnager();
+		touchManager = fadeManager.GetTouchManager();
 		soundManager = fadeManager.GetSoundManager();
 
 		uiCameraIndex = touchManager.AddCamera(uiCamera);

@@ -113,7 +113,7 @@ public class AdventureTests : GameTest
 		Assert.Equal(2, UserDataManager.GetChartNowPosition());
 		Run(1f);
 		Assert.Contains("ミッション！！", Texts());
-		Assert.Equal(1, UserDataManager.GetCurrentMissonID());
+		Assert.Equal(1, UserDataManager.GetCurrentMissionID());
 
 		// 序章: LV99、HP満タン、メニューは使えずアイテムボタンは出ない
 		Assert.Equal(99, UserDataManager.GetLV());
@@ -163,7 +163,7 @@ public class AdventureTests : GameTest
 		Assert.Equal(2, UserDataManager.GetLV());
 		Assert.Equal(17 + 3 - 18, UserDataManager.GetExp());
 		Assert.NotNull(FindObject("LevelUp"));
-		Assert.Equal(1, UserDataManager.GetNowMissonKillCount());
+		Assert.Equal(1, UserDataManager.GetNowMissionKillCount());
 		Assert.Equal(1, PlayerPrefs.GetInt(SaveParamConst.KILL_COUNT));
 		string[] quest;
 		Assert.True(UserDataManager.GetQuestItemSaveData(1, out quest));		// 青だまを追い払え
@@ -325,7 +325,7 @@ public class AdventureTests : GameTest
 	public void ReachingTheKillTargetClearsTheMissionAndTheChapterStarts()
 	{
 		NewSave(2);											// 序章 鬼ヶ原の決戦: 5体
-		UserDataManager.SetNowMissonKillCount(4);
+		UserDataManager.SetNowMissionKillCount(4);
 		SetField(3, 1006, 1);
 		Load("Adventure");
 		Run(0.5f);
@@ -357,7 +357,7 @@ public class AdventureTests : GameTest
 	{
 		NewSave(CHART_MISSION);
 		UserDataManager.SetLV(10);
-		UserDataManager.SetNowMissonKillCount(9);
+		UserDataManager.SetNowMissionKillCount(9);
 		SetField(3, 1001, 1);
 		Load("Adventure");
 		Run(0.5f);
@@ -365,8 +365,8 @@ public class AdventureTests : GameTest
 		SwipeOver(ENEMY);
 		Assert.True(RunUntil(() => UserDataManager.GetChartNowPosition() == CHART_MISSION + 1, 5f), "the mission clears");
 		Run(4f);
-		Assert.Equal(3, UserDataManager.GetCurrentMissonID());		// 狐火の森
-		Assert.Equal(0, UserDataManager.GetNowMissonKillCount());
+		Assert.Equal(3, UserDataManager.GetCurrentMissionID());		// 狐火の森
+		Assert.Equal(0, UserDataManager.GetNowMissionKillCount());
 		Assert.Equal(MAIN_STATE.INTERRUPT, Find<GameMainManager>().GetState());
 		Run(5f);
 		Assert.Contains("狐火の森", Texts());
@@ -428,7 +428,7 @@ public class AdventureTests : GameTest
 		NewSave(CHART_MISSION);
 		UserDataManager.SetTutorialFlag(SaveParamConst.TUTORIAL_CAMP, true);
 		UserDataManager.SetMoney(115);
-		UserDataManager.SetNowMissonKillCount(2);
+		UserDataManager.SetNowMissionKillCount(2);
 		SetField(0, 1001, 20, 2, 1002, 20, 5, 1003, 20);
 		Load("Adventure");
 		Assert.True(RunUntil(() => Find<GameMainManager>().GetState() == MAIN_STATE.MAIN, 10f), "the battle starts");

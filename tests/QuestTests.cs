@@ -127,13 +127,13 @@ public class QuestTests : GameTest
 	[Fact]
 	public void RewardLeavesItemsOverStockCapAndButtonWithoutClearedQuestIsHidden()
 	{
-		UserDataManager.SetItemStock(0, SaveParamConst.ITEM_STOK_MAX);
+		UserDataManager.SetItemStock(0, SaveParamConst.ITEM_STOCK_MAX);
 		Record(9001, true, false, 1);		// 薬草茶(0)×1 は入らない
 		Enter();
 
 		Tap("ButtonGetReward");
 		Run(0.5f);
-		Assert.Equal(SaveParamConst.ITEM_STOK_MAX, UserDataManager.GetItemStock(0));
+		Assert.Equal(SaveParamConst.ITEM_STOCK_MAX, UserDataManager.GetItemStock(0));
 		Assert.Equal("False", Saved(9001)[2]);
 		Tap("ButtonOK");
 		Run(0.5f);

@@ -41,12 +41,12 @@ public class WorldMapTests : GameTest
 		Tap("Place_" + CHART_TRIP);
 		Assert.True(RunUntil(() => Shown<GameMainManager>() && Find<GameMainManager>().GetState() == MAIN_STATE.MAIN, 20f), "the mission starts");
 		Assert.Equal(CHART_TRIP, UserDataManager.GetMovePosition());
-		Assert.Equal(2, UserDataManager.GetCurrentMissonID());
+		Assert.Equal(2, UserDataManager.GetCurrentMissionID());
 
 		// キャンプに寄ってあと1体の所まで進めたことにして、冒険の続きで倒す
 		Tap("ButtonCamp");
 		Assert.True(RunUntil(() => Shown<CampManager>(), 5f), "camp opens");
-		UserDataManager.SetNowMissonKillCount(9);
+		UserDataManager.SetNowMissionKillCount(9);
 		PlayerPrefs.SetString(SaveParamConst.ADVENTURE_ENEMY_LIST, "0,0,-1,0;1,0,-1,0;2,0,-1,0;3,0,1001,1;4,0,-1,0;5,0,-1,0;6,0,-1,0;7,0,-1,0");
 		Tap("ButtonAdventure");
 		Assert.True(RunUntil(() => Shown<GameMainManager>() && Find<GameMainManager>().GetState() == MAIN_STATE.MAIN, 10f), "the trip goes on");
