@@ -18,7 +18,7 @@ public class AfterImage : MonoBehaviour {
 	
 	}
 
-	public void SetSprire(Sprite _sprite){
+	public void SetSprite(Sprite _sprite){
 		spriteRenderer.sprite = _sprite;
 	}
 
@@ -33,7 +33,7 @@ public class AfterImage : MonoBehaviour {
 		afterImage.transform.position = _pos;
 		afterImage.transform.rotation = _rot;
 
-		afterImage.SetSprire (_sprite);
+		afterImage.SetSprite (_sprite);
 		return afterImage;
 	}
 }

@@ -27,12 +27,12 @@ public class AttackEffect : MonoBehaviour {
 		attackEffectAnimation.SetAnimatorSpeed (_speed);	
 	}
 
-	public static AttackEffect CopySet(GameObject _base, Transform _parant, Vector3 _pos, Quaternion _rot){
+	public static AttackEffect CopySet(GameObject _base, Transform _parent, Vector3 _pos, Quaternion _rot){
 		GameObject aeBase = Instantiate(_base) as GameObject;
 		AttackEffect ae = aeBase.GetComponent<AttackEffect>() as AttackEffect;
 
 		ae.SetActive (true);
-		ae.transform.parent = _parant;
+		ae.transform.parent = _parent;
 		ae.transform.localPosition = _pos;
 		ae.transform.localRotation = _rot;
 

@@ -13,7 +13,7 @@ public class AttackPoint : MonoBehaviour {
 	
 	}
 
-	public void SetParantDel(bool _flag){
+	public void SetParentDel(bool _flag){
 		isParantDel = _flag;
 	}
 

@@ -43,26 +43,26 @@ public class BGObject00 : BGObject {
 
 	void GetChild(){
 		Transform child = null;
-		Transform parant = null;
+		Transform parent = null;
 
-		parant = transform.Find ("BG_Ground");
-		child = parant.Find ("bg_00");
+		parent = transform.Find ("BG_Ground");
+		child = parent.Find ("bg_00");
 		bgGround00 = child.GetComponent<SpriteRenderer> ();
-		child = parant.Find ("bg_01");
+		child = parent.Find ("bg_01");
 		bgGround01 = child.GetComponent<SpriteRenderer> ();
 
-		parant = transform.Find ("BG_Horizon");
-		child = parant.Find ("horizon_00");
+		parent = transform.Find ("BG_Horizon");
+		child = parent.Find ("horizon_00");
 		bgHorizon00 = child.GetComponent<SpriteRenderer> ();
-		child = parant.Find ("horizon_01");
+		child = parent.Find ("horizon_01");
 		bgHorizon01 = child.GetComponent<SpriteRenderer> ();
 
-		parant = transform.Find ("BG_Sky");
-		child = parant.Find ("sky_00");
+		parent = transform.Find ("BG_Sky");
+		child = parent.Find ("sky_00");
 		bgSky00 = child.GetComponent<SpriteRenderer> ();
-		child = parant.Find ("sky_01");
+		child = parent.Find ("sky_01");
 		bgSky01 = child.GetComponent<SpriteRenderer> ();
-		child = parant.Find ("sky_02");
+		child = parent.Find ("sky_02");
 		bgSky02 = child.GetComponent<SpriteRenderer> ();
 
 	}

@@ -46,7 +46,7 @@ public class CampItemSlotView : MonoBehaviour
 	}
 
 
-	public void UpdataSlot(params ItemSlotParam[] _param)
+	public void UpdateSlot(params ItemSlotParam[] _param)
 	{
 		Sprite[] itemSprite = Resources.LoadAll<Sprite>("Textures/ui_texture_b00");
 		

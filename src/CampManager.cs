@@ -90,7 +90,7 @@ public class CampManager : MonoBehaviour {
 
 			case CAMP_STATE.MAIN:
 				UserDataManager.ItemSlotCheck();
-				campItemSlotView.UpdataSlot(UserDataManager.itemSlotList);
+				campItemSlotView.UpdateSlot(UserDataManager.itemSlotList);
 				MainProcess();
 				break;
 			case CAMP_STATE.STAY:
@@ -130,7 +130,7 @@ public class CampManager : MonoBehaviour {
 		HintWIndowViewCheck();
 		
 		UserDataManager.LoadItemSlot();
-		campItemSlotView.UpdataSlot(UserDataManager.itemSlotList);
+		campItemSlotView.UpdateSlot(UserDataManager.itemSlotList);
 
 		statusWindow.StatusUpdate();
 
@@ -259,7 +259,7 @@ public class CampManager : MonoBehaviour {
 
 		if(dialogItemList.GetState() == LIST_DIALOG_STATE.CLOSE_WAIT){
 			UserDataManager.LoadItemSlot();
-			campItemSlotView.UpdataSlot(UserDataManager.itemSlotList);
+			campItemSlotView.UpdateSlot(UserDataManager.itemSlotList);
 			dialogItemList.EndListDialog();
 			return;
 		}

@@ -18,14 +18,14 @@ public class DataListLine : MonoBehaviour {
 		}
 
 		GameObject work;
-		int virticalLineNum = _itemNum / 25;
+		int verticalLineNum = _itemNum / 25;
 		if(_itemNum % 25 != 0){
-			virticalLineNum++;
+			verticalLineNum++;
 		}
 
 		int horizonLineNum = _itemNum / 5 + 1;
 
-		for(int i = 0; i < virticalLineNum; i++){
+		for(int i = 0; i < verticalLineNum; i++){
 			//縦線を用意する
 			work = GameObject.Instantiate (Resources.Load ("Prefabs/VirticalLine")) as GameObject;
 			work.name = "VirticalLine";

@@ -339,7 +339,7 @@ public class DataManager : MonoBehaviour
 		}
 
 
-		// The page camera stays off until StartDatePage enables it.
+		// The page camera stays off until StartDataPage enables it.
 		dataCamera.enabled = false;
 
 		mainBgmIndex = soundManager.AddBGM( mainBgm );
@@ -496,7 +496,7 @@ public class DataManager : MonoBehaviour
 			// The view count feeds the review prompt in OutAnimaEnd.
 			UserDataManager.AddViewCountData();
 
-			StartDatePage( di );
+			StartDataPage( di );
 			// IN_ANIMA has no handler, so the screen waits for InAnimaEnd.
 			state = DATA_STATE.IN_ANIMA;
 			return;
@@ -508,7 +508,7 @@ public class DataManager : MonoBehaviour
 	/// then sizes the white fade to the camera view. Scales are rounded down to two decimals plus
 	/// 0.01, so a 5.63-wide view over a 1-unit sprite gets 5.64.
 	/// </summary>
-	void StartDatePage( DataIcon _di )
+	void StartDataPage( DataIcon _di )
 	{
 		// タッチ処理をデータ画像用に変更
 		touchManager.UseCameraIndexOnly( dataCameraIndex );
@@ -676,9 +676,9 @@ public class DataManager : MonoBehaviour
 		}
 
 		Vector3 worldImageSize = mSprite.bounds.size;
-		Vector3 parantScl = dataPage.GetPagePatant().transform.localScale;
+		Vector3 parentScl = dataPage.GetPageParent().transform.localScale;
 		Vector3 imageScl = mSR.transform.localScale;
-		worldImageSize = new Vector3(worldImageSize.x * parantScl.x * imageScl.x, worldImageSize.y * parantScl.y * imageScl.y, 1);		
+		worldImageSize = new Vector3(worldImageSize.x * parentScl.x * imageScl.x, worldImageSize.y * parentScl.y * imageScl.y, 1);		
 
         Vector3 edgeTopLeft = new Vector3( imagepos.x - worldImageSize.x / 2f, imagepos.y + worldImageSize.y / 2f, 0f );
         Vector3 edgeBottomRight = new Vector3( imagepos.x + worldImageSize.x / 2f, imagepos.y - worldImageSize.y / 2f, 0f );

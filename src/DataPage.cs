@@ -15,7 +15,7 @@ public class DataPage : MonoBehaviour {
 	string messageText=string.Empty;
 	string rareText=string.Empty;
 
-	public GameObject GetPagePatant(){
+	public GameObject GetPageParent(){
 		return pageParant;
 	}
 	public UnityEngine.SpriteRenderer GetImage(){

@@ -128,13 +128,13 @@ public class DialogItemList : MonoBehaviour {
 			return;
 		}
 
-		EquiItem(input);
+		EquipItem(input);
 
 	}
 
 
 	/* (19) */
-	private void EquiItem(InputData _input) {
+	private void EquipItem(InputData _input) {
 
 		int count = itemList.Count;
 

@@ -515,7 +515,7 @@ public class EnemyData : MonoBehaviour {
 	(
 		int _enemyID,
 		PoPManager _manager,
-		Transform _parant,
+		Transform _parent,
 		Vector3 _localPos,
 		int _layer,
 		TouchManager _touch,
@@ -538,7 +538,7 @@ public class EnemyData : MonoBehaviour {
 		data.popManager = _manager;
 
 		//親と位置を指定して、データを取得
-		data.transform.parent = _parant;
+		data.transform.parent = _parent;
 
 
 		//指定位置に表示
@@ -578,7 +578,7 @@ public class EnemyData : MonoBehaviour {
 	(
 		int _missionID,
 		PoPManager _manager,
-		Transform _parant,
+		Transform _parent,
 		Vector3 _localPos,
 		int _layer,
 		TouchManager _touch,
@@ -595,7 +595,7 @@ public class EnemyData : MonoBehaviour {
 			return null;
 		}
 
-		return CreateFromEnemyID(enemyID, _manager, _parant, _localPos, _layer, _touch, _cameraIndex);
+		return CreateFromEnemyID(enemyID, _manager, _parent, _localPos, _layer, _touch, _cameraIndex);
 	}
 
 

@@ -78,7 +78,7 @@ public class EnemyManager : MonoBehaviour {
 			
 			
 			pop.gameObject.SetActive(true);
-			if( pop.SetStateus() ) {
+			if( pop.SetStatus() ) {
 				pop.animation[ "enemy_popwindow" ].speed = 1;
 				pop.animation[ "enemy_popwindow" ].time = 0;
 				pop.animation.Play("enemy_popwindow");
@@ -245,7 +245,7 @@ public class EnemyManager : MonoBehaviour {
 		return false;
 	}
 	
-	public void RestarPop()
+	public void RestartPop()
 	{
 		foreach( PoPManager pop in popList )
 		{
@@ -285,7 +285,7 @@ public class EnemyManager : MonoBehaviour {
 	// チェインイベントならば、FALSEを返します。
 	// ボスが倒れた状態ならば、TRUEを返します。
 	// ボスが一体も配置されて無い状態ならば、TRUEを返します。
-	public bool BossBattaleEndCheck()
+	public bool BossBattleEndCheck()
 	{
 		// 現在対象の任務を探す。
 		int current_mission_index = UserDataManager.GetCurrentMissionID();
@@ -306,7 +306,7 @@ public class EnemyManager : MonoBehaviour {
 			if( CommonProcess.IsBoss( ed.GetID() ) ) return false;
 		}
 		
-		Debug.Log("BossBattaleEndCheck()");
+		Debug.Log("BossBattleEndCheck()");
 		
 		return true;
 	}

@@ -513,7 +513,7 @@ public class EventManager : MonoBehaviour {
 			return;
 		}
 		Vector3 spriteSize = sprite.bounds.size;
-		Vector3 pageScale = pageObject.GetPageObect().transform.localScale;
+		Vector3 pageScale = pageObject.GetPageObject().transform.localScale;
 		Vector3 objectScale = imageObject.transform.localScale;
 
 		spriteSize = new Vector3(spriteSize.x * pageScale.x * objectScale.x,
@@ -560,7 +560,7 @@ public class EventManager : MonoBehaviour {
 		pageObject.Reset();
 
 		//アセットインポートをしないように調整
-		pageObject.SetLocalResorceLoad(isLocalResorceLoad);
+		pageObject.SetLocalResourceLoad(isLocalResorceLoad);
 
 		nowEventFileName = _eventFileName;
 
@@ -920,7 +920,7 @@ public class EventManager : MonoBehaviour {
 			pageObject.AddMessage(_command.messageText);
 			break;
 		case "FF":
-			pageObject.RemoveMassage();
+			pageObject.RemoveMessage();
 			result = true;
 			break;
 		default:
@@ -933,13 +933,13 @@ public class EventManager : MonoBehaviour {
 	//画像制御タグ
 	private void ReadCommandGraphics(CommandData _command)
 	{
-		int loofIdex;
+		int loopIndex;
 		switch (_command.controlOption) {
 		case "FF":
 			//画像削除
 			{
 				pageObject.RemoveImage();
-				pageObject.AllRemoceIconImage();
+				pageObject.AllRemoveIconImage();
 				Resources.UnloadUnusedAssets();
 			}
 			break;
@@ -949,9 +949,9 @@ public class EventManager : MonoBehaviour {
 				if (_command.backImageCode == "<t>") {
 					pageObject.RemoveImage();
 				}
-				for (loofIdex = 0; loofIdex < 9; loofIdex++) {
-					if (_command.popCode[loofIdex] == "<t>") {
-						pageObject.RemoveIconImage(loofIdex);
+				for (loopIndex = 0; loopIndex < 9; loopIndex++) {
+					if (_command.popCode[loopIndex] == "<t>") {
+						pageObject.RemoveIconImage(loopIndex);
 					}
 				}
 				Resources.UnloadUnusedAssets();
@@ -961,8 +961,8 @@ public class EventManager : MonoBehaviour {
 			//誰かと会話 画像設定
 			{
 				pageObject.SetImage(_command.backImageCode, false);
-				for (loofIdex = 0; loofIdex < 9; loofIdex++) {
-					pageObject.SetIconImage(loofIdex, _command.popCode[loofIdex]);
+				for (loopIndex = 0; loopIndex < 9; loopIndex++) {
+					pageObject.SetIconImage(loopIndex, _command.popCode[loopIndex]);
 				}
 				Resources.UnloadUnusedAssets();
 			}
@@ -974,9 +974,9 @@ public class EventManager : MonoBehaviour {
 					pageObject.SetWhiteOut();
 					isAnimaWait = true;
 				}
-				for (loofIdex = 0; loofIdex < 9; loofIdex++) {
-					if (_command.popCode[loofIdex] == "<t>") {
-						pageObject.SetIconWhieteOut(loofIdex);
+				for (loopIndex = 0; loopIndex < 9; loopIndex++) {
+					if (_command.popCode[loopIndex] == "<t>") {
+						pageObject.SetIconWhiteOut(loopIndex);
 						isAnimaWait = true;
 					}
 				}
@@ -989,9 +989,9 @@ public class EventManager : MonoBehaviour {
 					pageObject.SetBlackOut();
 					isAnimaWait = true;
 				}
-				for (loofIdex = 0; loofIdex < 9; loofIdex++) {
-					if (_command.popCode[loofIdex] == "<t>") {
-						pageObject.SetIconBlackOut(loofIdex);
+				for (loopIndex = 0; loopIndex < 9; loopIndex++) {
+					if (_command.popCode[loopIndex] == "<t>") {
+						pageObject.SetIconBlackOut(loopIndex);
 						isAnimaWait = true;
 					}
 				}
@@ -1003,8 +1003,8 @@ public class EventManager : MonoBehaviour {
 				if (pageObject.SetCrossFade(_command.backImageCode) == true) {
 					isAnimaWait = true;
 				}
-				for (loofIdex = 0; loofIdex < 9; loofIdex++) {
-					if (pageObject.SetIconCrossFade(loofIdex,_command.popCode[loofIdex])) {
+				for (loopIndex = 0; loopIndex < 9; loopIndex++) {
+					if (pageObject.SetIconCrossFade(loopIndex,_command.popCode[loopIndex])) {
 						isAnimaWait = true;
 					}
 				}
@@ -1017,9 +1017,9 @@ public class EventManager : MonoBehaviour {
 					pageObject.SetLengthShake();
 					isAnimaWait = true;
 				}
-				for (loofIdex = 0; loofIdex < 9; loofIdex++) {
-					if (_command.popCode[loofIdex] == "<t>") {
-						pageObject.SetIconLengthShake(loofIdex);
+				for (loopIndex = 0; loopIndex < 9; loopIndex++) {
+					if (_command.popCode[loopIndex] == "<t>") {
+						pageObject.SetIconLengthShake(loopIndex);
 						isAnimaWait = true;
 					}
 				}
@@ -1032,9 +1032,9 @@ public class EventManager : MonoBehaviour {
 					pageObject.SetSideShake();
 					isAnimaWait = true;
 				}
-				for (loofIdex = 0; loofIdex < 9; loofIdex++) {
-					if (_command.popCode[loofIdex] == "<t>") {
-						pageObject.SetIconSideShake(loofIdex);
+				for (loopIndex = 0; loopIndex < 9; loopIndex++) {
+					if (_command.popCode[loopIndex] == "<t>") {
+						pageObject.SetIconSideShake(loopIndex);
 						isAnimaWait = true;
 					}
 				}
@@ -1047,9 +1047,9 @@ public class EventManager : MonoBehaviour {
 					pageObject.SetShake();
 					isAnimaWait = true;
 				}
-				for (loofIdex = 0; loofIdex < 9; loofIdex++) {
-					if (_command.popCode[loofIdex] == "<t>") {
-						pageObject.SetIconShake(loofIdex);
+				for (loopIndex = 0; loopIndex < 9; loopIndex++) {
+					if (_command.popCode[loopIndex] == "<t>") {
+						pageObject.SetIconShake(loopIndex);
 						isAnimaWait = true;
 					}
 				}
@@ -1062,9 +1062,9 @@ public class EventManager : MonoBehaviour {
 					pageObject.SetFlash();
 					isAnimaWait = true;
 				}
-				for (loofIdex = 0; loofIdex < 9; loofIdex++) {
-					if (_command.popCode[loofIdex] == "<t>") {
-						pageObject.SetIconFlahs(loofIdex);
+				for (loopIndex = 0; loopIndex < 9; loopIndex++) {
+					if (_command.popCode[loopIndex] == "<t>") {
+						pageObject.SetIconFlash(loopIndex);
 						isAnimaWait = true;
 					}
 				}

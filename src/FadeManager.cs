@@ -25,7 +25,7 @@ public class FadeManager : MonoBehaviour
 	/// <summary>
 	/// 削除予定オブジェクトをまとめておく親オブジェクト
 	/// </summary>
-	private Transform removeParant;
+	private Transform removeParent;
 
 	/// <summary>
 	/// タッチ管理クラス
@@ -195,13 +195,13 @@ public class FadeManager : MonoBehaviour
 		soundManager = child.GetComponent<SoundManager>();
 
 		// 削除予定オブジェクトをまとめておく親オブジェクトを作成
-		removeParant = transform.Find("removeParant");
-		if (removeParant == null)
+		removeParent = transform.Find("removeParant");
+		if (removeParent == null)
 		{
 			GameObject obj = new GameObject("removeParant");
-			removeParant = obj.transform;
-			removeParant.transform.parent = transform;
-			removeParant.transform.localPosition = Vector3.zero;
+			removeParent = obj.transform;
+			removeParent.transform.parent = transform;
+			removeParent.transform.localPosition = Vector3.zero;
 		}
 
 		// 音源をリストに追加
@@ -381,7 +381,7 @@ public class FadeManager : MonoBehaviour
 		DeleteObject();
 
 		// オブジェクトの残りが無くなったら
-		if (!IsObejct())
+		if (!IsObject())
 		{
 			// メモリ解放
 			Resources.UnloadUnusedAssets ();
@@ -404,7 +404,7 @@ public class FadeManager : MonoBehaviour
 	/// <summary>
 	/// オブジェクトの取得
 	/// </summary>
-	public void GetObejct()
+	public void GetObject()
 	{
 		// シーンにあるオブジェクトを取得して配列にくわえる
 		foreach(Object obj in GameObject.FindObjectsOfType(typeof(GameObject)))
@@ -416,14 +416,14 @@ public class FadeManager : MonoBehaviour
 				continue;
 
 			// ゲーム開始時に存在したオブジェクトとその子のオブジェクトは除外する
-			if (!IsGetObejct(currentObj))
+			if (!IsGetObject(currentObj))
 				continue;
 
 			// リストに追加
 			objectList.Add(currentObj);
 
 			// 親オブジェクトを削除予定オブジェクトをまとめておく親オブジェクトに設定
-			currentObj.transform.parent = removeParant;
+			currentObj.transform.parent = removeParent;
 			currentObj.SetActive(false);
 		}
 	}
@@ -432,7 +432,7 @@ public class FadeManager : MonoBehaviour
 	/// オブジェクトの取得対象か
 	/// </summary>
 	/// <returns></returns>
-	private bool IsGetObejct(GameObject _object)
+	private bool IsGetObject(GameObject _object)
 	{
 		while(true)
 		{
@@ -454,8 +454,8 @@ public class FadeManager : MonoBehaviour
 	/// <summary>
 	/// オブジェクトがあるか
 	/// </summary>
-	/// <returns><c>true</c>, if obejct was ised, <c>false</c> otherwise.</returns>
-	public bool IsObejct()
+	/// <returns><c>true</c>, if object was ised, <c>false</c> otherwise.</returns>
+	public bool IsObject()
 	{
 		return (objectList.Count > 0);
 	}
@@ -544,10 +544,10 @@ public class FadeManager : MonoBehaviour
 		soundManager.StopBGM();
 
 		// オブジェクトを取得
-		GetObejct();
+		GetObject();
 
 		// 残っているオブジェクトを全て削除
-		while(IsObejct())
+		while(IsObject())
 		{
 			DeleteObject();
 		}
@@ -585,7 +585,7 @@ public class FadeManager : MonoBehaviour
 			objectList.Add(currentObj);
 
 			// 親オブジェクトを削除予定オブジェクトをまとめておく親オブジェクトに設定
-			currentObj.transform.parent = removeParant;
+			currentObj.transform.parent = removeParent;
 			currentObj.SetActive(false);
 		}
 
@@ -686,7 +686,7 @@ public class FadeManager : MonoBehaviour
 		bool flag = false;
 
 		// 現在の画面サイズを取得
-		float screnH = Screen.height;
+		float screenH = Screen.height;
 
 		// 画面サイズからアスペクト計算用変数算出
 		float rect_y;
@@ -695,10 +695,10 @@ public class FadeManager : MonoBehaviour
 		float asspect;
 
 		// y軸位置
-		rect_y = bottomAdBack.GetAdBackScreenRect().height / screnH;
+		rect_y = bottomAdBack.GetAdBackScreenRect().height / screenH;
 
 		// 広告エリアを抜いた場所の高さ
-		rect_h = screnH - bottomAdBack.GetAdBackScreenRect().height;
+		rect_h = screenH - bottomAdBack.GetAdBackScreenRect().height;
 
 		// 基本アスペクト比の基にする高さ
 		aspectdef = 480 - bottomAdBack.GetAdBackScreenRect().height;
@@ -730,7 +730,7 @@ public class FadeManager : MonoBehaviour
 		}
 
 		// 高さ比率を算出
-		rect_h /= screnH;
+		rect_h /= screenH;
 
 		// カメラの表示領域を設定
 		_camera.rect = new Rect(0, rect_y, 1f, rect_h);

@@ -610,7 +610,7 @@ public class GameMainManager : MonoBehaviour
         isNextEvent = false;
     }
 
-    public void SetMissionClaerInterrupt()
+    public void SetMissionClearInterrupt()
     {
         soundManager.StopBGM();
 
@@ -641,12 +641,12 @@ public class GameMainManager : MonoBehaviour
     public void RestartCombo()
     {
         playerManager.RestartComboCheck();
-        enemyManager.RestarPop();
+        enemyManager.RestartPop();
     }
 
-    public void RecoveryPlayerHp(int _damge, float _zPos)
+    public void RecoveryPlayerHp(int _add, float _zPos)
     {
-        playerManager.AddPlayerHp(_damge, _zPos);
+        playerManager.AddPlayerHp(_add, _zPos);
     }
 
     void Memory()
@@ -739,12 +739,12 @@ public class GameMainManager : MonoBehaviour
     }
 
 
-    //　GotoMemory(TextAsset _scripteFile, bool _isLoacl)
-    // _scripteFile	再生するスクリプトファイル
-    // _isLoacl		ローカルから読み込むかどうか
-    public void GotoMemory(TextAsset _scripteFile, bool _isLoacl)
+    //　GotoMemory(TextAsset _scriptFile, bool _isLocal)
+    // _scriptFile	再生するスクリプトファイル
+    // _isLocal		ローカルから読み込むかどうか
+    public void GotoMemory(TextAsset _scriptFile, bool _isLocal)
     {
-        if (_scripteFile == null)
+        if (_scriptFile == null)
         {
             Debug.LogError("Missing Scripte File");
             return;
@@ -755,11 +755,11 @@ public class GameMainManager : MonoBehaviour
             return;
         }
         //ローカルから読む場合
-        if (_isLoacl)
+        if (_isLocal)
         {
             eventManager.SetResourceLocalLoad();
         }
-        StartMemoryPage(_scripteFile.name,false);
+        StartMemoryPage(_scriptFile.name,false);
     }
 
     //イベントを最初から再生するか、中断時の変わりにチャート移動か、中断時に前回起動中のイベントを再生するか

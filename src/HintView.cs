@@ -20,7 +20,7 @@ public class HintView : MonoBehaviour {
 		Sprite[] sprites = Resources.LoadAll<Sprite>("Textures/ui_texture_b00");
 
 		//該当スプライトを特定
-		Sprite speicfiedTexture =
+		Sprite specifiedTexture =
 			Array.Find<Sprite>
 		(
 			sprites,
@@ -28,14 +28,14 @@ public class HintView : MonoBehaviour {
 		);
 
 		//nullだったら
-		if(speicfiedTexture == null)
+		if(specifiedTexture == null)
 		{
 			return;
 		}
 
 
 		//セット
-		renderer.sprite = speicfiedTexture;
+		renderer.sprite = specifiedTexture;
 		
 		
 		

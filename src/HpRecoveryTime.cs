@@ -8,7 +8,7 @@ public class HpRecoveryTime : MonoBehaviour {
 	private const int INDEX_SECOND = 2;
 
 	//数字オブジェクトの親オブジェクト
-	private GameObject timeParantObej;
+	private GameObject timeParentObject;
 
 	//時間のリスト
 	private SpriteNumber[] timeList;
@@ -39,7 +39,7 @@ public class HpRecoveryTime : MonoBehaviour {
 		if(!isView)
 		{
 			//時間を非表示
-			timeParantObej.SetActive(false);
+			timeParentObject.SetActive(false);
 		}
 	}
 
@@ -50,17 +50,17 @@ public class HpRecoveryTime : MonoBehaviour {
 	/// </summary>
 	void Awake()
 	{
-		timeParantObej = transform.Find("text_recavery").gameObject;
+		timeParentObject = transform.Find("text_recavery").gameObject;
 
 		//時間の数字リストを取得
 		timeList = new SpriteNumber[3];
-		Transform findObj = timeParantObej.transform.Find("Hour");
+		Transform findObj = timeParentObject.transform.Find("Hour");
 		timeList[0] = findObj.GetComponent<SpriteNumber>();
 
-		findObj = timeParantObej.transform.Find("Minute");
+		findObj = timeParentObject.transform.Find("Minute");
 		timeList[1] = findObj.GetComponent<SpriteNumber>();
 
-		findObj = timeParantObej.transform.Find("Second");
+		findObj = timeParentObject.transform.Find("Second");
 		timeList[2] = findObj.GetComponent<SpriteNumber>();
 	}
 
@@ -111,23 +111,23 @@ public class HpRecoveryTime : MonoBehaviour {
 		//HPの差分が0なら表示を消して処理を行わない
 		if(hpDiff == 0)
 		{
-			timeParantObej.SetActive(false);
+			timeParentObject.SetActive(false);
 			return;
 		}
 		//0でなければ表示
 		else
 		{
-			timeParantObej.SetActive(true);
+			timeParentObject.SetActive(true);
 		}
 
 
 
 		//現在回復の秒数を特定
 		//現在の回復量をアイテムレベルに合わせて増強した物を取得
-		int recoveyValue = CommonProcess.CheckRecoveryHpBonus(20);
+		int recoveryValue = CommonProcess.CheckRecoveryHpBonus(20);
 		
 		//HPの増強が完了するまでの時間を秒数で取得
-		hpDiff = (hpDiff - 1) / recoveyValue * CommonProcess.GetHpRecoveryTime();
+		hpDiff = (hpDiff - 1) / recoveryValue * CommonProcess.GetHpRecoveryTime();
 
 
 

@@ -136,7 +136,7 @@ public class MemoryManager : MonoBehaviour
 		SetScrollItem(true);
 
 		GetChildMemoryData(baseList.transform);
-		MemoriDataUnlockCheck();
+		MemoryDataUnlockCheck();
 
 		isHideAd = fadeManager.CameraAspectSetting(memoryCamera);
 
@@ -204,7 +204,7 @@ public class MemoryManager : MonoBehaviour
 		}
 	}
 
-	private void MemoriDataUnlockCheck()
+	private void MemoryDataUnlockCheck()
 	{
 		int chart = UserDataManager.GetChartNewPosition();
 		// 上位グループ解放チェック
@@ -267,7 +267,7 @@ public class MemoryManager : MonoBehaviour
 		Rect rect = fadeManager.GetBottomAdBack().GetAdBackScreenRect();
 
 		// 下操作バー取得
-		float controllBarHeight = commonUIManager.GetBottomUIHeight();
+		float controlBarHeight = commonUIManager.GetBottomUIHeight();
 		if (_isNew)
 		{
 			// インスタンス化
@@ -276,7 +276,7 @@ public class MemoryManager : MonoBehaviour
 			// クラス設定
 			scrollItemList.SetCamera(scrollListCamera);
 			// スクロールカメラのビューポート設定
-			SetScrollCameraViewPortSize(rect.height + controllBarHeight);
+			SetScrollCameraViewPortSize(rect.height + controlBarHeight);
 		}
 
 		float waku = scrollListCamera.pixelHeight / 2;
@@ -286,7 +286,7 @@ public class MemoryManager : MonoBehaviour
 
 		stand = topStandPt.y - 0.5f;
 		barMinY = stand;
-		float bottomStandY = rect.height + controllBarHeight;
+		float bottomStandY = rect.height + controlBarHeight;
 		Vector3 bottomStandPt = scrollListCamera.ScreenToWorldPoint(new Vector3(0, bottomStandY, 0));
 		int openNum = GetOpenNum();
 		min = openNum * 0.5f - stand - 0.5f;
@@ -509,9 +509,9 @@ public class MemoryManager : MonoBehaviour
 		state = MEMORY_STATE.SELECT;
 	}
 
-	public void GotoMemory(TextAsset _scripteFile, bool _islocal)
+	public void GotoMemory(TextAsset _scriptFile, bool _islocal)
 	{
-		if (_scripteFile == null)
+		if (_scriptFile == null)
 		{
 			Debug.LogError("Missing Scripte File");
 			return;
@@ -524,7 +524,7 @@ public class MemoryManager : MonoBehaviour
 		{
 			eventManager.SetResourceLocalLoad();
 		}
-		StartMemoryPage(_scripteFile);
+		StartMemoryPage(_scriptFile);
 		state = MEMORY_STATE.MEMORY_IN_ANIMA;
 	}
 

@@ -34,7 +34,7 @@ public class MemoryPage : MonoBehaviour
 	private bool isDownloadedErrorImage = false;
 
 	private bool isLocalResorceLoad = false;
-	public GameObject GetPageObect()
+	public GameObject GetPageObject()
 	{
 		return pageObject;
 	}
@@ -73,7 +73,7 @@ public class MemoryPage : MonoBehaviour
 		return this.isDownloadedErrorImage;
 	}
 
-	public void SetLocalResorceLoad(bool _flag)
+	public void SetLocalResourceLoad(bool _flag)
 	{
 		this.isLocalResorceLoad = _flag;
 		return;
@@ -179,7 +179,7 @@ public class MemoryPage : MonoBehaviour
 		}
 	}
 
-	public void RemoveMassage()
+	public void RemoveMessage()
 	{
 		messageText.text = string.Empty;
 	}
@@ -536,7 +536,7 @@ public class MemoryPage : MonoBehaviour
 	/**
 	 * 全てのアイコンを消す
 	 */
-	public void AllRemoceIconImage()
+	public void AllRemoveIconImage()
 	{
 		for (int i = 0; i < iconList.Length; i++) 
 		{
@@ -700,7 +700,7 @@ public class MemoryPage : MonoBehaviour
 		return;
 	}
 
-	public void SetIconWhieteOut(int _index)
+	public void SetIconWhiteOut(int _index)
 	{
 		if (_index < 0)
 		{
@@ -712,7 +712,7 @@ public class MemoryPage : MonoBehaviour
 			return;
 		}
 
-		iconList[_index].SetIconWhieteOut();
+		iconList[_index].SetIconWhiteOut();
 		return;
 	}
 
@@ -806,7 +806,7 @@ public class MemoryPage : MonoBehaviour
 	/**
 	 * アイコンにフラッシュ
 	 */
-	public void SetIconFlahs(int _index)
+	public void SetIconFlash(int _index)
 	{
 		if (_index < 0)
 		{

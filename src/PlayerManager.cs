@@ -16,7 +16,7 @@ using System.Linq;
 public class PlayerManager : MonoBehaviour
 {
 	/// <summary>
-	/// Selects the action Update runs each frame; NONE runs nothing, which is how ProsessStop
+	/// Selects the action Update runs each frame; NONE runs nothing, which is how ProcessStop
 	/// freezes the character.
 	/// </summary>
 	[SerializeField] private PLAYER_STATE state;
@@ -79,7 +79,7 @@ public class PlayerManager : MonoBehaviour
 	/// point while returning.
 	/// </summary>
 	Vector3 targetPos = Vector3.zero;
-	int attackIntarvalSecond = 1;
+	int attackIntervalSecond = 1;
 	/// <summary>
 	/// attackTime and waitTimer are deadlines; code compares them with DateTime.Now rather than
 	/// counting frames.
@@ -93,7 +93,7 @@ public class PlayerManager : MonoBehaviour
 	[SerializeField] List<EnemyData> skillTargetList = new List<EnemyData>();
 	int normalAttackSeIndex = -1;
 	int skillAttackSeIndex = -1;
-	int skillCritecalAttackSeIndx = -1;
+	int skillCriticalAttackSeIndex = -1;
 	int elementAttackSeIndex = -1;
 	int levelUpJingleIndex = -1;
 	
@@ -127,7 +127,7 @@ public class PlayerManager : MonoBehaviour
 		return isShowStayDialog;
 	}
 	
-	public void SetShowStayDaialog( bool _flag )
+	public void SetShowStayDialog( bool _flag )
 	{
 		isShowStayDialog = _flag;
 	}
@@ -161,7 +161,7 @@ public class PlayerManager : MonoBehaviour
 		
 	}
 	
-	public void ProsessStop()
+	public void ProcessStop()
 	{
 		state = PLAYER_STATE.NONE;
 	}
@@ -180,9 +180,9 @@ public class PlayerManager : MonoBehaviour
 		case PLAYER_STATE.WAIT:         Wait();           break;
 		case PLAYER_STATE.ATTACK:       Attack();         break;
 		case PLAYER_STATE.SKILL_MOVE:   SkillMove();      break;
-		case PLAYER_STATE.SKILL_ATTACK: SkillAtack();     break;
+		case PLAYER_STATE.SKILL_ATTACK: SkillAttack();     break;
 		case PLAYER_STATE.SKILL_MOVE_WAIT: SkillMoveWait(); break;
-		case PLAYER_STATE.SPECAL_ATTACK: SpecalAttack();  break;
+		case PLAYER_STATE.SPECAL_ATTACK: SpecialAttack();  break;
 		case PLAYER_STATE.RETURN_WAIT:  ReturnWait();     break;
 		}
 		
@@ -207,7 +207,7 @@ public class PlayerManager : MonoBehaviour
 		
 		normalAttackSeIndex = soundManager.AddSE( normalAttackSe );
 		skillAttackSeIndex = soundManager.AddSE( skillAttackSe );
-		skillCritecalAttackSeIndx = soundManager.AddSE( skillCritecalAttackSe );
+		skillCriticalAttackSeIndex = soundManager.AddSE( skillCritecalAttackSe );
 		elementAttackSeIndex = soundManager.AddSE( elementAttackSe );
 		levelUpJingleIndex = soundManager.AddSE( levelUpJingle );
 		
@@ -406,19 +406,19 @@ public class PlayerManager : MonoBehaviour
 		
 		// The item bonus is applied first and the critical doubling second: 10 with a 2.1 bonus
 		// becomes 21, then 42 on a critical.
-		bool isCretacal = CheckCretacal();
-		damage = CheckDamageBouns( damage );
-		if( isCretacal == true )
+		bool isCritical = CheckCritical();
+		damage = CheckDamageBonus( damage );
+		if( isCritical == true )
 		{
 			damage = damage*2;
 		}
 		
-		CreateDamageObject( damage, isCretacal, true, string.Empty, target.popManager.transform );
-		if( isCretacal == true )
+		CreateDamageObject( damage, isCritical, true, string.Empty, target.popManager.transform );
+		if( isCritical == true )
 		{
 			// Sound priority is critical, then element, then normal; only one plays per hit.
 			flashObject.animation.Play("flash");
-			soundManager.PlaySE( skillCritecalAttackSeIndx );
+			soundManager.PlaySE( skillCriticalAttackSeIndex );
 		}
 		else if( GetElementAttackID() >= 0 )
 		{
@@ -451,8 +451,8 @@ public class PlayerManager : MonoBehaviour
 		
 		comboChecker.AddCombo( 1 );
 		
-		// Sets the next hit one attackIntarvalSecond later, which is 1 s.
-		attackTime = System.DateTime.Now.AddSeconds( attackIntarvalSecond );
+		// Sets the next hit one attackIntervalSecond later, which is 1 s.
+		attackTime = System.DateTime.Now.AddSeconds( attackIntervalSecond );
 	}
 	
 	bool AttackCancel()
@@ -542,7 +542,7 @@ public class PlayerManager : MonoBehaviour
 		float dis = Vector3.Distance( rightEnd, leftEnd );
 		
 		// On arrival it snaps exactly onto targetPos. The hit deadline is only 0.5 s ahead, so
-		// SkillAtack's test of 1 s or more remaining already passes on its first frame.
+		// SkillAttack's test of 1 s or more remaining already passes on its first frame.
 		if( dis < 0.1f )
 		{
 			transform.position = targetPos;
@@ -560,9 +560,9 @@ public class PlayerManager : MonoBehaviour
 		transform.position = Vector3.SmoothDamp( transform.position, targetPos , ref velocity, 0.025f );
 	}
 	
-	void SkillAtack()
+	void SkillAttack()
 	{
-		bool isCretacal = false;
+		bool isCritical = false;
 		if( ( attackTime - System.DateTime.Now ).TotalSeconds >= 1 )
 		{	
 			return;
@@ -588,18 +588,18 @@ public class PlayerManager : MonoBehaviour
 				target.GetLV(),
 				true );
 			
-			isCretacal = CheckCretacal();
-			damage = CheckDamageBouns( damage );
-			if( isCretacal == true )
+			isCritical = CheckCritical();
+			damage = CheckDamageBonus( damage );
+			if( isCritical == true )
 			{
 				damage = damage*2;
 			}
-			CreateDamageObject( damage, isCretacal, true, string.Empty, target.popManager.transform );
+			CreateDamageObject( damage, isCritical, true, string.Empty, target.popManager.transform );
 			AddPlayerHp( -GetPlayerDamage( UserDataManager.GetLV(), target.GetLV(), target.GetPower() ), 0 );
-			if( isCretacal == true )
+			if( isCritical == true )
 			{
 				flashObject.animation.Play("flash");
-				soundManager.PlaySE( skillCritecalAttackSeIndx );
+				soundManager.PlaySE( skillCriticalAttackSeIndex );
 			}
 			else if( GetElementAttackID() >= 0 )
 			{
@@ -631,7 +631,7 @@ public class PlayerManager : MonoBehaviour
 			comboChecker.AddCombo( 1 );
 		}
 	
-		attackTime = System.DateTime.Now.AddSeconds( attackIntarvalSecond );
+		attackTime = System.DateTime.Now.AddSeconds( attackIntervalSecond );
 	
 		// Drops the enemy just hit so the next live entry becomes the head.
 		if( skillTargetList.Count > 0 )
@@ -643,7 +643,7 @@ public class PlayerManager : MonoBehaviour
 		{
 			// After a critical the next dash waits 300 ms, otherwise 11 ms. SkillMoveWait starts
 			// the dash once less than 10 ms remain.
-			if( isCretacal == true )
+			if( isCritical == true )
 			{
 				waitTimer = System.DateTime.Now.AddMilliseconds( 300 );
 			}
@@ -672,7 +672,7 @@ public class PlayerManager : MonoBehaviour
 		state = PLAYER_STATE.SKILL_MOVE;
 	}
 	
-	void CreateDamageObject( int _damage, bool _cretecal, bool _isEffect, string _format, Transform _parant )
+	void CreateDamageObject( int _damage, bool _critical, bool _isEffect, string _format, Transform _parent )
 	{
 		//エフェクト
 		if( _isEffect == true )
@@ -687,7 +687,7 @@ public class PlayerManager : MonoBehaviour
 				{
 					AttackEffect.CopySet( 
 					 	attackEffectList[elementAttackID+1], 
-						_parant,
+						_parent,
 						new Vector3( UnityEngine.Random.Range( -0.2f, 0.3f ), UnityEngine.Random.Range( -0.2f, 0.3f ), -1 ),
 						charaImage.transform.rotation );					
 				}
@@ -696,7 +696,7 @@ public class PlayerManager : MonoBehaviour
 			{
 				AttackEffect.CopySet( 
 				 	attackEffectList[0], 
-					_parant,
+					_parent,
 					new Vector3( 0, 0, -1 ),
 					charaImage.transform.rotation );
 			}
@@ -710,9 +710,9 @@ public class PlayerManager : MonoBehaviour
 		// the number's own transform stays fixed.
 		GameObject damageObject = new GameObject();
 		damageObject.name = "Damage";
-		damageObject.transform.parent = _parant;
+		damageObject.transform.parent = _parent;
 		
-		if( _cretecal == true )
+		if( _critical == true )
 		{
 			// A critical number is shown twice as large and one unit lower.
 			damageObject.transform.localPosition = new Vector3( UnityEngine.Random.Range( 0, 0.3f ), -1.0f, -3 );
@@ -739,7 +739,7 @@ public class PlayerManager : MonoBehaviour
 		num.SetFadeAnima();
 		
 		//アタックポイントが大きい場合の演出
-		if( _cretecal == true )
+		if( _critical == true )
 		{
 			// A critical number also moves at half speed.
 			numObject.animation[ "AttackPointMove" ].speed = 0.5f;
@@ -772,15 +772,15 @@ public class PlayerManager : MonoBehaviour
 		// The colour encodes the sign: green for healing, red for damage, black for zero. Bonus
 		// and reduction are applied before both display and HP change, and the shown number is
 		// always positive.
-		string nameFomat = "Num_%d_black";
+		string nameFormat = "Num_%d_black";
 		if( _add > 0 )
 		{
-			nameFomat = "Num_%d_green";
+			nameFormat = "Num_%d_green";
 			_add = CommonProcess.CheckRecoveryHpBonus( _add );
 		}
 		else if( _add < 0 )
 		{
-			nameFomat = "Num_%d_red";
+			nameFormat = "Num_%d_red";
 			_add = CheckPlayerDamageSub( _add );
 		}
 		
@@ -788,7 +788,7 @@ public class PlayerManager : MonoBehaviour
 		SpriteNumber num = damageObject.GetComponent<SpriteNumber>();
 		
 		num.gameObject.SetActive( true );
-		num.SetSpriteNameFormat( nameFomat );
+		num.SetSpriteNameFormat( nameFormat );
 		num.Set( _add >= 0 ? _add : -_add );
 		
 		UserDataManager.AddHP( _add );
@@ -836,7 +836,7 @@ public class PlayerManager : MonoBehaviour
 		return true;
 	}
 	
-	void SpecalAttack()
+	void SpecialAttack()
 	{
 	}
 	
@@ -913,7 +913,7 @@ public class PlayerManager : MonoBehaviour
 				UserDataManager.SetChartNowPosition( UserDataManager.GetChartNowPosition() + 1 );
 			}
 			
-			gameMainManager.SetMissionClaerInterrupt();
+			gameMainManager.SetMissionClearInterrupt();
 			return true;
 		}
 		
@@ -954,7 +954,7 @@ public class PlayerManager : MonoBehaviour
 		// walk ends.
 		if( dis < 0.05f )
 		{
-			attackTime = System.DateTime.Now.AddSeconds( attackIntarvalSecond );
+			attackTime = System.DateTime.Now.AddSeconds( attackIntervalSecond );
 			state = PLAYER_STATE.ATTACK;
 			moveState = MOVE_STATE.NONE;
 			return;
@@ -1123,7 +1123,7 @@ public class PlayerManager : MonoBehaviour
 		return Mathf.FloorToInt( damage );
 	}
 	
-	int CheckDamageBouns( int _damage )
+	int CheckDamageBonus( int _damage )
 	{
 		ItemSlotParam[] slotList = UserDataManager.itemSlotList;
 		float damage = _damage;
@@ -1161,32 +1161,32 @@ public class PlayerManager : MonoBehaviour
 		return Mathf.FloorToInt( damage );
 	}
 	
-	bool CheckCretacal()
+	bool CheckCritical()
 	{
 		//-------------------------------------------------
 		// クリティカル確立10%
 		//-------------------------------------------------
 		int rnd = UnityEngine.Random.Range( 0, 100 );
 		float percent = 10;
-		float bouns = 1.0f;
+		float bonus = 1.0f;
 		
 		ItemSlotParam[] slotList = UserDataManager.itemSlotList;
 		for( int i=0; i<slotList.Length; ++i )
 		{
 			if( slotList[i].itemIndex == 9 )
 			{
-				bouns += 0.5f;
+				bonus += 0.5f;
 			}
 			else if( slotList[i].itemIndex >= 10
 				&& slotList[i].itemIndex <= 14 )
 			{
-				bouns += 0.3f;
+				bonus += 0.3f;
 			}
 		}
 		
 		// The bonus scales the base chance. Items 9 and 11 give 1.8, so 18; rnd is 0 to 99 and
 		// passes when it is below percent, so with no items the rolls 0 through 9 pass.
-		percent = percent*bouns;
+		percent = percent*bonus;
 		
 		if( rnd < percent )
 		{

@@ -23,7 +23,7 @@ public class PoPManager : MonoBehaviour
     [SerializeField]
     private EnemyData           enemy;
 
-    private GameObject          enemyParant;                // 敵の親です
+    private GameObject          enemyParent;                // 敵の親です
     public TouchManager         touchManager    = null;     // タッチ管理クラスです
     private EnemyManager        enemyManager    = null;     // 敵の管理クラスです
     [SerializeField]
@@ -90,7 +90,7 @@ public class PoPManager : MonoBehaviour
         Transform trans = gameObject.transform.Find( "Enemy" );
         // Both child objects, Enemy and popwindow, must exist under this object for these lookups
         // to succeed; spawned enemies are parented under Enemy.
-        enemyParant = trans.gameObject;
+        enemyParent = trans.gameObject;
 
         trans = gameObject.transform.Find( "popwindow" );
         popWindow = trans.GetComponent< PopWindow >();
@@ -183,7 +183,7 @@ public class PoPManager : MonoBehaviour
 
         // 敵データを作成します
         enemy = EnemyData.CreateFromMissionID( UserDataManager.GetCurrentMissionID(), 
-                                               this , enemyParant.transform, Vector3.zero, 11 ,touchManager,cameraIndex);
+                                               this , enemyParent.transform, Vector3.zero, 11 ,touchManager,cameraIndex);
 
         // もし、敵が作れなかったら、処理を止めます
         if ( enemy == null )
@@ -362,7 +362,7 @@ public class PoPManager : MonoBehaviour
 
     //-----------------------------------------------------
     // ステータスを表示する
-    public bool SetStateus()    {   return popWindow.SetStatus();   }
+    public bool SetStatus()    {   return popWindow.SetStatus();   }
 
     //-----------------------------------------------------
     // 敵を出現させる( IDは敵マスタから通常ポップさせるものとする )
@@ -390,7 +390,7 @@ public class PoPManager : MonoBehaviour
         }
 
         // 敵データを作成します
-        enemy = EnemyData.CreateFromEnemyID( _id, this, enemyParant.transform, Vector3.zero, 11 ,touchManager,cameraIndex );
+        enemy = EnemyData.CreateFromEnemyID( _id, this, enemyParent.transform, Vector3.zero, 11 ,touchManager,cameraIndex );
 
         // もし、敵が作れなかったら、処理を止めます
         if ( enemy == null ) { return; }
@@ -434,7 +434,7 @@ public class PoPManager : MonoBehaviour
         }
 
         // 敵データを作成します
-        enemy = EnemyData.CreateFromEnemyID( _id, this, enemyParant.transform, Vector3.zero, 11 ,touchManager,cameraIndex );
+        enemy = EnemyData.CreateFromEnemyID( _id, this, enemyParent.transform, Vector3.zero, 11 ,touchManager,cameraIndex );
 
         // もし、敵が作れなかったら、処理を止めます
         if ( enemy == null ) { return; }

@@ -79,12 +79,12 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
     /// <summary>
     /// 処理完了後に戻る先になる画面
     /// </summary>
-    private POINT_SHOP_STATE backStateToAfterPerchase = POINT_SHOP_STATE.SELECT_POINT;
+    private POINT_SHOP_STATE backStateToAfterPurchase = POINT_SHOP_STATE.SELECT_POINT;
 
     /// <summary>
     /// 復元処理実行中は true
     /// </summary>
-    private bool restoreing = false;
+    private bool restoring = false;
 
     public POINT_SHOP_STATE Getstate()
     {
@@ -170,7 +170,7 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
                 this.ResultPoint(selectPointItem.GetItemIndex());
                 break;
             case POINT_SHOP_STATE.RESULT_STRANG:
-                this.ResultStrag(selectCheatItem.GetItemIndex());
+                this.ResultStrang(selectCheatItem.GetItemIndex());
                 break;
             case POINT_SHOP_STATE.RESULT_RESTROE:
                 this.ResultRestore();
@@ -211,7 +211,7 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
             buttonPoint = null;
             buttonStrang.SetActive(false);
             buttonStrang = null;
-            this.backStateToAfterPerchase = POINT_SHOP_STATE.SELECT;
+            this.backStateToAfterPurchase = POINT_SHOP_STATE.SELECT;
         }
         // 奇想天外カード情報を初期化
 
@@ -468,8 +468,8 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
                     return;
                 }
                 
-				PurchaseItemObjectBase parcheseItemObj = itemList[i].GetComponent<PurchaseItemObjectBase>();
-				if (parcheseItemObj == null)
+				PurchaseItemObjectBase purchaseItemObj = itemList[i].GetComponent<PurchaseItemObjectBase>();
+				if (purchaseItemObj == null)
 				{
 					// 本来ならバグ.
 					return;
@@ -477,7 +477,7 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
 
                 dialogBuyCheck.SetActive(true);
                 
-				if (parcheseItemObj.purchaseType == PurchaseItemObjectBase.PURCHASE_TYPE.CONSUMABLE)
+				if (purchaseItemObj.purchaseType == PurchaseItemObjectBase.PURCHASE_TYPE.CONSUMABLE)
                 {
                     // ポイント購入.
                     selectPointItem = itemList[i].GetComponent<PointItemObject>();
@@ -658,14 +658,14 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
             // 課金処理完了時の動作変更
             if (itemListBase != null)
             {
-                this.backStateToAfterPerchase = POINT_SHOP_STATE.SELECT;
+                this.backStateToAfterPurchase = POINT_SHOP_STATE.SELECT;
             }
             else
             {
-                this.backStateToAfterPerchase = POINT_SHOP_STATE.SELECT_POINT;
+                this.backStateToAfterPurchase = POINT_SHOP_STATE.SELECT_POINT;
             }
             // 既定処理から変更
-            this.restoreing = false;
+            this.restoring = false;
             return;
         }
         if (buttonStrang != null && _input.tap[uiCameraIndex] == buttonStrang.gameObject)
@@ -702,14 +702,14 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
             // 課金処理完了時の動作変更
             if (itemListBase != null)
             {
-                this.backStateToAfterPerchase = POINT_SHOP_STATE.SELECT;
+                this.backStateToAfterPurchase = POINT_SHOP_STATE.SELECT;
             }
             else
             {
-                this.backStateToAfterPerchase = POINT_SHOP_STATE.SELECT_STRANG;
+                this.backStateToAfterPurchase = POINT_SHOP_STATE.SELECT_STRANG;
             }
             // 既定処理から変更
-            this.restoreing = false;
+            this.restoring = false;
             return;
         }
         if (_input.tap[uiCameraIndex] == buttonRestore.gameObject)
@@ -722,7 +722,7 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
             this.reflectQueueForPurchase.Clear();
             ConnectingObject.SetActive(true);
             state = POINT_SHOP_STATE.CONNECTING;
-            restoreing = true;
+            restoring = true;
             return;
         }
     }
@@ -920,7 +920,7 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
 
     private void Connecting()
     {
-        if (this.restoreing)
+        if (this.restoring)
         {
             // 復元購入なら
             state = POINT_SHOP_STATE.PURCHASE_WAITING;
@@ -966,7 +966,7 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
                     continue;
                 case PurchaseItemObjectBase.PURCHASE_TYPE.NOT_CONSUMABLE:
                     // 奇想天外
-                    this.ResultStrag(info.index);
+                    this.ResultStrang(info.index);
                     continue;
                 default:
                     continue;
@@ -977,14 +977,14 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
         touchManager.UseCameraAll();
         ConnectingObject.SetActive(false);
         // 復元中なら
-        if(this.restoreing)
+        if(this.restoring)
         {
             this.state = this.resultRestoreNextState;
-            this.restoreing = false;
+            this.restoring = false;
         }
         else
         {
-            state = this.backStateToAfterPerchase;
+            state = this.backStateToAfterPurchase;
         }
     }
 
@@ -1002,20 +1002,20 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
         }
     }
 
-    private void ResultStrag(int itemIndex)
+    private void ResultStrang(int itemIndex)
     {
-        Debug.Log("ResultStrag index=" + itemIndex);
-        Debug.Log("ResultStrag 0");
+        Debug.Log("ResultStrang index=" + itemIndex);
+        Debug.Log("ResultStrang 0");
         string[] targetData = null;
         if (CommonProcess.GetCheatItemParams(itemIndex, out targetData))
         {
-            Debug.Log("ResultStrag 1");
+            Debug.Log("ResultStrang 1");
         }
-        Debug.Log("ResultStrag 2");
+        Debug.Log("ResultStrang 2");
         UserDataManager.SetCheat(itemIndex, true);
-        Debug.Log("ResultStrag 3");
+        Debug.Log("ResultStrang 3");
         ButtonObject buttonObj = GetCheatItemButtonObject(itemIndex);
-        Debug.Log("ResultStrag 4");
+        Debug.Log("ResultStrang 4");
         buttonObj.SetNotUse(true);
     }
 

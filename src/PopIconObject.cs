@@ -128,7 +128,7 @@ public class PopIconObject : MonoBehaviour
 	/// White goes into the overlay while the main layer keeps its current image; EndFadeOut later
 	/// promotes the overlay to the main layer.
 	/// </summary>
-	public void SetIconWhieteOut()
+	public void SetIconWhiteOut()
 	{
 		// sprite
 		Sprite[] icon_sprite = (Sprite[])Resources.LoadAll<Sprite>("EventImage/gr_white");

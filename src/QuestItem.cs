@@ -37,7 +37,7 @@ public class QuestItem : MonoBehaviour
 	private TextMesh questTargetNum;
 	
 	// 達成済みアイコン.
-	private GameObject iconClaer;
+	private GameObject iconClear;
 	
 	// 報酬受取済みアイコン.
 	private GameObject iconReward;
@@ -147,7 +147,7 @@ public class QuestItem : MonoBehaviour
 		questTargetNum = child.GetComponent<TextMesh> ();
 		// 達成済みアイコン
 		child = transform.Find ("iconClaer");
-		iconClaer = child.gameObject;
+		iconClear = child.gameObject;
 		// 報酬受取済みアイコン
 		child = transform.Find ("iconReceipt");
 		// The TextMesh title shows the raw field, while the stored title, terms, hint and content
@@ -193,7 +193,7 @@ public class QuestItem : MonoBehaviour
 		// 報酬を受け取ったか.
 		isGetReward = bool.Parse (_saveParam [2]);
 		// 達成済みマーク
-		iconClaer.SetActive (isClear);
+		iconClear.SetActive (isClear);
 		// 報酬受け取り済みマーク.
 		iconReward.SetActive (isGetReward);
 	}

@@ -316,18 +316,18 @@ public class QuestManager : MonoBehaviour {
             float posY = -(itemCount * 1.2f);
             setObj.transform.localPosition = new Vector3(0, posY);
 
-            ButtonObject buttomObj = setObj.GetComponent<ButtonObject>();
+            ButtonObject buttonObj = setObj.GetComponent<ButtonObject>();
             // Without a ButtonObject the load stops here, so this row and every later row are left
             // out of questList.
-            if (buttomObj == null)
+            if (buttonObj == null)
             {
                 return;
             }
             // Registered under the scroll list camera index so that Select can match
             // inputData.tap[scrollListCameraIndex] against these objects.
-            buttomObj.ButtonInit(scrollListCameraIndex, touchManager, soundManager);
-            touchManager.AddCollider2d(scrollListCameraIndex, buttomObj.GetCollider());
-            questList.Add(buttomObj);
+            buttonObj.ButtonInit(scrollListCameraIndex, touchManager, soundManager);
+            touchManager.AddCollider2d(scrollListCameraIndex, buttonObj.GetCollider());
+            questList.Add(buttonObj);
             itemCount++;
         }
     }
@@ -381,7 +381,7 @@ public class QuestManager : MonoBehaviour {
         Rect rect = fadeManager.GetBottomAdBack().GetAdBackScreenRect();
 
         // UIの大きさを取得
-        float haightSize = commonUIManager.GetBottomUIHeight();
+        float heightSize = commonUIManager.GetBottomUIHeight();
 
         // Only the first call creates the ScrollItemList and sizes its camera viewport; tab
         // changes pass false, reuse both and only recompute the range.
@@ -391,7 +391,7 @@ public class QuestManager : MonoBehaviour {
             scrollItemList.SetCamera(scrollListCamera);
 
             // The viewport height is the bottom ad area plus the bottom UI height, in pixels.
-            SetScrollCameraViewPortSize(rect.height + haightSize);
+            SetScrollCameraViewPortSize(rect.height + heightSize);
         }
 
         // リストの位置
@@ -408,7 +408,7 @@ public class QuestManager : MonoBehaviour {
         minSbarR = minPos + 0.25f;
 
         // 先頭位置
-        cameraSize = new Vector3(0, (rect.height + haightSize));
+        cameraSize = new Vector3(0, (rect.height + heightSize));
         screenSize = scrollListCamera.ScreenToWorldPoint(cameraSize);
         Vector3 itemSize = Vector3.zero;
 

@@ -4,7 +4,7 @@
  * camera, list root, limits, bar and touch manager, and only then Init, which registers the camera
  * and places the list at scrollMin and the bar at scrollBarMax. Scroll then dispatches the current
  * touch phase. vectorY is shared: SetMoveSpeed sets it during a drag or at release,
- * SelectPhaseMoved applies it, and SelectPhaseChanceled keeps applying and decaying it as coasting
+ * SelectPhaseMoved applies it, and SelectPhaseCanceled keeps applying and decaying it as coasting
  * momentum.
  */
 using UnityEngine;
@@ -142,7 +142,7 @@ public class ScrollItemList
 			SelectPhaseEnded(_isScroll, input);
 			break;
 		case TouchPhase.Canceled :
-			SelectPhaseChanceled();
+			SelectPhaseCanceled();
 			break;
 		}
 	}
@@ -214,7 +214,7 @@ public class ScrollItemList
 	}
 	
 	// タッチ移動中にタッチが中断された
-	public void SelectPhaseChanceled()
+	public void SelectPhaseCanceled()
 	{
 		// ボックスの現在位置による移動
 		Vector3 v = listBase.transform.localPosition;
@@ -369,21 +369,21 @@ public class ScrollItemList
 		// The viewport spans the full width, with _y and _h as fractions of screen height.
 		Rect rect = new Rect(0.0f, _y, 1.0f, _h);
 		// The orthographic size is rescaled from its current value, so calling this twice
-		// compounds the change. For a 1080 by 1920 screen, h is about 1.78 and devide about 0.84,
+		// compounds the change. For a 1080 by 1920 screen, h is about 1.78 and divide about 0.84,
 		// which enlarges the size by about 1.19 before multiplying by _h.
 		myCamera.rect = rect;
 		
 		// 画面の幅は縦横比４：３の時を基準として 1.5(project settingにより決定) とする
-		float devideX = 1.5f;
+		float divideX = 1.5f;
 		
 		// 現在の画面の縦横比
 		float h = (float)Screen.height / (float)Screen.width;
 		
 		// 現在の縦横比に合わせて 1.5 と割る値を計算
-		float devide = devideX / h;
+		float divide = divideX / h;
 		
 		// ワールド上での見える部分の半分を割る値
-		myCamera.orthographicSize /= devide;
+		myCamera.orthographicSize /= divide;
 		
 		// 表示する部分を半分にする
 		myCamera.orthographicSize *= _h;

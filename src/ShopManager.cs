@@ -258,7 +258,7 @@ public class ShopManager : MonoBehaviour {
 		Rect rect =fadeManager.GetBottomAdBack().GetAdBackScreenRect();
 
 		// UIの大きさを取得
-		float haightSize = commonUIManager.GetBottomUIHeight();
+		float heightSize = commonUIManager.GetBottomUIHeight();
 
 		// The viewport height is the bottom ad height plus twice the bottom UI height, and the
 		// same pixel value fixes the top of the list below.
@@ -266,7 +266,7 @@ public class ShopManager : MonoBehaviour {
 		scrollItemList.SetCamera(shopCamera);
 
 		// カメラのサイズ設定
-		SetScrollCameraViewPortSize(rect.height + haightSize*2);
+		SetScrollCameraViewPortSize(rect.height + heightSize*2);
 
 		// リストの位置
 		Vector3 cameraSize = new Vector3(0, (Screen.height / 2) + (shopCamera.pixelHeight / 2f));
@@ -279,7 +279,7 @@ public class ShopManager : MonoBehaviour {
 		minSbarR = minPos + 0.2f;
 
 		// 先頭位置
-		cameraSize = new Vector3(0, (rect.height + haightSize*2));
+		cameraSize = new Vector3(0, (rect.height + heightSize*2));
 		screenSize = shopCamera.ScreenToWorldPoint(cameraSize);
 		// The last entry in itemList fixes the scroll depth: maxPos = top world y - (lastItem.y -
 		// 0.7), so an item at y -8 gives top + 8.7.

@@ -275,7 +275,7 @@ public class SoundManager : MonoBehaviour
     return -1;
   }
 
-  public int GetSeIdex(string _fileName)
+  public int GetSeIndex(string _fileName)
   {
     for (int i = 0; i < seList.Count; i++)
     {
@@ -287,13 +287,13 @@ public class SoundManager : MonoBehaviour
 
   public float GetVolume()
   {
-    return GetVolime(0);
+    return GetVolume(0);
   }
 
   /// <summary>
   /// Returns -1 for a channel outside 0..1 instead of a volume.
   /// </summary>
-  public float GetVolime(int _index)
+  public float GetVolume(int _index)
   {
     if (_index < 0) { return -1; }
     if (_index >= 2) { return -1; }
@@ -328,7 +328,7 @@ public class SoundManager : MonoBehaviour
     if (_index < 0) { return; }
     if (_index >= 2) { return; }
 
-    SetVolume(_index, GetVolime(_index) + _add);
+    SetVolume(_index, GetVolume(_index) + _add);
   }
 
 

@@ -185,7 +185,7 @@ public class SpriteNumber : MonoBehaviour
 	/// 数字のオブジェクトを破棄する.
 	/// </description>
 	/// </summary>
-	private void DeleteNumberObejct()
+	private void DeleteNumberObject()
 	{
 		// nullなら何もしない.
 		if( number == null )
@@ -233,7 +233,7 @@ public class SpriteNumber : MonoBehaviour
 		if(nowDigit != numDigit)
 		{
 			// オブジェクトを破棄して作り直す.
-			DeleteNumberObejct();
+			DeleteNumberObject();
 			nowDigit = numDigit;
 			// With lowestDigit 3 and value 5, the count of 1 differs from nowDigit 3, so the
 			// children are rebuilt and CreateNumberObject raises nowDigit back to 3.

@@ -88,7 +88,7 @@ public class TouchManager : MonoBehaviour
         else
         {
             UpdateScreenTouchData();
-            UpDataTouch();
+            UpdateTouch();
         }
     }
 
@@ -229,9 +229,9 @@ public class TouchManager : MonoBehaviour
     void UpdateScreenTouchData()
     {
 		if(IsMobilePlatform()) {
-			UpDataScreenMobilePlatfotm();
+			UpdateScreenMobilePlatform();
 		}else {
-			UpdataScreenOtherPlatform();
+			UpdateScreenOtherPlatform();
 		}
 
         if (inputData.phase == TouchPhase.Canceled)
@@ -240,7 +240,7 @@ public class TouchManager : MonoBehaviour
         }
     }
 
-	void UpDataScreenMobilePlatfotm()
+	void UpdateScreenMobilePlatform()
 	{
 		#region タッチパネル
 		if ( Input.touchCount > 0 )
@@ -276,7 +276,7 @@ public class TouchManager : MonoBehaviour
 		#endregion
 	}
 
-	void UpdataScreenOtherPlatform()
+	void UpdateScreenOtherPlatform()
 	{
 		if (Input.GetMouseButtonDown(0))
 		{
@@ -337,7 +337,7 @@ public class TouchManager : MonoBehaviour
     /// <summary>
     /// マウス入力更新
     /// </summary>
-    public void UpDataTouch()
+    public void UpdateTouch()
     {
         for (int i = 0; i < cameraNum; i++)
         {
