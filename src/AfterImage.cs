@@ -28,7 +28,7 @@ public class AfterImage : MonoBehaviour {
 
 	public static AfterImage Create(Vector3 _pos, Quaternion _rot, Sprite _sprite){
 		GameObject afterImageBase = Instantiate(Resources.Load(AFTER_IMAGE_FILE_PATH)) as GameObject;
-		AfterImage afterImage = afterImageBase.GetComponent<AfterImage>() as AfterImage;
+		AfterImage afterImage = afterImageBase.GetComponent<AfterImage>();
 		
 		afterImage.transform.position = _pos;
 		afterImage.transform.rotation = _rot;

@@ -60,12 +60,10 @@ public class AsyncAseetBundleDownloader : MonoBehaviour {
 			yield return www;
 
 			AssetBundle bundle = null;
-			System.Exception exception = null;
 
 			if (!string.IsNullOrEmpty(www.error))
 			{
-				exception = new Exception(string.Format("{0}", www.error));
-				Debug.LogWarning(exception.Message);
+				Debug.LogWarning(www.error);
 			}
 			else
 			{
@@ -92,7 +90,6 @@ public class AsyncAseetBundleDownloader : MonoBehaviour {
 			yield return www;
 			
 			AssetBundle bundle = null;
-			System.Exception exception = null;
 			
 			// Getting bundle
 			if (www.error == null) {

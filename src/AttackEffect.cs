@@ -6,7 +6,7 @@ public class AttackEffect : MonoBehaviour {
 
 	void Awake () {
 		Transform effect = transform.Find ("Effect");
-		attackEffectAnimation = effect.GetComponent<AttackEffectAnimation> () as AttackEffectAnimation;
+		attackEffectAnimation = effect.GetComponent<AttackEffectAnimation> ();
 	}
 
 	// Use this for initialization
@@ -29,7 +29,7 @@ public class AttackEffect : MonoBehaviour {
 
 	public static AttackEffect CopySet(GameObject _base, Transform _parent, Vector3 _pos, Quaternion _rot){
 		GameObject aeBase = Instantiate(_base) as GameObject;
-		AttackEffect ae = aeBase.GetComponent<AttackEffect>() as AttackEffect;
+		AttackEffect ae = aeBase.GetComponent<AttackEffect>();
 
 		ae.SetActive (true);
 		ae.transform.parent = _parent;

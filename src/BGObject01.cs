@@ -36,19 +36,19 @@ public class BGObject01 : BGObject {
 		UnityEngine.Transform child;
 
 		child = BG_Ground.Find("bg_00");
-		bgGround00 = child.GetComponent< SpriteRenderer >() as SpriteRenderer;
+		bgGround00 = child.GetComponent< SpriteRenderer >();
 		child = BG_Ground.Find("bg_01");
-		bgGround01 = child.GetComponent< SpriteRenderer >() as SpriteRenderer;
+		bgGround01 = child.GetComponent< SpriteRenderer >();
 
 		child = BG_Horizon.Find("horizon_00");
-		bgHorizon00 = child.GetComponent< SpriteRenderer >() as SpriteRenderer;
+		bgHorizon00 = child.GetComponent< SpriteRenderer >();
 		child = BG_Horizon.Find("horizon_01");
-		bgHorizon01 = child.GetComponent< SpriteRenderer >() as SpriteRenderer;
+		bgHorizon01 = child.GetComponent< SpriteRenderer >();
 
 		child = BG_Sky.Find("sky_00");
-		bgSky00 = child.GetComponent< SpriteRenderer >() as SpriteRenderer;
+		bgSky00 = child.GetComponent< SpriteRenderer >();
 		child = BG_Sky.Find("sky_01");
-		bgSky01 = child.GetComponent< SpriteRenderer >() as SpriteRenderer;  
+		bgSky01 = child.GetComponent< SpriteRenderer >();  
 	}
 
 	private void SetSprite(){
@@ -69,15 +69,15 @@ public class BGObject01 : BGObject {
 		}
 
 		Sprite horizon = Array.Find (sprites, sprite => sprite.name.Equals (fileName + "_0"));
-		Sprite bg = Array.Find (sprites, sprite => sprite.name.Equals (fileName + "_1"));
-		Sprite sky = Array.Find (sprites, sprite => sprite.name.Equals (fileName + "_2"));
+		Sprite sky = Array.Find (sprites, sprite => sprite.name.Equals (fileName + "_1"));
+		Sprite ground = Array.Find (sprites, sprite => sprite.name.Equals (fileName + "_2"));
 
 		bgHorizon00.sprite = horizon;
 		bgHorizon01.sprite = horizon;
-		bgSky00.sprite = bg;
-		bgSky01.sprite = bg;
-		bgGround00.sprite = sky;
-		bgGround01.sprite = sky;
+		bgSky00.sprite = sky;
+		bgSky01.sprite = sky;
+		bgGround00.sprite = ground;
+		bgGround01.sprite = ground;
 
 	}
 

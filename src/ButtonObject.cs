@@ -318,9 +318,7 @@ public class ButtonObject : MonoBehaviour
 		Vector3 screenPos1 = cam.WorldToScreenPoint(worldPos1);
 		Vector3 screenPos2 = cam.WorldToScreenPoint(worldPos2);
 
-		float colliderScreenHeight = screenPos1.y - screenPos2.y;
-
-		return colliderScreenHeight;
+		return screenPos1.y - screenPos2.y;
 	}
 
 	//--------------------------------------------------------------------
@@ -345,7 +343,7 @@ public class ButtonObject : MonoBehaviour
 		
 			notUseObject = new GameObject();
 		
-			SpriteRenderer notUseRenderer		= notUseObject.AddComponent<SpriteRenderer>() as SpriteRenderer;
+			SpriteRenderer notUseRenderer		= notUseObject.AddComponent<SpriteRenderer>();
 			notUseRenderer.sprite				= spriteNotUse;
 			notUseRenderer.material				= notUseMaterial;			
 			notUseObject.name					= "NotUse";

@@ -692,7 +692,6 @@ public class FadeManager : MonoBehaviour
 		float rect_y;
 		float rect_h;
 		float aspectdef;
-		float asspect;
 
 		// y軸位置
 		rect_y = bottomAdBack.GetAdBackScreenRect().height / screenH;

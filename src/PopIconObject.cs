@@ -76,7 +76,7 @@ public class PopIconObject : MonoBehaviour
 		
 		// The whole sheet is loaded on every call and searched by prefixed name, so a name of "3"
 		// looks for the sprite "test_pop_3".
-		Sprite[] pop_sprite = (Sprite[])Resources.LoadAll<Sprite>("Textures/test_pop");
+		Sprite[] pop_sprite = Resources.LoadAll<Sprite>("Textures/test_pop");
 		
 		// If the sheet is missing or empty, the icon falls back to the black image instead of
 		// keeping the old one.
@@ -104,7 +104,7 @@ public class PopIconObject : MonoBehaviour
 	// set image
 	public void SetIconWhite()
 	{
-		Sprite[] icon_sprite = (Sprite[])Resources.LoadAll<Sprite>("EventImage/gr_white");
+		Sprite[] icon_sprite = Resources.LoadAll<Sprite>("EventImage/gr_white");
 		Sprite sprite = System.Array.Find(icon_sprite, s=>s.name.Equals("gr_white_Icon"));
 		iconSprite_1.sprite = sprite;
 		SetActive(true);
@@ -112,7 +112,7 @@ public class PopIconObject : MonoBehaviour
 	
 	public void SetIconBlack()
 	{
-		Sprite[] icon_sprite = (Sprite[])Resources.LoadAll<Sprite>("EventImage/gr_black");
+		Sprite[] icon_sprite = Resources.LoadAll<Sprite>("EventImage/gr_black");
 		Sprite sprite = System.Array.Find(icon_sprite, s=>s.name.Equals("gr_black_Icon"));
 		iconSprite_1.sprite = sprite;
 		SetActive(true);
@@ -131,7 +131,7 @@ public class PopIconObject : MonoBehaviour
 	public void SetIconWhiteOut()
 	{
 		// sprite
-		Sprite[] icon_sprite = (Sprite[])Resources.LoadAll<Sprite>("EventImage/gr_white");
+		Sprite[] icon_sprite = Resources.LoadAll<Sprite>("EventImage/gr_white");
 		Sprite sprite = System.Array.Find(icon_sprite, s=>s.name.Equals("gr_white_Icon"));
 		iconSprite_2.sprite = sprite;
 		
@@ -150,7 +150,7 @@ public class PopIconObject : MonoBehaviour
 	public void SetIconBlackOut()
 	{
 		// sprite
-		Sprite[] icon_sprite = (Sprite[])Resources.LoadAll<Sprite>("EventImage/gr_black");
+		Sprite[] icon_sprite = Resources.LoadAll<Sprite>("EventImage/gr_black");
 		Sprite sprite = System.Array.Find(icon_sprite, s=>s.name.Equals("gr_black_Icon"));
 		iconSprite_2.sprite = sprite;
 		
@@ -169,7 +169,7 @@ public class PopIconObject : MonoBehaviour
 		// The old main image is copied into the overlay before the new one is set, so the clip can
 		// fade from old to new. A missing sheet returns with nothing changed, while a missing
 		// sprite switches to black.
-		Sprite[] pop_sprite = (Sprite[])Resources.LoadAll<Sprite>("Textures/test_pop");
+		Sprite[] pop_sprite = Resources.LoadAll<Sprite>("Textures/test_pop");
 		
 		if(pop_sprite == null || pop_sprite.Length <= 0)
 		{
@@ -273,7 +273,7 @@ public class PopIconObject : MonoBehaviour
 	{
 		// 画像変更
 		// sprite
-		Sprite[] icon_sprite = (Sprite[])Resources.LoadAll<Sprite>("EventImage/gr_white");
+		Sprite[] icon_sprite = Resources.LoadAll<Sprite>("EventImage/gr_white");
 		Sprite sprite = System.Array.Find(icon_sprite, s=>s.name.Equals("gr_white_Icon"));
 		iconSprite_2.sprite = sprite;
 		// enabled

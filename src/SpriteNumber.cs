@@ -97,7 +97,7 @@ public class SpriteNumber : MonoBehaviour
 		}
 
 		// 共通テクスチャからSprite取得.
-		Sprite[] sprites = (Sprite[])Resources.LoadAll<Sprite>( textureFilePath );
+		Sprite[] sprites = Resources.LoadAll<Sprite>( textureFilePath );
 		
 		for( int i = 0;  i < 10; ++i )
 		{

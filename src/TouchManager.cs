@@ -259,12 +259,12 @@ public class TouchManager : MonoBehaviour
             }
 
         }else {
-			inputData.phase			= TouchPhase.Canceled;;
-			inputData.prevPosition	= inputData.nowPosition;;
+			inputData.phase			= TouchPhase.Canceled;
+			inputData.prevPosition	= inputData.nowPosition;
 			inputData.nowPosition	= Vector3.zero;
 			inputData.beganPos		= Vector3.zero;
 
-            inputData2.phase = TouchPhase.Canceled; ;
+            inputData2.phase = TouchPhase.Canceled;
             inputData2.prevPosition = inputData2.nowPosition;
             inputData2.nowPosition = Vector3.zero;
             inputData2.beganPos = Vector3.zero;
@@ -600,7 +600,7 @@ public class TouchManager : MonoBehaviour
         RaycastHit hit;
 
         // 当たり判定が無い
-        if (Physics.Raycast(ray, out hit, (float)(_camera.farClipPlane)) == false)
+        if (Physics.Raycast(ray, out hit, _camera.farClipPlane) == false)
         {
             return true;
         }
@@ -825,9 +825,7 @@ public class TouchManager : MonoBehaviour
     /// <returns></returns>
     public bool IsCameraContains(int _index, Vector3 _screenPos)
     {
-        Camera _camera = cameraList[_index].camera;
-
-        return _camera.pixelRect.Contains(_screenPos);
+        return cameraList[_index].camera.pixelRect.Contains(_screenPos);
     }
 }
 
