@@ -1,49 +1,46 @@
 using UnityEngine;
 
 /*
- * aaaa(079)
  * 一つの選択肢を持つダイアログウィンドウ
  */
 public class DialogOneButton : MonoBehaviour {
 
-	/* ダイアログ状態の取得 (1) */
+	/* ダイアログ状態の取得 */
 	public DIALOG_STATE GetState() {
 		return state;
 	}
 
-	/* シーン制御 (2) */
+	/* シーン制御 */
 	[SerializeField]
 	private DIALOG_STATE		state		= DIALOG_STATE.MAIN;			// ステートの初期化
 
-	/* インスペクタ参照用の変数 (3) */
+	/* インスペクタ参照用の変数 */
 	[SerializeField]
 	private ButtonObject		button		= null;							// ボタンオブジェクト
 	[SerializeField]
 	private Camera				viewCamera	= null;							// ダイアログ用カメラ
 
-	/* カメラ制御 (4) */
+	/* カメラ制御 */
 	private TouchManager		touchManager;
 	private SoundManager		soundManager;
 	[SerializeField]
 	private bool				isAutoClose	= false;
 
-	/* ローカル変数 (5) */
+	/* ローカル変数 */
 	private int					cameraIndex		= -1;			// ダイアログ用カメラ番号
 	private int					selectSeIndex	= -1;
 
-	/* 自動クローズ用 (6) */
+	/* 自動クローズ用 */
 	public void SetAutoClose(bool _flag) {
 		isAutoClose = _flag;
 	}
 
 
-	/* (7) */
 	private void Start() {
 
 	}
 
 
-	/* (8) */
 	private void Update() {
 
 		// 実行中でないならここから先は処理しない
@@ -56,7 +53,6 @@ public class DialogOneButton : MonoBehaviour {
 	}
 
 
-	/* (9) */
 	private void Select() {
 
 		InputData input = touchManager.GetInputData();
@@ -78,7 +74,7 @@ public class DialogOneButton : MonoBehaviour {
 	}
 
 
-	/* ダイアログを開く (10) */
+	/* ダイアログを開く */
 	public bool startDialog(FadeManager _fm) {
 		// ダイアログ初期化処理
 		if(!dialogSetting(_fm)) {
@@ -95,7 +91,7 @@ public class DialogOneButton : MonoBehaviour {
 	}
 
 
-	/* ダイアログを開く(アニメ無し) (11) */
+	/* ダイアログを開く(アニメ無し) */
 	public bool startDialogNoneAnima(FadeManager _fm) {
 		// ダイアログ初期化処理
 		if(!dialogSetting(_fm)) {
@@ -112,7 +108,7 @@ public class DialogOneButton : MonoBehaviour {
 	}
 
 
-	/* ダイアログ初期化処理(12) */
+	/* ダイアログ初期化処理 */
 	private bool dialogSetting(FadeManager _fm) {
 		// ダイアログの開始時の参照とmainの処理をまとめました
 		// もしFadeManagerが取得不能だったらfalseを返す
@@ -141,7 +137,7 @@ public class DialogOneButton : MonoBehaviour {
 	}
 
 
-	/* ダイアログを閉じる (13) */
+	/* ダイアログを閉じる */
 	public void EndDialog() {
 
 		// ボタンの選択をタッチマネージャから削除
@@ -161,7 +157,7 @@ public class DialogOneButton : MonoBehaviour {
 	}
 
 
-	/* ダイアログが開き終わった (14) */
+	/* ダイアログが開き終わった */
 	public void OpenAnimaEnd() {
 		// もしアニメーションのスピードがマイナススピードなら閉じる時の処理なので、この先を処理しない
 		if(animation["dialog_open"].speed <= 0.0f) {
@@ -176,7 +172,7 @@ public class DialogOneButton : MonoBehaviour {
 	}
 
 
-	/* ダイアログが閉じ終わった (15) */
+	/* ダイアログが閉じ終わった */
 	public void CloseAnimaEnd() {
 		if(animation["dialog_open"].speed >= 0.0f) {
 			return;		// ダイアログオープン時はここから先は処理しない
@@ -186,7 +182,6 @@ public class DialogOneButton : MonoBehaviour {
 	}
 
 
-	/* (16) */
 	public void SetActive(bool _flag) {
 		gameObject.SetActive(_flag);
 	}

@@ -1,20 +1,17 @@
 using UnityEngine;
 
-/*
- * aaaa(076)
- */
 public class DialogReview : MonoBehaviour {
 
-	/* ダイアログ状態の取得 (1) */
+	/* ダイアログ状態の取得 */
 	public DIALOG_STATE GetState() {
 		return state;
 	}
 
-	/* シーン制御 (2) */
+	/* シーン制御 */
 	[SerializeField]
 	private DIALOG_STATE		state			= DIALOG_STATE.MAIN;			// ステートの初期化
 
-	/* インスペクタ参照用の変数 (3) */
+	/* インスペクタ参照用の変数 */
 	[SerializeField]
 	private ButtonObject		buttonReview	= null;							// レビューボタン
 	[SerializeField]
@@ -24,10 +21,10 @@ public class DialogReview : MonoBehaviour {
 	[SerializeField]
 	private Camera				viewCamera		= null;							// ダイアログ用カメラ
 
-	/* カメラ制御 (4) */
+	/* カメラ制御 */
 	private TouchManager		touchManager;
 
-	/* 定数 (5) */
+	/* 定数 */
 	[SerializeField]
 	private string reviewURLforiOS = "http://itunes.apple.com/app/id000000000?mt=8";
 	[SerializeField]
@@ -35,20 +32,18 @@ public class DialogReview : MonoBehaviour {
 	[SerializeField]
 	private string supportMailAdress = "support@mail.example";
 
-	/* ローカル変数 (6) */
+	/* ローカル変数 */
 	private int					cameraIndex = -1;			// ダイアログ用カメラ番号
 	private SoundManager soundManager;
 
 
 	// = MonoBehaviourメソッド =
 
-	/* (7) */
 	private void Start() {
 
 	}
 
 
-	/* (8) */
 	private void Update() {
 
 		// 実行中でないならここから先は処理しない
@@ -61,7 +56,6 @@ public class DialogReview : MonoBehaviour {
 	}
 
 
-	/* (9) */
 	private void Select() {
 
 		InputData input = touchManager.GetInputData();
@@ -97,7 +91,7 @@ public class DialogReview : MonoBehaviour {
 	}
 
 
-	/* ダイアログを開く (10) */
+	/* ダイアログを開く */
 	public bool startDialog(FadeManager _fm) {
 
 		// ダイアログの開始時の参照とmainの処理をまとめました
@@ -138,7 +132,7 @@ public class DialogReview : MonoBehaviour {
 	}
 
 
-	/* ダイアログを閉じる (11) */
+	/* ダイアログを閉じる */
 	public void EndDialog() {
 
 		// ボタンの選択をタッチマネージャから削除
@@ -157,7 +151,7 @@ public class DialogReview : MonoBehaviour {
 	}
 
 
-	/* ダイアログが開き終わった (12) */
+	/* ダイアログが開き終わった */
 	public void OpenAnimaEnd() {
 		// もしアニメーションのスピードがマイナススピードなら閉じる時の処理なので、この先を処理しない
 		if(animation["dialog_open"].speed <= 0.0f) {
@@ -178,7 +172,7 @@ public class DialogReview : MonoBehaviour {
 	}
 
 
-	/* ダイアログが閉じ終わった (13) */
+	/* ダイアログが閉じ終わった */
 	public void CloseAnimaEnd() {
 		if(animation["dialog_open"].speed >= 0.0f) {	// ダイアログオープン時はここから先は処理しない
 			return;
@@ -188,7 +182,6 @@ public class DialogReview : MonoBehaviour {
 	}
 
 
-	/* (14) */
 	public void SetActive(bool _flag) {
 		gameObject.SetActive(_flag);
 	}

@@ -1,32 +1,29 @@
 using UnityEngine;
 
-/*
- * aaaa(077)
- */
 public class DialogSendSNS : MonoBehaviour, ITwitterEventListener, ILineEventListener {
 
-	/* ダイアログ状態の取得 (1) */
+	/* ダイアログ状態の取得 */
 	public DIALOG_STATE GetState() {
 		return state;
 	}
 
-	/* シーン制御 (2) */
+	/* シーン制御 */
 	[SerializeField]
 	private DIALOG_STATE		state			= DIALOG_STATE.MAIN;			// ステートの初期化
 
-	/* インスペクタ参照用の変数 (3) */
+	/* インスペクタ参照用の変数 */
 	[SerializeField]
 	private SNS_TYPE			snsType			= SNS_TYPE.TWITTER;				// SNSタイプ
 	[SerializeField]
 	private Camera				dialogCamera	= null;							// ダイアログ用カメラ
 
-	/* カメラ制御 (4) */
+	/* カメラ制御 */
 	private TouchManager		touchManager;
 	private SoundManager		soundManager;
 	[SerializeField]
 	private bool				isAutoClose		= false;
 
-	/* 情報取得用の変数 (5) */
+	/* 情報取得用の変数 */
 	private Texture2D			capture			= null;							// キャプチャ画像
 	[SerializeField]
 	private SpriteRenderer		captureImage	= null;							// キャプチャ画像
@@ -37,13 +34,13 @@ public class DialogSendSNS : MonoBehaviour, ITwitterEventListener, ILineEventLis
 	[SerializeField]
 	private ButtonObject		buttonCancel	= null;							// キャンセルボタン
 
-	/* オブジェクト制御 (6) */
+	/* オブジェクト制御 */
 	[SerializeField]
 	private GameObject			windowObject	= null;							// ウインドウ用オブジェクト
 	[SerializeField]
 	private GameObject			connecting		= null;							// 接続中オブジェクト
 
-	/* ダイヤログ用定数 (7) */
+	/* ダイヤログ用定数 */
 	[SerializeField]
 	private string				hashTag = "#勇者ああああ";	// 勇者ああああのハッシュタグ
 	[SerializeField]
@@ -51,19 +48,19 @@ public class DialogSendSNS : MonoBehaviour, ITwitterEventListener, ILineEventLis
 	[SerializeField]
 	private string				downloadURLforLine = "http://dl.example/line";	// ライン内部ブラウザで開くための専用URL
 
-	/* ローカル変数 (8) */
+	/* ローカル変数 */
 	private int					dialogCameraIndex = -1;			// ダイアログ用カメラ番号
 
 	/* 画像取得失敗時の文章 */
 	[SerializeField]
 	private string				failedImageTest = "でんぱとかの関係であらわれる。\n山の中とかでよくみかける\nうごいていない様に見えるが、\nじつはうごいているという…\n";
 
-	/* 自動クローズ用 (9) */
+	/* 自動クローズ用 */
 	public void SetAutoClose(bool _flag) {
 		isAutoClose = _flag;
 	}
 
-	/* 継承元処理 (10) */
+	/* 継承元処理 */
 	private void Awake() {
 		// SNSの初期化
 		SNSManager.init();
@@ -72,13 +69,11 @@ public class DialogSendSNS : MonoBehaviour, ITwitterEventListener, ILineEventLis
 	}
 
 
-	/* (11) */
 	private void Start() {
 
 	}
 
 
-	/* (12) */
 	private void Update() {
 
 		// 実行中でないならここから先は処理しない
@@ -91,7 +86,6 @@ public class DialogSendSNS : MonoBehaviour, ITwitterEventListener, ILineEventLis
 	}
 
 
-	/* (13) */
 	private void Select() {
 
 		InputData input = touchManager.GetInputData();
@@ -138,7 +132,7 @@ public class DialogSendSNS : MonoBehaviour, ITwitterEventListener, ILineEventLis
 	}
 
 
-	/* 発動タイミング(14) */
+	/* 発動タイミング */
 	public bool StartDialog(FadeManager _fm, SNS_TYPE _type, bool _isGet, Texture2D _tex, Rect _rect, string _message, bool _isFailed) {
 
 		// ダイアログの開始時の参照とmainの処理をまとめました
@@ -190,8 +184,8 @@ public class DialogSendSNS : MonoBehaviour, ITwitterEventListener, ILineEventLis
 
 		// 画像があるならサイズを調整してセットする
 		if(_isGet) {
-			float urlspriteHeightScale = 2.5f / captureImage.sprite.bounds.size.y ;	// 表示の高さが2.5になるようにスケールを求める
-			captureImage.transform.localScale = new Vector3(urlspriteHeightScale, urlspriteHeightScale, 1);
+			float captureHeightScale = 2.5f / captureImage.sprite.bounds.size.y ;	// 表示の高さが2.5になるようにスケールを求める
+			captureImage.transform.localScale = new Vector3(captureHeightScale, captureHeightScale, 1);
 		} else {
 			captureImage.transform.localScale = new Vector3(1, 1, 1);
 		}
@@ -216,7 +210,7 @@ public class DialogSendSNS : MonoBehaviour, ITwitterEventListener, ILineEventLis
 	}
 
 
-	/* ダイアログを閉じる (15) */
+	/* ダイアログを閉じる */
 	public void EndDialog() {
 
 		// ボタンの選択をタッチマネージャから削除
@@ -236,7 +230,7 @@ public class DialogSendSNS : MonoBehaviour, ITwitterEventListener, ILineEventLis
 	}
 
 
-	/* ダイアログが開き終わった (16) */
+	/* ダイアログが開き終わった */
 	public void OpenAnimaEnd() {
 		// もしアニメーションのスピードがマイナススピードなら閉じる時の処理なので、この先を処理しない
 		if(animation["dialog_open"].speed <= 0.0f) {
@@ -264,7 +258,7 @@ public class DialogSendSNS : MonoBehaviour, ITwitterEventListener, ILineEventLis
 	}
 
 
-	/* ダイアログが閉じ終わった (17) */
+	/* ダイアログが閉じ終わった */
 	public void CloseAnimaEnd() {
 		if(animation["dialog_open"].speed >= 0.0f) {	// ダイアログオープン時はここから先は処理しない
 			return;
@@ -281,7 +275,6 @@ public class DialogSendSNS : MonoBehaviour, ITwitterEventListener, ILineEventLis
 	}
 
 
-	/* (18) */
 	public void SetActive(bool _flag) {
 		gameObject.SetActive(_flag);
 	}
@@ -293,14 +286,14 @@ public class DialogSendSNS : MonoBehaviour, ITwitterEventListener, ILineEventLis
 
 	// == Twitter専用 ==
 
-	/* 継承元処理Twitter認証失敗 (19) */
+	/* 継承元処理Twitter認証失敗 */
 	public void onTwitterAuthorizeFailed() {
 		Debug.Log("onTwitterAuthorizeFailed()");
 		state = DIALOG_STATE.RESULT_3;	// SNS認証ミス
 	}
 
 
-	/* 継承元処理Twitter認証成功 (20) */
+	/* 継承元処理Twitter認証成功 */
 	public void onTwitterAuthorized() {
 		Debug.Log("onTwitterAuthorized()");
 		// ウインドウ用オブジェクトをオン
@@ -312,14 +305,14 @@ public class DialogSendSNS : MonoBehaviour, ITwitterEventListener, ILineEventLis
 	}
 
 
-	/* 継承元処理Twitter投稿成功 (21) */
+	/* 継承元処理Twitter投稿成功 */
 	public void onTwitterPost() {
 		Debug.Log("onTwitterPost()");
 		state = DIALOG_STATE.RESULT_1;	// SNS送信成功
 	}
 
 
-	/* 継承元処理Twitter投稿失敗 (22) */
+	/* 継承元処理Twitter投稿失敗 */
 	public void onTwitterPostFailed() {
 		Debug.Log("onTwitterPostFailed()");
 		state = DIALOG_STATE.RESULT_2;	// SNS送信失敗
@@ -327,14 +320,14 @@ public class DialogSendSNS : MonoBehaviour, ITwitterEventListener, ILineEventLis
 
 	// == Line専用 ==
 
-	/* 継承元処理Line投稿成功 (23) */
+	/* 継承元処理Line投稿成功 */
 	public void onLinePost() {
 		Debug.Log("onLinePosts()");
 		state = DIALOG_STATE.RESULT_1;	// SNS送信成功
 	}
 
 
-	/* 継承元処理Line投稿失敗 (24) */
+	/* 継承元処理Line投稿失敗 */
 	public void onLinePostFailed() {
 		Debug.Log("onLinePostFailed()");
 		state = DIALOG_STATE.RESULT_2;	// SNS送信失敗
