@@ -84,12 +84,12 @@ public class DataPage : MonoBehaviour {
 	}
 
 	public string GetSendText(){
-		string titleText = string.Empty;
-		titleText += this.titleText + "\n";
-		titleText += rareText + "\n";
-		titleText += messageText;
+		string sendText = string.Empty;
+		sendText += this.titleText + "\n";
+		sendText += rareText + "\n";
+		sendText += messageText;
 	
-		return titleText;
+		return sendText;
 	}
 
 	public bool SetImage(string _fileName){

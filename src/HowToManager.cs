@@ -172,10 +172,10 @@ public class HowToManager : MonoBehaviour
         float bottomHeight = _height / Screen.height;
 
         Rect topScreenRect = fadeManager.GetTopAdBack().GetAdBackScreenRect();
-        float isnetTop = Screen.height - topScreenRect.height - commonUIManager.GetTopUIHeight() - _height;
-        isnetTop /= Screen.height;
+        float viewHeight = Screen.height - topScreenRect.height - commonUIManager.GetTopUIHeight() - _height;
+        viewHeight /= Screen.height;
 
-        scrollItemList.SetCameraSize(bottomHeight, isnetTop);
+        scrollItemList.SetCameraSize(bottomHeight, viewHeight);
     }
 
     void Select()

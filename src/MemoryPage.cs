@@ -258,18 +258,18 @@ public class MemoryPage : MonoBehaviour
 			return;
 		}
 
-		string blackName = "gr_white_Main";
-		string whiteName = "gr_black_Main";
+		string whiteName = "gr_white_Main";
+		string blackName = "gr_black_Main";
 		string endName = "end_";
 		string errorName = "ev_load_error";
 
-		if (imagePicture_1.sprite.name.Equals(blackName))
+		if (imagePicture_1.sprite.name.Equals(whiteName))
 		{
 			imagePicture_1.sprite = null;
 			return;
 		}
 
-		if (imagePicture_1.sprite.name.Equals(whiteName))
+		if (imagePicture_1.sprite.name.Equals(blackName))
 		{
 			imagePicture_1.sprite = null;
 			return;
@@ -313,16 +313,16 @@ public class MemoryPage : MonoBehaviour
 			return;
 		}
 
-		string blackName = "gr_white_Main";
-		string whiteName = "gr_black_Main";
+		string whiteName = "gr_white_Main";
+		string blackName = "gr_black_Main";
 		
-		if (imagePicture_2.sprite.name.Equals(blackName))
+		if (imagePicture_2.sprite.name.Equals(whiteName))
 		{
 			imagePicture_2.sprite = null;
 			return;
 		}
 		
-		if (imagePicture_2.sprite.name.Equals(whiteName))
+		if (imagePicture_2.sprite.name.Equals(blackName))
 		{
 			imagePicture_2.sprite = null;
 			return;
@@ -358,8 +358,8 @@ public class MemoryPage : MonoBehaviour
 
 	public void SetBackWhite()
 	{
-		Sprite[] blackSprite = Resources.LoadAll<Sprite>("EventImage/gr_white");
-		Sprite image = Array.Find(blackSprite, sprite => sprite.name.Equals("gr_white_Main"));
+		Sprite[] whiteSprite = Resources.LoadAll<Sprite>("EventImage/gr_white");
+		Sprite image = Array.Find(whiteSprite, sprite => sprite.name.Equals("gr_white_Main"));
 		
 		RemoveImagePicture1();
 		imagePicture_1.sprite = image;

@@ -6,10 +6,10 @@ public class UICameraSetSize : MonoBehaviour
 		// UICameraの画角調整
 		Camera Cam = GetComponent<Camera>();
 
-		float plusX = 1.5f;
-		float plusY = (float)UnityEngine.Screen.height / (float)UnityEngine.Screen.width;
+		float targetAspect = 1.5f;
+		float aspect = (float)UnityEngine.Screen.height / (float)UnityEngine.Screen.width;
 		
-		if (plusX < plusY) {
+		if (targetAspect < aspect) {
 			Cam.orthographic = true;
 			Cam.orthographicSize = 5.90f;
 		}
