@@ -40,12 +40,12 @@ public class AttentionIcon : MonoBehaviour {
 			int index = UserDataManager.GetAttention(referenceSaveName[i]);
 			if(attentionIndex == index){
 
-				if(attentionIndex != 0){
+				if(attentionIndex != SaveParamConst.ATTENTION_FLAG_NONE){
 					icon.gameObject.SetActive (true);
 				}
 				return;
 
-			}else if(index == 0){
+			}else if(index == SaveParamConst.ATTENTION_FLAG_NONE){
 				continue;
 			}
 			attentionIndex = index;
@@ -55,8 +55,8 @@ public class AttentionIcon : MonoBehaviour {
 			Sprite[] sprites = Resources.LoadAll<Sprite>("Textures/ui_texture00");
 		
 			switch(attentionIndex){
-				case 1:	icon.sprite = System.Array.Find<Sprite>(sprites,(Sprite sprite) => sprite.name.Equals("text_new"));		break;
-				case 2:	icon.sprite = System.Array.Find<Sprite>(sprites,(Sprite sprite) => sprite.name.Equals("text_check"));	break;
+				case SaveParamConst.ATTENTION_FLAG_NEW:	icon.sprite = System.Array.Find<Sprite>(sprites,(Sprite sprite) => sprite.name.Equals("text_new"));		break;
+				case SaveParamConst.ATTENTION_FLAG_CHECK:	icon.sprite = System.Array.Find<Sprite>(sprites,(Sprite sprite) => sprite.name.Equals("text_check"));	break;
 			}
 			return;
 		}

@@ -138,8 +138,8 @@ public class CampManager : MonoBehaviour {
 		soundManager.PlayBGM(bgmIndex);
 
 
-		if(UserDataManager.GetTutorialFlag(5) == false){
-			selectTutorialSaveIndex = 5;
+		if(UserDataManager.GetTutorialFlag(SaveParamConst.TUTORIAL_CAMP) == false){
+			selectTutorialSaveIndex = SaveParamConst.TUTORIAL_CAMP;
 			dialogTutorial.SetActive (true);
 			dialogTutorial.startDialog(fadeManager, 6); 
 			nextState = CAMP_STATE.MAIN;
@@ -243,8 +243,8 @@ public class CampManager : MonoBehaviour {
 
 		if(dialogItemList.GetState() != LIST_DIALOG_STATE.ANIMA_END) return;
 		
-		if(UserDataManager.GetTutorialFlag(3) == false){
-			selectTutorialSaveIndex = 3;
+		if(UserDataManager.GetTutorialFlag(SaveParamConst.TUTORIAL_ITEM) == false){
+			selectTutorialSaveIndex = SaveParamConst.TUTORIAL_ITEM;
 			dialogTutorial.SetActive (true);
 			dialogTutorial.startDialog(fadeManager, 4); 
 			nextState = CAMP_STATE.ITEM_LIST;

@@ -39,9 +39,9 @@ public class CheatItemObject : PurchaseItemObjectBase
 			return;
 		}
 		
-		itemName.text = _param[2];
+		itemName.text = _param[ParamConst.CHEAT_PARAM_NAME];
 		
-		int _price = int.Parse(_param[1]);
+		int _price = int.Parse(_param[ParamConst.CHEAT_PARAM_BUY]);
 		itemPrice.text = string.Format("{0:#,0}円", _price);
 	}
 	

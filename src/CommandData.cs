@@ -38,15 +38,15 @@ public class CommandData
 				return false;
 			}
 			
-			controlTag		= 	words[ 0];
-			controlOption	= 	words[ 1];
-			backImageCode		= 	words[ 2];
-			for( int i=0; i<9; ++i ) popCode[i] = words[i+3];
-			bgmCode[0]		= 	words[12];
-			bgmCode[1]		= 	words[13];
-			seCode[0]		= 	words[14];
-			seCode[1]		= 	words[15];
-			messageText		= 	words[16];
+			controlTag		= 	words[EventConst.EVENT_PARAM_TAG];
+			controlOption	= 	words[EventConst.EVENT_PARAM_OPTION];
+			backImageCode		= 	words[EventConst.EVENT_PARAM_BACKIMAGE_CODE];
+			for( int i=0; i<9; ++i ) popCode[i] = words[i+EventConst.EVENT_PARAM_ICONIMAGE_CODE_START];
+			bgmCode[0]		= 	words[EventConst.EVENT_PARAM_BGM_1_CODE];
+			bgmCode[1]		= 	words[EventConst.EVENT_PARAM_BGM_2_CODE];
+			seCode[0]		= 	words[EventConst.EVENT_PARAM_SE_1_CODE];
+			seCode[1]		= 	words[EventConst.EVENT_PARAM_SE_2_CODE];
+			messageText		= 	words[EventConst.EVENT_PARAM_MESSAGE];
 			
 			return false;
 		}

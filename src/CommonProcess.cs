@@ -29,7 +29,7 @@ public class CommonProcess
 			
 			string[] rowParam = itemParams[i].Split (","[0]);
 
-			int type = int.Parse(rowParam[0]);
+			int type = int.Parse(rowParam[ParamConst.ITEM_PARAM_ID]);
 			
 			if(type != _index)
 			{
@@ -69,7 +69,7 @@ public class CommonProcess
 			
 			string[] rowParam = itemParams[i].Split (","[0]);
 
-			int type = int.Parse(rowParam[0]);
+			int type = int.Parse(rowParam[ParamConst.POINT_PARAM_NO]);
 			
 			if(type != _index)
 			{
@@ -111,7 +111,7 @@ public class CommonProcess
 			
 			string[] rowParam = itemParams[i].Split (","[0]);
 
-			int type = int.Parse(rowParam[0]);
+			int type = int.Parse(rowParam[ParamConst.CHEAT_PARAM_NO]);
 			
 			if(type != _index)
 			{
@@ -171,7 +171,7 @@ public class CommonProcess
 		int lv = UserDataManager.GetLV();
 		string[] param;
 		GetPlayerData(lv, out param);
-		return int.Parse(param[3]);
+		return int.Parse(param[ParamConst.PLAYER_PARAM_POWER]);
 	}
 
 	//--------------------------------------------------------------------
@@ -184,7 +184,7 @@ public class CommonProcess
 		int lv = UserDataManager.GetLV();
 		string[] param;
 		GetPlayerData(lv, out param);
-		return int.Parse(param[1]);
+		return int.Parse(param[ParamConst.PLAYER_PARAM_MAX_HP]);
 	}
 
 	//--------------------------------------------------------------------
@@ -194,12 +194,12 @@ public class CommonProcess
 	//--------------------------------------------------------------------
 	public static int GetHpRecoveryTime()
 	{
-		float time = 60f;
+		float time = ParamConst.HP_RECOVERY_SECONDS;
 		
 		ItemSlotParam[] slotParam = UserDataManager.itemSlotList;
 		if(slotParam == null)
 		{
-			return 60;
+			return ParamConst.HP_RECOVERY_SECONDS;
 		}
 
 		for(int i = 0; i < slotParam.Length; ++i)
@@ -248,7 +248,7 @@ public class CommonProcess
 			
 			_param					= missionList[i].Split(',');
 			
-			int id   				= int.Parse(_param[0]);
+			int id   				= int.Parse(_param[ParamConst.MISSION_DATA_PARAM_NO]);
 			
 			// ミッションIDと一致したら
 			if(id == _missionID)
@@ -277,7 +277,7 @@ public class CommonProcess
 		}
 
 		// ミッションタイプ
-		int type = int.Parse(param[2]);
+		int type = int.Parse(param[ParamConst.MISSION_DATA_PARAM_MISSION_TYPE]);
 		// 条件(データーにIDがあるかどうか)
 		int[] enemyList = new int[5];
 		// 確率(分母)
@@ -289,7 +289,7 @@ public class CommonProcess
 		for(int i = 0; i < enemyList.Length; ++i)
 		{
 			// 敵IDが入っていない時は
-			if(param[10+i] == string.Empty)
+			if(param[ParamConst.MISSION_DATA_PARAM_POP_EN_1+i] == string.Empty)
 			{
 				// なしに設定
 				enemyList[i] = 0;
@@ -297,11 +297,11 @@ public class CommonProcess
 			else
 			{
 				// 敵のIDを保存
-				enemyList[i] = int.Parse(param[10+i]);
+				enemyList[i] = int.Parse(param[ParamConst.MISSION_DATA_PARAM_POP_EN_1+i]);
 			}
 
 			// 敵出現率
-			string percentage = param[15+i];
+			string percentage = param[ParamConst.MISSION_DATA_PARAM_EN_1+i];
 			
 			if(percentage == string.Empty)
 			{
@@ -389,7 +389,7 @@ public class CommonProcess
 
 			_param			= enemyList[i].Split(',');
 			
-			int setID		= int.Parse(_param[0]);
+			int setID		= int.Parse(_param[ParamConst.ENEMY_PARAM_NO]);
 			
 			if(setID == _id)
 			{
@@ -418,11 +418,11 @@ public class CommonProcess
 
 			string[] bgParam		= bgList[i].Split(',');
 			
-			int chartID				= int.Parse(bgParam[0]);
+			int chartID				= int.Parse(bgParam[ParamConst.MISSION_DATA_PARAM_NO]);
 			
 			if(chartID != _missionID) continue; 
 			
-			return int.Parse(bgParam[5]);;
+			return int.Parse(bgParam[ParamConst.MISSION_DATA_PARAM_BG]);;
 		}
 		
 		Debug.LogError("Missing MissonID ; " + _missionID);
@@ -452,7 +452,7 @@ public class CommonProcess
 			
 			_param = chartList[i].Split (","[0]);
 
-			int id = int.Parse(_param[0]);
+			int id = int.Parse(_param[ParamConst.CHART_PARAM_NO]);
 			
 			if(id != _chartID)
 			{
@@ -483,14 +483,14 @@ public class CommonProcess
 		
 		UserDataManager.GetQuestItemSaveData(9000, out param);
 		
-		if(param[1] == true.ToString()) return;
+		if(param[SaveParamConst.QUEST_ITEM_PARAM_CLEAR] == true.ToString()) return;
 		
-		param[1] = true.ToString();
-		param[3] = 1.ToString();
+		param[SaveParamConst.QUEST_ITEM_PARAM_CLEAR] = true.ToString();
+		param[SaveParamConst.QUEST_ITEM_PARAM_TARGET_NUM] = 1.ToString();
 		
 		UserDataManager.SetQuestItemSaveData(9000, param);
 		
-		UserDataManager.SetAttention("ATTENTION_QUEST", 2);
+		UserDataManager.SetAttention("ATTENTION_QUEST", SaveParamConst.ATTENTION_FLAG_CHECK);
 	}
 
 	//--------------------------------------------------------------------
@@ -513,7 +513,7 @@ public class CommonProcess
 
 			string[] questParam = questParams[i].Split(","[0]);
 
-			int missionID = int.Parse(questParam[0]);
+			int missionID = int.Parse(questParam[ParamConst.QUEST_PARAM_NO]);
 
 			if(missionID != (9000 + i))
 			{
@@ -522,22 +522,22 @@ public class CommonProcess
 			
 			UserDataManager.GetQuestItemSaveData(missionID, out param);
 
-			if(param[1] == true.ToString())
+			if(param[SaveParamConst.QUEST_ITEM_PARAM_CLEAR] == true.ToString())
 			{
 				continue;
 			}
 			
-			int count = int.Parse(param[3]);			
+			int count = int.Parse(param[SaveParamConst.QUEST_ITEM_PARAM_TARGET_NUM]);			
 			count++;
 
-			param[3] = count.ToString();
+			param[SaveParamConst.QUEST_ITEM_PARAM_TARGET_NUM] = count.ToString();
 
-			int maxCount = int.Parse(questParam[4]);
+			int maxCount = int.Parse(questParam[ParamConst.QUEST_PARAM_NUM]);
 
 			if(count >= maxCount)
 			{
-				param[1] = true.ToString();
-				UserDataManager.SetAttention("ATTENTION_QUEST", 2);
+				param[SaveParamConst.QUEST_ITEM_PARAM_CLEAR] = true.ToString();
+				UserDataManager.SetAttention("ATTENTION_QUEST", SaveParamConst.ATTENTION_FLAG_CHECK);
 			}
 
 			UserDataManager.SetQuestItemSaveData(missionID, param);
@@ -563,7 +563,7 @@ public class CommonProcess
 			
 			string[] questParam = questParams[i].Split(","[0]);
 			
-			int missionID = int.Parse(questParam[0]);
+			int missionID = int.Parse(questParam[ParamConst.QUEST_PARAM_NO]);
 			
 			if(missionID != (9000 + i))
 			{
@@ -572,22 +572,22 @@ public class CommonProcess
 			
 			UserDataManager.GetQuestItemSaveData(missionID, out param);
 			
-			if(param[1] == true.ToString())
+			if(param[SaveParamConst.QUEST_ITEM_PARAM_CLEAR] == true.ToString())
 			{
 				continue;
 			}
 			
-			int count = int.Parse(param[3]);			
+			int count = int.Parse(param[SaveParamConst.QUEST_ITEM_PARAM_TARGET_NUM]);			
 			count++;
 			
-			param[3] = count.ToString();
+			param[SaveParamConst.QUEST_ITEM_PARAM_TARGET_NUM] = count.ToString();
 			
-			int maxCount = int.Parse(questParam[4]);
+			int maxCount = int.Parse(questParam[ParamConst.QUEST_PARAM_NUM]);
 			
 			if(count >= maxCount)
 			{
-				param[1] = true.ToString();
-				UserDataManager.SetAttention("ATTENTION_QUEST", 2);
+				param[SaveParamConst.QUEST_ITEM_PARAM_CLEAR] = true.ToString();
+				UserDataManager.SetAttention("ATTENTION_QUEST", SaveParamConst.ATTENTION_FLAG_CHECK);
 			}
 
 			UserDataManager.SetQuestItemSaveData(missionID, param);
@@ -680,14 +680,14 @@ public class CommonProcess
 
 			string[] param = charts[i].Split(","[0]);
 
-			if(param[1] != "mission")
+			if(param[ParamConst.CHART_PARAM_TYPE] != "mission")
 			{
 				continue;
 			}
 
-			Debug.Log("GetLastMissionID() : " + param[0]);
+			Debug.Log("GetLastMissionID() : " + param[ParamConst.CHART_PARAM_NO]);
 			
-			return int.Parse(param[0]);
+			return int.Parse(param[ParamConst.CHART_PARAM_NO]);
 		}
 		
 		return 0;

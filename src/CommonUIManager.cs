@@ -138,7 +138,7 @@ public class CommonUIManager : MonoBehaviour {
 			int secTotal = (int)diff.TotalSeconds;
 			secTotal *= -1;
 
-			int addHp = (secTotal / time) * 20 + 20;
+			int addHp = (secTotal / time) * ParamConst.HP_RECOVERY_NUM + ParamConst.HP_RECOVERY_NUM;
 			UserDataManager.AddHP(CommonProcess.CheckRecoveryHpBonus(addHp));
 			
 			System.DateTime newTime = System.DateTime.Now;
@@ -165,9 +165,9 @@ public class CommonUIManager : MonoBehaviour {
 		}
 
 		if(gameMainManager != null){
-			gameMainManager.RecoveryPlayerHp(20, 1.0f);
+			gameMainManager.RecoveryPlayerHp(ParamConst.HP_RECOVERY_NUM, 1.0f);
 		}else{
-			UserDataManager.AddHP( 20 );
+			UserDataManager.AddHP( ParamConst.HP_RECOVERY_NUM );
 		}
 	}
 
@@ -191,7 +191,7 @@ public class CommonUIManager : MonoBehaviour {
 			// 各UIボタンの初期化
 			buttonList[i].ButtonInit(cameraIndex, touchManager, soundManager);
 			// 隠すボタンは消す
-			if(i > 5){
+			if(i > INDEX_OTHER){
 				buttonList[i].gameObject.SetActive(false);
 			}
 		}
@@ -217,8 +217,8 @@ public class CommonUIManager : MonoBehaviour {
 		// ステータスに情報をセットする
 		string[] levelData;
 		CommonProcess.GetPlayerData(lv.GetNumber(), out levelData);
-		nowExpBar.Set(UserDataManager.GetExp(), int.Parse( levelData[6] ));
-		nowHpBar.Set(UserDataManager.GetHP(), int.Parse( levelData[1] ));
+		nowExpBar.Set(UserDataManager.GetExp(), int.Parse( levelData[ParamConst.PLAYER_PARAM_NEXT_EXP] ));
+		nowHpBar.Set(UserDataManager.GetHP(), int.Parse( levelData[ParamConst.PLAYER_PARAM_MAX_HP] ));
 
 		// 所持金
 		myMoney.Set(UserDataManager.GetMoney());
@@ -293,34 +293,34 @@ public class CommonUIManager : MonoBehaviour {
 	private void SetButtonList(){
 		buttonList = new ButtonObject[15];
 		Transform objTf = transform.Find("ButtonAdventure");
-		buttonList[0] = objTf.GetComponent<ButtonObject>();
+		buttonList[INDEX_ADVENTURE] = objTf.GetComponent<ButtonObject>();
 		objTf = transform.Find("ButtonMove");
-		buttonList[1] = objTf.GetComponent<ButtonObject>();
+		buttonList[INDEX_MOVE] = objTf.GetComponent<ButtonObject>();
 		objTf = transform.Find("ButtonCamp");
-		buttonList[2] = objTf.GetComponent<ButtonObject>();
+		buttonList[INDEX_CAMP] = objTf.GetComponent<ButtonObject>();
 		objTf = transform.Find("ButtonShop");
-		buttonList[3] = objTf.GetComponent<ButtonObject>();
+		buttonList[INDEX_SHOP] = objTf.GetComponent<ButtonObject>();
 		objTf = transform.Find("ButtonMenu");
-		buttonList[4] = objTf.GetComponent<ButtonObject>();
+		buttonList[INDEX_MENU] = objTf.GetComponent<ButtonObject>();
 		objTf = transform.Find("ButtonOther");
-		buttonList[5] = objTf.GetComponent<ButtonObject>();
-		objTf = buttonList[3].transform.Find("ButtonItemShop");
-		buttonList[6] = objTf.GetComponent<ButtonObject>();
-		objTf = buttonList[3].transform.Find("ButtonPointShop");
-		buttonList[7] = objTf.GetComponent<ButtonObject>();
-		objTf = buttonList[4].transform.Find("ButtonQuest");
-		buttonList[8] = objTf.GetComponent<ButtonObject>();
-		objTf = buttonList[4].transform.Find("ButtonMemory");
-		buttonList[9] = objTf.GetComponent<ButtonObject>();
-		objTf = buttonList[4].transform.Find("ButtonData");
+		buttonList[INDEX_OTHER] = objTf.GetComponent<ButtonObject>();
+		objTf = buttonList[INDEX_SHOP].transform.Find("ButtonItemShop");
+		buttonList[INDEX_ITEM_SHOP] = objTf.GetComponent<ButtonObject>();
+		objTf = buttonList[INDEX_SHOP].transform.Find("ButtonPointShop");
+		buttonList[INDEX_POINT_SHOP] = objTf.GetComponent<ButtonObject>();
+		objTf = buttonList[INDEX_MENU].transform.Find("ButtonQuest");
+		buttonList[INDEX_QUEST] = objTf.GetComponent<ButtonObject>();
+		objTf = buttonList[INDEX_MENU].transform.Find("ButtonMemory");
+		buttonList[INDEX_MEMORY] = objTf.GetComponent<ButtonObject>();
+		objTf = buttonList[INDEX_MENU].transform.Find("ButtonData");
 		buttonList[INDEX_DATA] = objTf.GetComponent<ButtonObject>();
-		objTf = buttonList[5].transform.Find("ButtonSound");
+		objTf = buttonList[INDEX_OTHER].transform.Find("ButtonSound");
 		buttonList[INDEX_SOUND] = objTf.GetComponent<ButtonObject>();
-		objTf = buttonList[5].transform.Find("ButtonHowTo");
+		objTf = buttonList[INDEX_OTHER].transform.Find("ButtonHowTo");
 		buttonList[INDEX_HOW_TO] = objTf.GetComponent<ButtonObject>();
-		objTf = buttonList[5].transform.Find("ButtonRecommend");
+		objTf = buttonList[INDEX_OTHER].transform.Find("ButtonRecommend");
 		buttonList[INDEX_RECOMMEND] = objTf.GetComponent<ButtonObject>();
-		objTf = buttonList[5].transform.Find("ButtonTitle");
+		objTf = buttonList[INDEX_OTHER].transform.Find("ButtonTitle");
 		buttonList[INDEX_TITLE] = objTf.GetComponent<ButtonObject>();
 
 	}
@@ -330,7 +330,7 @@ public class CommonUIManager : MonoBehaviour {
 		InputData input = touchManager.GetInputData();
 		
 		if (input.phase == TouchPhase.Began || input.phase == TouchPhase.Stationary) {
-			if (input.push [cameraIndex] == buttonList [0].gameObject) {
+			if (input.push [cameraIndex] == buttonList [INDEX_ADVENTURE].gameObject) {
 				if(!fadeManager.IsSceneLoaded("Adventure")){
 					return;
 				}
@@ -395,11 +395,11 @@ public class CommonUIManager : MonoBehaviour {
 			touchManager.UseCameraIndexOnly(cameraIndex);
 			touchManager.SelectUse(
 				new BoxCollider2D[]{ 
-					buttonList [6].GetCollider (),
-					buttonList [7].GetCollider ()});
+					buttonList [INDEX_ITEM_SHOP].GetCollider (),
+					buttonList [INDEX_POINT_SHOP].GetCollider ()});
 			state = COMMON_UI_STATE.ANIMA_WAIT;
-		} else if (input.tap [cameraIndex] == buttonList [0].gameObject) {
-			if(buttonList [0].IsNotUse()){
+		} else if (input.tap [cameraIndex] == buttonList [INDEX_ADVENTURE].gameObject) {
+			if(buttonList [INDEX_ADVENTURE].IsNotUse()){
 				return;
 			}
 
@@ -414,9 +414,9 @@ public class CommonUIManager : MonoBehaviour {
 			if(!fadeManager.IsSceneLoaded("Camp")){
 				fadeManager.PlayFadeAnima(new string[]{"Camp"});
 			}
-		}else if(input.tap[cameraIndex] == buttonList[1].gameObject){
+		}else if(input.tap[cameraIndex] == buttonList[INDEX_MOVE].gameObject){
 			// 移動
-			if(buttonList [1].IsNotUse()){
+			if(buttonList [INDEX_MOVE].IsNotUse()){
 				return;
 			}
 
@@ -686,7 +686,7 @@ public class CommonUIManager : MonoBehaviour {
 	/// </summary>
 	/// <returns>The bottom UI height.</returns>
 	public float GetBottomUIHeight(){
-		BoxCollider2D collider = buttonList[0].GetCollider();
+		BoxCollider2D collider = buttonList[INDEX_ADVENTURE].GetCollider();
 		Vector2 center = collider.center;
 		Vector2 size = collider.size;
 		Vector3 topPos = uICamera.WorldToScreenPoint(new Vector3(center.x, center.y + size.y / 2, 0));
@@ -717,7 +717,7 @@ public class CommonUIManager : MonoBehaviour {
 		}
 		string[] datas;
 		CommonProcess.GetPlayerData(lv.GetNumber(), out datas);
-		nowExpBar.Set(UserDataManager.GetExp(), int.Parse(datas[6]));
+		nowExpBar.Set(UserDataManager.GetExp(), int.Parse(datas[ParamConst.PLAYER_PARAM_NEXT_EXP]));
 		UserDataManager.ResetExpUpdate();
 	}
 
@@ -731,7 +731,7 @@ public class CommonUIManager : MonoBehaviour {
 		}
 		string[] datas;
 		CommonProcess.GetPlayerData(lv.GetNumber(), out datas);
-		nowHpBar.Set(UserDataManager.GetHP(), int.Parse(datas[1]));
+		nowHpBar.Set(UserDataManager.GetHP(), int.Parse(datas[ParamConst.PLAYER_PARAM_MAX_HP]));
 		UserDataManager.ResetHpUpdate();
 
 	}

@@ -50,13 +50,13 @@ public class DataIcon : MonoBehaviour {
 	public void SetParam(string _param){
 		string[] paramArray = _param.Split(","[0]);
 
-		id		= int.Parse(paramArray[0]);
-		flag	= paramArray[1];
-		type	= int.Parse(paramArray[2]);
-		imageFileName = paramArray[3];
-		dataName = paramArray[4];
-		text	= paramArray[5];
-		dataRare = paramArray [6];
+		id		= int.Parse(paramArray[ParamConst.DATA_PARAM_NO]);
+		flag	= paramArray[ParamConst.DATA_PARAM_FLAG];
+		type	= int.Parse(paramArray[ParamConst.DATA_PARAM_TYPE]);
+		imageFileName = paramArray[ParamConst.DATA_PARAM_FILE];
+		dataName = paramArray[ParamConst.DATA_PARAM_NAME];
+		text	= paramArray[ParamConst.DATA_PARAM_TEXT];
+		dataRare = paramArray [ParamConst.DATA_PARAM_RARE];
 
 		//自分自身のリリース状況を確認する
 		string[] releaseList ;

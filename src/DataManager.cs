@@ -295,7 +295,7 @@ public class DataManager : MonoBehaviour
 	/// </summary>
 	void Init()
 	{	
-		UserDataManager.SetAttention( "ATTENTION_DATA", 0 );
+		UserDataManager.SetAttention( "ATTENTION_DATA", SaveParamConst.ATTENTION_FLAG_NONE );
 		
 		GameObject temp = GameObject.Find( "FadeManager" );
 		fadeManager = temp.GetComponent<FadeManager>();
@@ -356,7 +356,7 @@ public class DataManager : MonoBehaviour
 
 		// While tutorial flag 10 is unset, tutorial 11 is shown first. DialogTutorial sets the
 		// flag when it closes.
-		if( UserDataManager.GetTutorialFlag( 10 ) == false )
+		if( UserDataManager.GetTutorialFlag( SaveParamConst.TUTORIAL_DATA ) == false )
 		{
 			dialogTutorial.SetActive( true );
 			dialogTutorial.startDialog( fadeManager, 11 );
@@ -594,7 +594,7 @@ public class DataManager : MonoBehaviour
 		Resources.UnloadUnusedAssets();
 
 		int viewCount = UserDataManager.GetViewCountData();
-		if( viewCount >= 10 && !UserDataManager.IsMoveReview() )
+		if( viewCount >= SaveParamConst.VIEW_COUNT_DATA_MAX && !UserDataManager.IsMoveReview() )
 		{
 			dialogReview.SetActive( true );
 			dialogReview.startDialog( fadeManager );
@@ -714,7 +714,7 @@ public class DataManager : MonoBehaviour
 	{
 		if( dialogTutorial.GetState() == DIALOG_STATE.CLOSE_WAIT )
 		{
-			UserDataManager.SetTutorialFlag( 10, true );
+			UserDataManager.SetTutorialFlag( SaveParamConst.TUTORIAL_DATA, true );
 
 			dialogTutorial.EndDialog();
 			return;
@@ -913,7 +913,7 @@ public class DataManager : MonoBehaviour
 				string[] cells = lines[i].Split( ',' );
 				// The third column holds the tab number. int.Parse throws on a non-numeric or
 				// missing cell.
-				int tab = int.Parse( cells[2] );
+				int tab = int.Parse( cells[ParamConst.DATA_PARAM_TYPE] );
 				if( tab != tabSelectIndex )
 				{
 					continue;
@@ -1094,7 +1094,7 @@ public class DataManager : MonoBehaviour
 	{
 		if( dialogTutorial.GetState() == DIALOG_STATE.CLOSE_WAIT )
 		{
-			UserDataManager.SetTutorialFlag( 10, true );
+			UserDataManager.SetTutorialFlag( SaveParamConst.TUTORIAL_DATA, true );
 
 			dialogTutorial.EndDialog();
 			return;

@@ -48,8 +48,8 @@ public class DebugManager : MonoBehaviour {
 		// レベルから、最大HPと最大経験値を取得。
 		string [] chara_param;
 		CommonProcess.GetPlayerData( lv, out chara_param );
-		maxHP = int.Parse( chara_param[1] );
-		maxExp = int.Parse( chara_param[6] );
+		maxHP = int.Parse( chara_param[ParamConst.PLAYER_PARAM_MAX_HP] );
+		maxExp = int.Parse( chara_param[ParamConst.PLAYER_PARAM_NEXT_EXP] );
 		
 		// 行動要請関連(0 = 無効, 1 = 有効)
 		isAttentionQuest = UserDataManager.GetAttention("ATTENTION_QUEST");
@@ -57,7 +57,7 @@ public class DebugManager : MonoBehaviour {
 		isAttentionData = UserDataManager.GetAttention("ATTENTION_DATA");
 		
 		// チート関連
-		for( int i=0; i<3; ++i ) cheatFlagList[i] = UserDataManager.GetCheat( 4 + i );
+		for( int i=0; i<3; ++i ) cheatFlagList[i] = UserDataManager.GetCheat( (int)ENUM_CHEAT.POWERUP + i );
 		
 		// シナリオの進行状態。
 		chartID = UserDataManager.GetChartNowPosition();
@@ -92,7 +92,7 @@ public class DebugManager : MonoBehaviour {
 				UserDataManager.SetAttention( "ATTENTION_MEMORY", isAttentionMemory );
 				UserDataManager.SetAttention( "ATTENTION_DATA", isAttentionData );
 				// チート関連
-				for( int i=0; i<3; ++i ) UserDataManager.SetCheat( 4 + i, cheatFlagList[i] );
+				for( int i=0; i<3; ++i ) UserDataManager.SetCheat( (int)ENUM_CHEAT.POWERUP + i, cheatFlagList[i] );
 				// シナリオの進行状態。
 				UserDataManager.SetChartNowPosition( chartID );
 				// 保存。
@@ -125,11 +125,11 @@ public class DebugManager : MonoBehaviour {
 				// 行動回復に関して再設定。
 				UserDataManager.SetRecoveryTime( System.DateTime.Now );
 				// 行動要請関連(0 = 無効, 1 = 有効)
-				UserDataManager.SetAttention( "ATTENTION_QUEST", 0 );
-				UserDataManager.SetAttention( "ATTENTION_MEMORY", 0 );
-				UserDataManager.SetAttention( "ATTENTION_DATA", 0 );
+				UserDataManager.SetAttention( "ATTENTION_QUEST", SaveParamConst.ATTENTION_FLAG_NONE );
+				UserDataManager.SetAttention( "ATTENTION_MEMORY", SaveParamConst.ATTENTION_FLAG_NONE );
+				UserDataManager.SetAttention( "ATTENTION_DATA", SaveParamConst.ATTENTION_FLAG_NONE );
 				// チート
-				for( int i=0; i<3; ++i ) UserDataManager.SetCheat( 4 + i, false );
+				for( int i=0; i<3; ++i ) UserDataManager.SetCheat( (int)ENUM_CHEAT.POWERUP + i, false );
 				// チャートIDを戻す。
 				UserDataManager.ResetChartID();
 				// 解放済みシナリオを戻す。
@@ -198,8 +198,8 @@ public class DebugManager : MonoBehaviour {
 			lv = nowLv;
 			string [] chara_param;
 			CommonProcess.GetPlayerData( lv, out chara_param );
-			maxHP = int.Parse( chara_param[1] );
-			maxExp = int.Parse( chara_param[6] );
+			maxHP = int.Parse( chara_param[ParamConst.PLAYER_PARAM_MAX_HP] );
+			maxExp = int.Parse( chara_param[ParamConst.PLAYER_PARAM_NEXT_EXP] );
 			if( maxHP < nowHP ) nowHP = maxHP;
 			if( maxExp < nowExp ) nowExp = maxExp - 1;
 		}
@@ -234,7 +234,7 @@ public class DebugManager : MonoBehaviour {
 						break;
 					}else{
 						// 解放済みシナリオの配列に追加
-						UserDataManager.AddPictureBookReleaseFlag( chart_param[5] );
+						UserDataManager.AddPictureBookReleaseFlag( chart_param[ParamConst.CHART_PARAM_PICTUREBOOK_FLAG] );
 					}
 				}
 				
@@ -261,11 +261,11 @@ public class DebugManager : MonoBehaviour {
 				{
 					if( data_list[i] == "eof" ) break;
 					string[] param = data_list[i].Split(","[0]);
-					int this_id = int.Parse( param[0] );
+					int this_id = int.Parse( param[ParamConst.QUEST_PARAM_NO] );
 					string[] this_save_data;
 					
 					UserDataManager.GetQuestItemSaveData( this_id, out this_save_data );
-					this_save_data[0] = true.ToString();
+					this_save_data[SaveParamConst.QUEST_ITEM_PARAM_START] = true.ToString();
 					UserDataManager.SetQuestItemSaveData( this_id, this_save_data );
 				}
 			}
@@ -278,15 +278,15 @@ public class DebugManager : MonoBehaviour {
 				{
 					if( data_list[i] == "eof" ) break;
 					string[] param = data_list[i].Split(","[0]);
-					int this_id = int.Parse( param[0] );
+					int this_id = int.Parse( param[ParamConst.QUEST_PARAM_NO] );
 					string[] this_save_data;
 					
 					// データが無いものは除外
 					if( ! UserDataManager.GetQuestItemSaveData( this_id, out this_save_data ) ) continue;
-					this_save_data[0] = true.ToString();
-					this_save_data[1] = true.ToString();
-					this_save_data[2] = false.ToString();
-					this_save_data[3] = param[4];
+					this_save_data[SaveParamConst.QUEST_ITEM_PARAM_START] = true.ToString();
+					this_save_data[SaveParamConst.QUEST_ITEM_PARAM_CLEAR] = true.ToString();
+					this_save_data[SaveParamConst.QUEST_ITEM_PARAM_GET_REWARD] = false.ToString();
+					this_save_data[SaveParamConst.QUEST_ITEM_PARAM_TARGET_NUM] = param[ParamConst.QUEST_PARAM_NUM];
 					UserDataManager.SetQuestItemSaveData( this_id, this_save_data );
 				}
 			}

@@ -260,7 +260,7 @@ public class DialogItemList : MonoBehaviour {
 			return false;
 		}
 
-		int time = int.Parse(cs[2]);
+		int time = int.Parse(cs[ParamConst.ITEM_PARAM_TIME]);
 
 		int count = itemSlotList.Length;
 
@@ -422,7 +422,7 @@ public class DialogItemList : MonoBehaviour {
 		itemList.Clear();
 
 		// itemList[0]～[14]の15個を作成する
-		for(int i = 0; i < 15; i++) {
+		for(int i = 0; i < SaveParamConst.ITEM_TYPE_NUM; i++) {
 
 			Transform t = itemListbase.transform.Find("item_" + i);
 

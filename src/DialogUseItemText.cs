@@ -47,8 +47,8 @@ public class DialogUseItemText : MonoBehaviour {
 		}
 
 		//アイテム名と説明を代入
-		itemName.text = param[3];
-		itemText.text = CommonProcess.ConvertNewLine(param[4]);
+		itemName.text = param[ParamConst.ITEM_PARAM_NAME];
+		itemText.text = CommonProcess.ConvertNewLine(param[ParamConst.ITEM_PARAM_TEXT]);
 	}
 
 	//表示非表示設定

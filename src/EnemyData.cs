@@ -420,30 +420,30 @@ public class EnemyData : MonoBehaviour {
 			string[] param_str = param_line[i].Split(","[0]);
 
 			//渡されたインデックスに一致しなければ
-			if(int.Parse(param_str[0]) != _index)
+			if(int.Parse(param_str[ParamConst.ENEMY_PARAM_NO]) != _index)
 			{
 				//continue
 				continue;
 			}
 
-			id = int.Parse(param_str[0]);
-			enemyName = param_str[1];
-			lv = int.Parse(param_str[4]);
-			maxHp = int.Parse(param_str[5]);
+			id = int.Parse(param_str[ParamConst.ENEMY_PARAM_NO]);
+			enemyName = param_str[ParamConst.ENEMY_PARAM_NAME];
+			lv = int.Parse(param_str[ParamConst.ENEMY_PARAM_LV]);
+			maxHp = int.Parse(param_str[ParamConst.ENEMY_PARAM_MAX_HP]);
 			hp = maxHp;
-			power = int.Parse(param_str[6]);
-			getMoney = int.Parse(param_str[7]);
-			getExp = int.Parse(param_str[8]);
+			power = int.Parse(param_str[ParamConst.ENEMY_PARAM_POWER]);
+			getMoney = int.Parse(param_str[ParamConst.ENEMY_PARAM_GET_MONEY]);
+			getExp = int.Parse(param_str[ParamConst.ENEMY_PARAM_GET_EXP]);
 
 			//メッセージのソートに移動
-			GetMessage(param_str[9]);
+			GetMessage(param_str[ParamConst.ENEMY_PARAM_MESSAGE_TYPE]);
 
 
 			//画像データ
-			SetSprite(param_str[2]);
+			SetSprite(param_str[ParamConst.ENEMY_PARAM_FILE_NAME]);
 
 			//サイズデータ
-			float size = float.Parse(param_str[3]);
+			float size = float.Parse(param_str[ParamConst.ENEMY_PARAM_SCALE]);
 
 			//親のスケールをサイズ分変更
 			transform.parent.localScale = new Vector3(size, size, 1.0f);
@@ -486,7 +486,7 @@ public class EnemyData : MonoBehaviour {
 			string[] param_str = param_line[i].Split(","[0]);
 
 			//渡されたインデックスに一致しなければ
-			if(param_str[0] != id.ToString())
+			if(param_str[ParamConst.MESSAGE_PARAM_NO] != id.ToString())
 			{
 				//continue
 				continue;
@@ -497,7 +497,7 @@ public class EnemyData : MonoBehaviour {
 
 			for(int j = 0; j < messageList.Length; j++)
 			{
-				messageList[j] = CommonProcess.ConvertNewLine(param_str[1 + j]);
+				messageList[j] = CommonProcess.ConvertNewLine(param_str[ParamConst.MESSAGE_PARAM_MESSAGE_1 + j]);
 			}
 
 			break;

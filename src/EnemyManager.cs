@@ -161,7 +161,7 @@ public class EnemyManager : MonoBehaviour {
 		
 		CommonProcess.GetMissionData( current_mission_index, out mission_data );
 		
-		targetPopCount = int.Parse( mission_data[8] );
+		targetPopCount = int.Parse( mission_data[ParamConst.MISSION_DATA_PARAM_NUM] );
 		
 		// 敵を倒した状態のデータを取得。
 		nowPopCount += UserDataManager.GetNowMissionKillCount();
@@ -177,10 +177,10 @@ public class EnemyManager : MonoBehaviour {
 				// 敵の途中データを抽出。
 				string[] this_enemy = this_save_data[i].Split( ","[0] );
 				// ポップから確認したデータを使って、途中の状態で復元を立ち上げる。
-				int pop_index = int.Parse( this_enemy[0] );
-				int this_pop_count = int.Parse( this_enemy[1] );
-				int this_enemy_id = int.Parse( this_enemy[2] );
-				int this_enemy_hp = int.Parse( this_enemy[3] );
+				int pop_index = int.Parse( this_enemy[SaveParamConst.ADVENTURE_ENEMY_SLOT] );
+				int this_pop_count = int.Parse( this_enemy[SaveParamConst.ADVENTURE_ENEMY_POP_COUNT] );
+				int this_enemy_id = int.Parse( this_enemy[SaveParamConst.ADVENTURE_ENEMY_ID] );
+				int this_enemy_hp = int.Parse( this_enemy[SaveParamConst.ADVENTURE_ENEMY_HP] );
 				
 				Debug.Log( "index=" + pop_index + " popCount=" + this_pop_count + " enemyID=" + this_enemy_id + " enemyHP=" + this_enemy_hp );
 				
@@ -207,7 +207,7 @@ public class EnemyManager : MonoBehaviour {
 	private bool PopBossEnemy( string [] _param )
 	{
 		// ボスバトルの指定。
-		int mosJumpIndex = int.Parse( _param[2] );
+		int mosJumpIndex = int.Parse( _param[ParamConst.MISSION_DATA_PARAM_MISSION_TYPE] );
 		// ボスバトルならば…
 		if( CommonProcess.IsBossBattle( mosJumpIndex ) ) 
 		{
@@ -215,9 +215,9 @@ public class EnemyManager : MonoBehaviour {
 			int bossEnemyIndex = -1;
 			for( int i=0; i<5; ++i )
 			{
-				if( _param[10+i] == string.Empty ) continue;
+				if( _param[ParamConst.MISSION_DATA_PARAM_POP_EN_1+i] == string.Empty ) continue;
 				
-				bossEnemyIndex = int.Parse( _param[10+i] );
+				bossEnemyIndex = int.Parse( _param[ParamConst.MISSION_DATA_PARAM_POP_EN_1+i] );
 				
 				// エネミーIDがボス上限、下限の間ならば、それ以外は、無視。
 				if( bossEnemyIndex >= 2000 && bossEnemyIndex < 3000 ) break;
@@ -293,7 +293,7 @@ public class EnemyManager : MonoBehaviour {
 		string [] mission_data = null;
 		CommonProcess.GetMissionData(current_mission_index, out mission_data );
 		// チャートジャンプなら…
-		int mosJumpIndex = int.Parse( mission_data[2] );
+		int mosJumpIndex = int.Parse( mission_data[ParamConst.MISSION_DATA_PARAM_MISSION_TYPE] );
 		if( ! CommonProcess.IsBossBattle( mosJumpIndex ) ) return false;
 		
 		// ポップ対象の数だけ回します。

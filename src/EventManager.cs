@@ -380,14 +380,14 @@ public class EventManager : MonoBehaviour {
 		}
 
 		//missionかどうか
-		if (textLine[1] == "mission") {
+		if (textLine[ParamConst.CHART_PARAM_TYPE] == "mission") {
 			//Mission情報を設定して返す
-			int missionID = int.Parse(textLine[3]);
+			int missionID = int.Parse(textLine[ParamConst.CHART_PARAM_DATA]);
 			UserDataManager.SetCurrentMissionID(missionID);
 			return false;
 		}
 
-		nowEventFileName = textLine[3];
+		nowEventFileName = textLine[ParamConst.CHART_PARAM_DATA];
 
 		//リスト初期化
 		commandList.Clear();
@@ -417,17 +417,17 @@ public class EventManager : MonoBehaviour {
 				return false;
 			}
 			string[] allParam = allText[i].Split(',');
-			if (allParam[3] != nowEventFileName) {
+			if (allParam[ParamConst.CHART_PARAM_DATA] != nowEventFileName) {
 				//該当イベントじゃない
 				continue;
 			}else{
-				if (allParam[1] != "event") {
+				if (allParam[ParamConst.CHART_PARAM_TYPE] != "event") {
 					//読み込んだイベントがeventじゃない
 					Debug.Log("NextEventMemory() typeError");
 					return false;
 				}
 
-				int nowChartID = int.Parse(allParam[0]);
+				int nowChartID = int.Parse(allParam[ParamConst.CHART_PARAM_NO]);
 				//現在のコマンドが該当イベント
 				for (int j = i + 1; j < allText.Length; j++) {
 					if (allText[j] == "eof") {
@@ -437,11 +437,11 @@ public class EventManager : MonoBehaviour {
 					}
 					//次のeventを探す
 					allParam = allText[j].Split(',');
-					if (allParam[1] != "event") {
+					if (allParam[ParamConst.CHART_PARAM_TYPE] != "event") {
 						//eventじゃない
 						continue;
 					}else{
-						int nextChartID = int.Parse(allParam[0]);
+						int nextChartID = int.Parse(allParam[ParamConst.CHART_PARAM_NO]);
 						//ID順になっているはずなので
 						if (nowChartID > nextChartID) {
 							Debug.LogError("NextEventMemory() ChartID Error ; now= " + nowChartID + " next = " + nextChartID);
@@ -453,7 +453,7 @@ public class EventManager : MonoBehaviour {
 							return false;
 						}
 						//次のeventだったら
-						nowEventFileName = allParam[3];
+						nowEventFileName = allParam[ParamConst.CHART_PARAM_DATA];
 						break;
 					}
 				}

@@ -82,7 +82,7 @@ public class GameMainManager : MonoBehaviour
     //サイドメニューのボタン
     [SerializeField]
     private ButtonObject buttonItem;
-    private ItemSlotMini[] itemSlotList = new ItemSlotMini[4];
+    private ItemSlotMini[] itemSlotList = new ItemSlotMini[SaveParamConst.ITEM_SLOT_NUM];
 
     [SerializeField]
     private DialogItemList dialogItemList;
@@ -288,7 +288,7 @@ public class GameMainManager : MonoBehaviour
         touchManager.AddCollider2d(uiCameraIndex, buttonItem.GetCollider());
         touchManager.AddCollider2d(mainCameraIndex, playerManager.GetMyCollider());
 
-		for(int i = 0; i < 4; i++)
+		for(int i = 0; i < SaveParamConst.ITEM_SLOT_NUM; i++)
 		{
             Transform tra = buttonItem.transform.Find("ItemSrot_mini_"+i);
             itemSlotList[i] = tra.GetComponent<ItemSlotMini>();
@@ -576,7 +576,7 @@ public class GameMainManager : MonoBehaviour
         string[] missionParams;
         CommonProcess.GetMissionData(missionIndex, out missionParams);
 
-        int killtarget = int.Parse(missionParams[8]);
+        int killtarget = int.Parse(missionParams[ParamConst.MISSION_DATA_PARAM_NUM]);
 
         enemyManager.ResetKillCount(killtarget - UserDataManager.GetNowMissionKillCount());
     }
@@ -596,7 +596,7 @@ public class GameMainManager : MonoBehaviour
         interruptManager.SetStrings(
             new string[]{
 				"ミッション！！",
-				missionParams[1]
+				missionParams[ParamConst.MISSION_DATA_PARAM_TITLE]
             }
                                    );
         interruptManager.SetCharaSizes(
@@ -803,21 +803,21 @@ public class GameMainManager : MonoBehaviour
 			return;
 		}
 
-        if (chartParams[1] == "mission")
+        if (chartParams[ParamConst.CHART_PARAM_TYPE] == "mission")
         {
             if(_isInterrupt)
             {
                 UserDataManager.ResetFieldEnemyData();
             }
-            int missionIndex = int.Parse(chartParams[3]);
+            int missionIndex = int.Parse(chartParams[ParamConst.CHART_PARAM_DATA]);
             UserDataManager.SetCurrentMissionID(missionIndex);
             string[] missionParams;
             CommonProcess.GetMissionData(missionIndex, out missionParams);
 
-            targetNum = int.Parse(missionParams[8]);
+            targetNum = int.Parse(missionParams[ParamConst.MISSION_DATA_PARAM_NUM]);
 
             bgManager.Load();
-            playerManager.ChangePlayerTexture(int.Parse(missionParams[3]));
+            playerManager.ChangePlayerTexture(int.Parse(missionParams[ParamConst.MISSION_DATA_PARAM_CHARAID]));
 
             EventLvSet(newid);
 
@@ -842,7 +842,7 @@ public class GameMainManager : MonoBehaviour
             UserDataManager.ResetFieldEnemyData();
             enemyManager.PopStop();
 
-            StartMemoryPage(chartParams[3],_isInit);
+            StartMemoryPage(chartParams[ParamConst.CHART_PARAM_DATA],_isInit);
         }
     }
 
@@ -924,7 +924,7 @@ public class GameMainManager : MonoBehaviour
     {
         string[] missionParams;
         CommonProcess.GetMissionData(UserDataManager.GetCurrentMissionID(), out missionParams);
-        string bgm = missionParams[7];
+        string bgm = missionParams[ParamConst.MISSION_DATA_PARAM_BGM];
         bgmIndex = soundManager.AddBGM("Sound/BGM/" + bgm);
         soundManager.PlayBGM(0, bgmIndex);
     }

@@ -55,13 +55,13 @@ public class HpRecoveryTime : MonoBehaviour {
 		//時間の数字リストを取得
 		timeList = new SpriteNumber[3];
 		Transform findObj = timeParentObject.transform.Find("Hour");
-		timeList[0] = findObj.GetComponent<SpriteNumber>();
+		timeList[INDEX_HOUR] = findObj.GetComponent<SpriteNumber>();
 
 		findObj = timeParentObject.transform.Find("Minute");
-		timeList[1] = findObj.GetComponent<SpriteNumber>();
+		timeList[INDEX_MINUTE] = findObj.GetComponent<SpriteNumber>();
 
 		findObj = timeParentObject.transform.Find("Second");
-		timeList[2] = findObj.GetComponent<SpriteNumber>();
+		timeList[INDEX_SECOND] = findObj.GetComponent<SpriteNumber>();
 	}
 
 
@@ -124,7 +124,7 @@ public class HpRecoveryTime : MonoBehaviour {
 
 		//現在回復の秒数を特定
 		//現在の回復量をアイテムレベルに合わせて増強した物を取得
-		int recoveryValue = CommonProcess.CheckRecoveryHpBonus(20);
+		int recoveryValue = CommonProcess.CheckRecoveryHpBonus(ParamConst.HP_RECOVERY_NUM);
 		
 		//HPの増強が完了するまでの時間を秒数で取得
 		hpDiff = (hpDiff - 1) / recoveryValue * CommonProcess.GetHpRecoveryTime();

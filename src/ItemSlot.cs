@@ -111,7 +111,7 @@ public class ItemSlot : MonoBehaviour {
 	}
 	
 	public void RemoveItem(){
-		for(int i = 0; i < 4; i++){
+		for(int i = 0; i < SaveParamConst.ITEM_SLOT_NUM; i++){
 			if(UserDataManager.itemSlotList[i].itemIndex != itemID) continue;
 			UserDataManager.itemSlotList[i].itemIndex = -1;
 			break;

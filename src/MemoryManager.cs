@@ -112,7 +112,7 @@ public class MemoryManager : MonoBehaviour
 
 	private void Init()
 	{
-		UserDataManager.SetAttention("ATTENTION_MEMORY", 0);
+		UserDataManager.SetAttention("ATTENTION_MEMORY", SaveParamConst.ATTENTION_FLAG_NONE);
 
 		GameObject obj;
 		obj = GameObject.Find("FadeManager");
@@ -149,7 +149,7 @@ public class MemoryManager : MonoBehaviour
 
 		Resources.UnloadUnusedAssets();
 
-		if(UserDataManager.GetTutorialFlag(9) == false)
+		if(UserDataManager.GetTutorialFlag(SaveParamConst.TUTORIAL_MEMORY) == false)
 		{
 			dialogTutorial.SetActive(true);
 			dialogTutorial.startDialog(fadeManager, 10);
@@ -497,7 +497,7 @@ public class MemoryManager : MonoBehaviour
 		Resources.UnloadUnusedAssets();
 
 		int count = UserDataManager.GetViewCountMemory();
-		if(count >= 5 && UserDataManager.IsMoveReview() == false)
+		if(count >= SaveParamConst.VIEW_COUNT_MEMORY_MAX && UserDataManager.IsMoveReview() == false)
 		{
 			dialogReview.SetActive(true);
 			dialogReview.startDialog(fadeManager);
@@ -632,7 +632,7 @@ public class MemoryManager : MonoBehaviour
 	{
 		if(dialogTutorial.GetState() == DIALOG_STATE.CLOSE_WAIT)
 		{
-			UserDataManager.SetTutorialFlag(9, true);
+			UserDataManager.SetTutorialFlag(SaveParamConst.TUTORIAL_MEMORY, true);
 			dialogTutorial.EndDialog();
 			return;
 		}

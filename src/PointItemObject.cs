@@ -45,10 +45,10 @@ public class PointItemObject : PurchaseItemObjectBase
 		}
 
 		// Column 2 holds the currency amount; "#,0" groups thousands, so 12000 shows as "12,000G".
-		int tmpInt = int.Parse( pointParam[ 2 ] );
+		int tmpInt = int.Parse( pointParam[ ParamConst.POINT_PARAM_POINT ] );
 		itemName.text = System.String.Format("{0:#,0}G", tmpInt );
 
-		tmpInt = int.Parse( pointParam[ 1 ] );
+		tmpInt = int.Parse( pointParam[ ParamConst.POINT_PARAM_BUY ] );
 		itemPrice.text = System.String.Format("{0:#,0}円", tmpInt );
 	}
 	

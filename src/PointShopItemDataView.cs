@@ -57,17 +57,17 @@ public class PointShopItemDataView : MonoBehaviour {
 			return false;
 		}
 
-		int tmpInt = int.Parse( pointParam[ 2 ] );
+		int tmpInt = int.Parse( pointParam[ ParamConst.POINT_PARAM_POINT ] );
 		itemName.text = System.String.Format("{0:#,0}G", tmpInt );
 
 		// Columns 4 and 5 hold effect texts; after ConvertNewLine each "<@c>" marker becomes a
 		// comma, so "A<@c>B" shows as "A,B".
-		mes = CommonProcess.ConvertNewLine( pointParam[ 4 ] );
+		mes = CommonProcess.ConvertNewLine( pointParam[ ParamConst.POINT_PARAM_MAIN_TEXT ] );
 		itemMainText.text = mes.Replace("<@c>", "," );
-		mes = CommonProcess.ConvertNewLine( pointParam[ 5 ] );
+		mes = CommonProcess.ConvertNewLine( pointParam[ ParamConst.POINT_PARAM_SUB_TEXT ] );
 		itemSubText.text = mes.Replace("<@c>", "," );
 
-		tmpInt = int.Parse( pointParam[ 1 ] );
+		tmpInt = int.Parse( pointParam[ ParamConst.POINT_PARAM_BUY ] );
 		itemPrice.text = System.String.Format("{0:#,0}円", tmpInt );
 
 		return true;
@@ -90,15 +90,15 @@ public class PointShopItemDataView : MonoBehaviour {
 
 		// Item rows use a different column layout from point rows: name in 2, effect texts in 3
 		// and 4, price in 1.
-		mes = cheatParam[ 2 ];
+		mes = cheatParam[ ParamConst.CHEAT_PARAM_NAME ];
 		itemName.text = mes.Replace("<@c>", "," );
-		mes = CommonProcess.ConvertNewLine( cheatParam[ 3 ] );
+		mes = CommonProcess.ConvertNewLine( cheatParam[ ParamConst.CHEAT_PARAM_MAIN_TEXT ] );
 		itemMainText.text = mes.Replace("<@c>", "," );
-		mes = CommonProcess.ConvertNewLine( cheatParam[ 4 ] );
+		mes = CommonProcess.ConvertNewLine( cheatParam[ ParamConst.CHEAT_PARAM_SUB_TEXT ] );
 		itemSubText.text = mes.Replace("<@c>", "," );
 
 		// A failed int.Parse here throws after the three text labels are already written.
-		int tmpInt = int.Parse( cheatParam[ 1 ] );
+		int tmpInt = int.Parse( cheatParam[ ParamConst.CHEAT_PARAM_BUY ] );
 		itemPrice.text = System.String.Format("{0:#,0}円", tmpInt );
 
 		return true;

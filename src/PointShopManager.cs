@@ -258,7 +258,7 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
 
         soundManager.PlayBGM(bgmIndex);
 
-        if (!UserDataManager.GetTutorialFlag(7))
+        if (!UserDataManager.GetTutorialFlag(SaveParamConst.TUTORIAL_POINT_SHOP))
         {
             dialogTutorial.SetActive(true);
             dialogTutorial.startDialog(fadeManager, 8);
@@ -888,7 +888,7 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
 
         if (dialogTutorial.GetState() == DIALOG_STATE.CLOSE_WAIT)
         {
-            UserDataManager.SetTutorialFlag(7, true);
+            UserDataManager.SetTutorialFlag(SaveParamConst.TUTORIAL_POINT_SHOP, true);
             dialogTutorial.EndDialog();
         }
         else if (dialogTutorial.GetState() == DIALOG_STATE.END)
@@ -996,7 +996,7 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
         if (CommonProcess.GetPointItemParams(itemIndex, out targetData))
         {
             Debug.Log("ResultPoint 1");
-            int restChangeCount = Int32.Parse(targetData[2]);
+            int restChangeCount = Int32.Parse(targetData[ParamConst.POINT_PARAM_POINT]);
             Debug.Log("ResultPoint 2");
             UserDataManager.AddNowMoney(restChangeCount);
         }

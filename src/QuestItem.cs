@@ -155,31 +155,31 @@ public class QuestItem : MonoBehaviour
 		iconReward = child.gameObject;
 		
 		// インデックス
-		questIndex = int.Parse (_params [0]);
+		questIndex = int.Parse (_params [ParamConst.QUEST_PARAM_NO]);
 		// 対象ID
-		targetId = int.Parse (_params [3]);
+		targetId = int.Parse (_params [ParamConst.QUEST_PARAM_TARGET]);
 		// 報酬の種類
-		rewardType = int.Parse (_params [5]);
+		rewardType = int.Parse (_params [ParamConst.QUEST_PARAM_REWARD_TYPE]);
 		// 報酬の数
-		rewardNum = int.Parse (_params [6]);
+		rewardNum = int.Parse (_params [ParamConst.QUEST_PARAM_REWARD_NUM]);
 		
 		// UIのテキスト設定.
 		// 名前
-		questTitle.text = _params [1];
+		questTitle.text = _params [ParamConst.QUEST_PARAM_TITLE];
 		// 報酬
-		questReward.text = _params [2];
+		questReward.text = _params [ParamConst.QUEST_PARAM_REWARD_TEXT];
 		// 進行度
-		questTargetNum.text = _saveParam [3] + "/" + _params [4];		
+		questTargetNum.text = _saveParam [SaveParamConst.QUEST_ITEM_PARAM_TARGET_NUM] + "/" + _params [ParamConst.QUEST_PARAM_NUM];		
 		
 		// テキスト設定.
 		// 名前
-		titleText = CommonProcess.ConvertNewLine (_params [1]);
+		titleText = CommonProcess.ConvertNewLine (_params [ParamConst.QUEST_PARAM_TITLE]);
 		// 条件
-		termsText = CommonProcess.ConvertNewLine (_params [8]);
+		termsText = CommonProcess.ConvertNewLine (_params [ParamConst.QUEST_PARAM_TARGET_TEXT]);
 		// ヒント
-		hintText = CommonProcess.ConvertNewLine (_params [9]);
+		hintText = CommonProcess.ConvertNewLine (_params [ParamConst.QUEST_PARAM_HINT]);
 		// 内容
-		contentText = CommonProcess.ConvertNewLine (_params [7]);
+		contentText = CommonProcess.ConvertNewLine (_params [ParamConst.QUEST_PARAM_TEXT]);
 		
 		// 保存情報のセット.
 		SetQuestItemParam (_saveParam);
@@ -189,9 +189,9 @@ public class QuestItem : MonoBehaviour
 	public void SetQuestItemParam (string[] _saveParam)
 	{
 		// クエストをクリアしたか？
-		isClear = bool.Parse (_saveParam [1]);
+		isClear = bool.Parse (_saveParam [SaveParamConst.QUEST_ITEM_PARAM_CLEAR]);
 		// 報酬を受け取ったか.
-		isGetReward = bool.Parse (_saveParam [2]);
+		isGetReward = bool.Parse (_saveParam [SaveParamConst.QUEST_ITEM_PARAM_GET_REWARD]);
 		// 達成済みマーク
 		iconClear.SetActive (isClear);
 		// 報酬受け取り済みマーク.

@@ -173,7 +173,7 @@ public class QuestManager : MonoBehaviour {
     void Init()
     {// クエスト通知リセット
         // Clears the quest attention count as soon as the screen opens.
-        UserDataManager.SetAttention("ATTENTION_QUEST", 0);
+        UserDataManager.SetAttention("ATTENTION_QUEST", SaveParamConst.ATTENTION_FLAG_NONE);
 
         GameObject obj = GameObject.Find("FadeManager");
         fadeManager = obj.GetComponent<FadeManager>();
@@ -219,7 +219,7 @@ public class QuestManager : MonoBehaviour {
         // On the first visit tutorial flag 8 is unset, so the tutorial dialog opens with argument
         // 9 over memoryCamera and the machine waits in TUTORIAL until DialogTutorial sets the
         // flag.
-        if(UserDataManager.GetTutorialFlag(8)==false)
+        if(UserDataManager.GetTutorialFlag(SaveParamConst.TUTORIAL_QUEST)==false)
         {
             memoryCamera.enabled = true;
             dialogTutorial.SetActive(true);
@@ -277,7 +277,7 @@ public class QuestManager : MonoBehaviour {
                 break;
             }
             string[] col = row[rowCount].Split(',');
-            int questIndex = int.Parse(col[0]);
+            int questIndex = int.Parse(col[ParamConst.QUEST_PARAM_NO]);
             string[] saveParam = null;
             // saveParam[1] holds the cleared flag as a bool string, compared below against
             // true.ToString() and false.ToString(), which give True and False.
@@ -290,7 +290,7 @@ public class QuestManager : MonoBehaviour {
             if (_achievement == false)
             {
                 // 未達成表示の場合
-                if (saveParam[1] == true.ToString())
+                if (saveParam[SaveParamConst.QUEST_ITEM_PARAM_CLEAR] == true.ToString())
                 {
                     // 達成していたら次へ
                     continue;
@@ -299,7 +299,7 @@ public class QuestManager : MonoBehaviour {
             if (_notAchievement == false)
             {
                 // 達成済み表示の場合
-                if (saveParam[1] == false.ToString())
+                if (saveParam[SaveParamConst.QUEST_ITEM_PARAM_CLEAR] == false.ToString())
                 {
                     // 未達成なら次へ
                     continue;
@@ -309,7 +309,7 @@ public class QuestManager : MonoBehaviour {
             GameObject inst = Instantiate(Resources.Load("Prefabs/QuestItem")) as GameObject;
             QuestItem setObj = inst.GetComponent<QuestItem>();
             setObj.SetQuestData(col, saveParam);
-            setObj.name = "Quest_" + col[0];
+            setObj.name = "Quest_" + col[ParamConst.QUEST_PARAM_NO];
             setObj.transform.parent = baseList.transform;
             // Items stack downward 1.2 world units apart, so with itemCount 2 the item sits at y
             // -2.4; SetScrollItem reads the last item's y to size the scroll range.
@@ -632,7 +632,7 @@ public class QuestManager : MonoBehaviour {
             // The first three save fields become True, including the cleared flag at index 1, and
             // the fourth is kept; the entry is then read back so the row shows the claimed state.
             UserDataManager.SetQuestItemSaveData(questIndex, new string[]{ true.ToString(), true.ToString(),
-                                                                        true.ToString(), saveParam[3] });
+                                                                        true.ToString(), saveParam[SaveParamConst.QUEST_ITEM_PARAM_TARGET_NUM] });
 
             // 表示も変更
             UserDataManager.GetQuestItemSaveData(questIndex, out saveParam);
@@ -716,7 +716,7 @@ public class QuestManager : MonoBehaviour {
         // straight to SELECT.
         if (dialogTutorial.GetState() == DIALOG_STATE.CLOSE_WAIT)
         {
-            UserDataManager.SetTutorialFlag(8, true);
+            UserDataManager.SetTutorialFlag(SaveParamConst.TUTORIAL_QUEST, true);
             dialogTutorial.EndDialog();
             return;
         }

@@ -52,11 +52,11 @@ public class ShopItemDataView : MonoBehaviour
 	public void SetParam (string[] _param)
 	{
 		// 名前.
-		itemName.text = _param [3];
+		itemName.text = _param [ParamConst.ITEM_PARAM_NAME];
 		// 説明.
-		itemText.text = CommonProcess.ConvertNewLine (_param [4]);
+		itemText.text = CommonProcess.ConvertNewLine (_param [ParamConst.ITEM_PARAM_TEXT]);
 		// 値段.
-		int price = int.Parse( _param[1] );
+		int price = int.Parse( _param[ParamConst.ITEM_PARAM_PRICE] );
 		// When UserDataManager.GetCheat(6) is true, the price is halved with integer division, so
 		// 125 becomes 62.
 		if( UserDataManager.GetCheat(6) )

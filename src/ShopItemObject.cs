@@ -80,10 +80,10 @@ public class ShopItemObject : MonoBehaviour
 		}
 		
 		// 名前.
-		itemName.text = param[3];
+		itemName.text = param[ParamConst.ITEM_PARAM_NAME];
 		
 		//値段
-		int price = int.Parse( param[1] );
+		int price = int.Parse( param[ParamConst.ITEM_PARAM_PRICE] );
 		// With GetCheat(6) true, the price is halved by integer division and the half-price badge
 		// stays visible; otherwise the badge is hidden.
 		if( UserDataManager.GetCheat(6) )
@@ -98,7 +98,7 @@ public class ShopItemObject : MonoBehaviour
 		itemPrice.text = string.Format("{0:#,0}G", price );
 		
 		// アイコンの取得.
-		Sprite[] iconSprite = (Sprite[])Resources.LoadAll<Sprite>("Textures/ui_texture01");
+		Sprite[] iconSprite = Resources.LoadAll<Sprite>("Textures/ui_texture01");
 		// The icon is picked by index, so item 7 uses the sprite "ItemIcon_7"; with no match, the
 		// sprite becomes null.
 		itemIcon.sprite = Array.Find(iconSprite, sprite=>sprite.name.Equals("ItemIcon_"+itemIndex));

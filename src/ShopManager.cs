@@ -211,7 +211,7 @@ public class ShopManager : MonoBehaviour {
 
 		// On the first visit tutorial flag 6 is unset, so the tutorial dialog opens with argument
 		// 7 and DialogTutorial sets the flag when it closes.
-		if (UserDataManager.GetTutorialFlag(6) == false)
+		if (UserDataManager.GetTutorialFlag(SaveParamConst.TUTORIAL_SHOP) == false)
 		{
 			dialogTutorial.SetActive(true);
 			dialogTutorial.startDialog(fadeManager, 7);
@@ -365,7 +365,7 @@ public class ShopManager : MonoBehaviour {
 				CommonProcess.GetItemParams(selectItemIndex, out param);
 				// param[1] is the price; while cheat 6 is on, integer division halves it rounding
 				// down, so 151 becomes 75.
-				int price = int.Parse(param[1]);
+				int price = int.Parse(param[ParamConst.ITEM_PARAM_PRICE]);
 				if (UserDataManager.GetCheat(6) == true)
 				{
 					price /= 2;
@@ -493,7 +493,7 @@ public class ShopManager : MonoBehaviour {
 		if (dialogTutorial.GetState() == DIALOG_STATE.CLOSE_WAIT)
 		{
 			// The flag is saved at CLOSE_WAIT so the tutorial does not open again on later visits.
-			UserDataManager.SetTutorialFlag(6, true);
+			UserDataManager.SetTutorialFlag(SaveParamConst.TUTORIAL_SHOP, true);
 			dialogTutorial.EndDialog();
 			return;
 		}

@@ -45,8 +45,8 @@ public class StatusWindow : MonoBehaviour
 		// LVから最大HPと次のLVまでの経験値を取得
 		string[] levelData;
 		CommonProcess.GetPlayerData(UserDataManager.GetLV(), out levelData);
-		maxHp.Set(int.Parse(levelData[1]));
-		expBar.Set(UserDataManager.GetExp(), int.Parse(levelData[6]));
+		maxHp.Set(int.Parse(levelData[ParamConst.PLAYER_PARAM_MAX_HP]));
+		expBar.Set(UserDataManager.GetExp(), int.Parse(levelData[ParamConst.PLAYER_PARAM_NEXT_EXP]));
 
 		UpDateHp();
 	}

@@ -190,7 +190,7 @@ public class TitleManager : MonoBehaviour
     {
       if (csvList[i] != "eof") { continue; }
       string[] data = csvList[i - 1].Split(","[0]);
-      int id = int.Parse(data[0]);
+      int id = int.Parse(data[ParamConst.CHART_PARAM_NO]);
 
       return id;
     }

@@ -76,19 +76,19 @@ public class WorldMapManager : MonoBehaviour {
 
 		for(int id = 0; id <= UserDataManager.GetChartNewPosition(); ++id){
 			if(!CommonProcess.GetChartParam(id, out chartParams)) continue;
-			if(chartParams[1] != "mission" || titleList.Contains(chartParams[4])) continue;
+			if(chartParams[ParamConst.CHART_PARAM_TYPE] != "mission" || titleList.Contains(chartParams[ParamConst.CHART_PARAM_TEXT])) continue;
 
 			GameObject inst = Instantiate(Resources.Load("Prefabs/WorldMapItem")) as GameObject;
 			inst.name = "Place_" + id;
 			inst.transform.parent = baseList.transform;
 			inst.transform.localPosition = new Vector3(0, -(placeList.Count * 1.2f));
-			inst.transform.Find("PlaceTitle").GetComponent<TextMesh>().text = chartParams[4];
+			inst.transform.Find("PlaceTitle").GetComponent<TextMesh>().text = chartParams[ParamConst.CHART_PARAM_TEXT];
 
 			ButtonObject button = inst.GetComponent<ButtonObject>();
 			button.ButtonInit(uiCameraIndex, touchManager, soundManager);
 			touchManager.AddCollider2d(uiCameraIndex, button.GetCollider());
 
-			titleList.Add(chartParams[4]);
+			titleList.Add(chartParams[ParamConst.CHART_PARAM_TEXT]);
 			placeList.Add(button);
 			chartIdList.Add(id);
 		}
