@@ -2,20 +2,19 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /*
- * aaaa(080)
  * アイテムデータベースをリスト化する
  */
 public class DialogItemList : MonoBehaviour {
 
-	/* シーン制御 (5) */
+	/* シーン制御 */
 	[SerializeField]
 	private LIST_DIALOG_STATE		state			= LIST_DIALOG_STATE.SELECT;			// 現在の状態
 
-	/* インスペクタ参照用の変数 (6) */
+	/* インスペクタ参照用の変数 */
 	[SerializeField]
 	private Camera					uiCamera		= null;					// UIカメラ
 
-	/* カメラ制御 (7) */
+	/* カメラ制御 */
 	[SerializeField]
 	private DialogYesNo				dialogUseItem	= null;
 	private DialogMessage			dialogMessage;
@@ -28,55 +27,52 @@ public class DialogItemList : MonoBehaviour {
 	[SerializeField]
 	private ButtonObject			buttonClose		= null;
 
-	/* シーン管理者 (8) */
+	/* シーン管理者 */
 	[SerializeField]
 	private GameObject				window			= null;
 	private FadeManager				fadeManager		= null;
 	private TouchManager			touchManager	= null;
 	private SoundManager			soundManager	= null;
 
-	/* 装備/解除制御 (9) */
+	/* 装備/解除制御 */
 	[SerializeField]
 	private AudioClip				selectItemSe	= null;
 	[SerializeField]
 	private ItemSlot[]				itemSlotList	= null;
 	private ButtonObject[]			itemSlotButton	= null;
 
-	/* アイテムリスト (11) */
+	/* アイテムリスト */
 	private List<ItemListObject>	itemList		= new List<ItemListObject>();
 
-	/* 見えなくなった状態での処理 (12) */
+	/* 見えなくなった状態での処理 */
 	private bool					isEnd = true;
 
-	/* ローカル変数 (10) */
+	/* ローカル変数 */
 	private int						uiCameraIndex	= -1;							// UIカメラ番号
 	private int						seIndex = -1;
 	private ItemListObject selectobject = null;
 
-	/* 取得処理用 (13) */
+	/* 取得処理用 */
 	public LIST_DIALOG_STATE GetState() {
 		return state;
 	}
 
-	/* 見えなくなっているか (14) */
+	/* 見えなくなっているか */
 	public bool IsEnd() {
 		return isEnd;
 	}
 
 
-	/* (15) */
 	private void Awake() {
 		dialogMessage = dialogUseItem.GetComponent<DialogMessage>();
 		dialogUseItemText = dialogUseItem.GetComponent<DialogUseItemText>();
 	}
 
 
-	/* (16) */
 	private void Start() {
 	}
 
 
-	/* (17) */
 	private void Update() {
 
 		// switch文でstateに応じた制御を書く
@@ -101,7 +97,6 @@ public class DialogItemList : MonoBehaviour {
 	}
 
 
-	/* (18) */
 	private void Select() {
 
 		InputData input = touchManager.GetInputData();
@@ -133,7 +128,6 @@ public class DialogItemList : MonoBehaviour {
 	}
 
 
-	/* (19) */
 	private void EquipItem(InputData _input) {
 
 		int count = itemList.Count;
@@ -209,7 +203,6 @@ public class DialogItemList : MonoBehaviour {
 		}
 	}
 
-	/* (20) */
 	private void DialogUseItem() {
 
 		// 終了処理中ならここから先は処理しない
@@ -246,21 +239,20 @@ public class DialogItemList : MonoBehaviour {
 	}
 
 
-	/* (21) */
 	private bool SetItem(int _itemIndex) {
 
 		if(_itemIndex < 0) {
 			return false;
 		}
 
-		string[] cs;
+		string[] param;
 
 		// アイテムデータベースより情報を読み込む
-		if(!CommonProcess.GetItemParams(_itemIndex, out cs)) {
+		if(!CommonProcess.GetItemParams(_itemIndex, out param)) {
 			return false;
 		}
 
-		int time = int.Parse(cs[ParamConst.ITEM_PARAM_TIME]);
+		int time = int.Parse(param[ParamConst.ITEM_PARAM_TIME]);
 
 		int count = itemSlotList.Length;
 
@@ -288,7 +280,6 @@ public class DialogItemList : MonoBehaviour {
 	}
 
 
-	/* (22) */
 	private void DialogMoveShop() {
 
 		// 終了処理中ならここから先は処理しない
@@ -315,7 +306,6 @@ public class DialogItemList : MonoBehaviour {
 	}
 
 
-	/* (23) */
 	public void StartListDialog() {
 
 		// FadeManagerによって破壊されるのでここで取得
@@ -332,7 +322,7 @@ public class DialogItemList : MonoBehaviour {
 		// 効果音を登録
 		seIndex = soundManager.AddSE(selectItemSe);
 
-		// オープンアニメーション (24)
+		// オープンアニメーション
 		animation["Listdialog_open"].speed = 1.0f;
 		animation["Listdialog_open"].time = 0.0f;
 		animation.Play("Listdialog_open");
@@ -340,7 +330,6 @@ public class DialogItemList : MonoBehaviour {
 	}
 
 
-	/* (24) */
 	private void InitItemSlot() {
 
 		// アイテムスロット情報を読み込みサムネイルに反映
@@ -369,7 +358,7 @@ public class DialogItemList : MonoBehaviour {
 	}
 
 
-	/* オープンアニメーションの終了 (25) */
+	/* オープンアニメーションの終了 */
 	public void OpenAnimaEnd() {
 		if(animation["Listdialog_open"].speed <= 0.0f) {
 			return;
@@ -379,7 +368,6 @@ public class DialogItemList : MonoBehaviour {
 	}
 
 
-	/* (26) */
 	public void Init() {
 		uiCameraIndex = touchManager.AddCamera(uiCamera);
 		touchManager.UseCameraIndex(new int[]{uiCameraIndex});
@@ -392,7 +380,7 @@ public class DialogItemList : MonoBehaviour {
 	}
 
 
-	/* 選択ボタンの初期化 (27) */
+	/* 選択ボタンの初期化 */
 	private void ButtonInit() {
 		// Shopボタンの初期化
 		buttonShop.ButtonInit(uiCameraIndex, touchManager, soundManager);
@@ -403,7 +391,7 @@ public class DialogItemList : MonoBehaviour {
 	}
 
 
-	/* クローズアニメーション終了時の処理 (28) */
+	/* クローズアニメーション終了時の処理 */
 	public void CloseAnimEnd() {
 		if(animation["Listdialog_open"].speed >= 0.0f) {
 			return;
@@ -415,7 +403,6 @@ public class DialogItemList : MonoBehaviour {
 		state = LIST_DIALOG_STATE.END;
 	}
 
-	/* (29) */
 	public void InitItemList() {
 
 		// 一旦アイテムリストをクリアする
@@ -441,7 +428,6 @@ public class DialogItemList : MonoBehaviour {
 	}
 
 
-	/* (30) */
 	private void SetItemList() {
 		foreach(ItemListObject item in itemList) {
 			item.InitButton(uiCameraIndex, touchManager, soundManager);
@@ -451,13 +437,11 @@ public class DialogItemList : MonoBehaviour {
 	}
 
 
-	/* (31) */
 	public void EndListDialog() {
 		EndListDialog(true);
 	}
 
 
-	/* (32) */
 	private void EndListDialog(bool _isAnima) {
 
 		// アイテムボタンをタッチマネージャから削除
@@ -488,7 +472,6 @@ public class DialogItemList : MonoBehaviour {
 
 	}
 
-	/* (33) */
 	public void SetActive(bool _flag) {
 		gameObject.SetActive(_flag);
 	}
