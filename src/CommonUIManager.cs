@@ -240,9 +240,9 @@ public class CommonUIManager : MonoBehaviour {
 
 	// シーン名からウインドウの文字を変更する
 	private void SetTitle(){
-		string name = fadeManager.GetCurrentSceneName();
+		string sceneName = fadeManager.GetCurrentSceneName();
 		Sprite[] sp = Resources.LoadAll<Sprite>("Textures/ui_texture01");
-		switch(name){
+		switch(sceneName){
 		case "Adventure":
 			titleImage.sprite = System.Array.Find(sp, (sprite) => sprite.name.Equals ("Title_Adventure"));
 			break;
@@ -677,8 +677,7 @@ public class CommonUIManager : MonoBehaviour {
 		float height = boundBox.extents.y;
 		Vector3 topPos = uICamera.WorldToScreenPoint(new Vector3(center.x, center.y + height, 0));
 		Vector3 bottomPos = uICamera.WorldToScreenPoint(new Vector3(center.x, center.y - height, 0));
-		float space = (topPos.y - bottomPos.y);
-		return space;
+		return topPos.y - bottomPos.y;
 	}
 
 	/// <summary>
@@ -691,8 +690,7 @@ public class CommonUIManager : MonoBehaviour {
 		Vector2 size = collider.size;
 		Vector3 topPos = uICamera.WorldToScreenPoint(new Vector3(center.x, center.y + size.y / 2, 0));
 		Vector3 bottomPos = uICamera.WorldToScreenPoint(new Vector3(center.x, center.y - size.y / 2, 0));
-		float space = (topPos.y - bottomPos.y);
-		return space + 10;
+		return topPos.y - bottomPos.y + 10;
 
 	}
 

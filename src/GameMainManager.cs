@@ -716,8 +716,7 @@ public class GameMainManager : MonoBehaviour
         {
             UserDataManager.SetLV(99);
 
-            int maxHp = CommonProcess.GetMaxHP();
-            UserDataManager.SetHP(maxHp);
+            UserDataManager.SetHP(CommonProcess.GetMaxHP());
 
             commonUIManager.SetUseButton(true);
             buttonItem.gameObject.SetActive(false);
@@ -765,13 +764,13 @@ public class GameMainManager : MonoBehaviour
     //イベントを最初から再生するか、中断時の変わりにチャート移動か、中断時に前回起動中のイベントを再生するか
     public void CheckChartID(bool _isInit,bool _isMemory,bool _isInterrupt)
     {
-        int newid = UserDataManager.GetChartNowPosition();
+        int chartID = UserDataManager.GetChartNowPosition();
         //移動系はひとまずここで処理する(移動時でなくミッションのときは上書きされる)
         if (UserDataManager.GetMovePosition() >= 0)
         {
             if (_isInit)
             {
-                newid = UserDataManager.GetMovePosition();
+                chartID = UserDataManager.GetMovePosition();
             }
             else
             {
@@ -785,11 +784,11 @@ public class GameMainManager : MonoBehaviour
                 return;
             }
         }
-        Debug.Log("CheckChartID : " + newid);
+        Debug.Log("CheckChartID : " + chartID);
 
 		string[] chartParams;
 		// 移動系以外のストーリーイベントはここで処理する
-		if (!CommonProcess.GetChartParam(newid, out chartParams))
+		if (!CommonProcess.GetChartParam(chartID, out chartParams))
 		{
 			bgManager.Load();
 			enemyManager.PopStart();
@@ -819,7 +818,7 @@ public class GameMainManager : MonoBehaviour
             bgManager.Load();
             playerManager.ChangePlayerTexture(int.Parse(missionParams[ParamConst.MISSION_DATA_PARAM_CHARAID]));
 
-            EventLvSet(newid);
+            EventLvSet(chartID);
 
             //最初に飛んできた時と、中断時の場合は割り込みシーンへ
             if (!UserDataManager.IsFieldEnemyData() || _isMemory || _isInterrupt)

@@ -131,19 +131,19 @@ public class TitleManager : MonoBehaviour
     seIndex = soundManager.AddSE(touchSe);
 
     // World-space half extents of the screen, from the bottom-left and top-right screen corners.
-    Vector3 backGroundSize = MainCamera.ScreenToWorldPoint(Vector3.zero);
-    Vector3 backGroundSize2 = MainCamera.ScreenToWorldPoint(new Vector3(MainCamera.pixelWidth, MainCamera.pixelHeight, 0));
-    Vector3 tmpSize = (backGroundSize2 - backGroundSize) / 2.0f;
+    Vector3 screenBottomLeft = MainCamera.ScreenToWorldPoint(Vector3.zero);
+    Vector3 screenTopRight = MainCamera.ScreenToWorldPoint(new Vector3(MainCamera.pixelWidth, MainCamera.pixelHeight, 0));
+    Vector3 halfScreenSize = (screenTopRight - screenBottomLeft) / 2.0f;
 
     // Dividing the half extent by the sprite's bounds max (its half size for a centred pivot)
     // gives the scale that fills the screen. The title back uses the width ratio on both axes to
     // keep its aspect, while the white back is stretched on each axis separately.
-    float scaleW = tmpSize.x / titleBack.sprite.bounds.max.x;
-    float scaleH = tmpSize.y / titleBack.sprite.bounds.max.y;
+    float scaleW = halfScreenSize.x / titleBack.sprite.bounds.max.x;
+    float scaleH = halfScreenSize.y / titleBack.sprite.bounds.max.y;
     titleBack.transform.localScale = new Vector3(scaleW, scaleW, 1f);
 
-    scaleW = tmpSize.x / whiteBack.sprite.bounds.max.x;
-    scaleH = tmpSize.y / whiteBack.sprite.bounds.max.y;
+    scaleW = halfScreenSize.x / whiteBack.sprite.bounds.max.x;
+    scaleH = halfScreenSize.y / whiteBack.sprite.bounds.max.y;
     whiteBack.transform.localScale = new Vector3(scaleW, scaleH, 1f);
 
     soundManager.PlayBGM(bgmIndex);
@@ -190,9 +190,7 @@ public class TitleManager : MonoBehaviour
     {
       if (csvList[i] != "eof") { continue; }
       string[] data = csvList[i - 1].Split(","[0]);
-      int id = int.Parse(data[ParamConst.CHART_PARAM_NO]);
-
-      return id;
+      return int.Parse(data[ParamConst.CHART_PARAM_NO]);
     }
 
     return -1;
