@@ -159,16 +159,16 @@ public class CampManager : MonoBehaviour {
 		AdBackImage topAd = fadeManager.GetTopAdBack();
 		AdBackImage bottomAd = fadeManager.GetBottomAdBack();
 		
-		float ah, bh, th, bh2, fAdHeight; 
-		ah = topAd.GetAdBackScreenRect().height;
-		bh = bottomAd.GetAdBackScreenRect().height;
-		th = commonUiManager.GetTopUIHeight();
-		bh2 = commonUiManager.GetBottomUIHeight();
-		fAdHeight = frh - ah - bh - th - bh2;
+		float topAdHeight, bottomAdHeight, topUIHeight, bottomUIHeight, freeHeight; 
+		topAdHeight = topAd.GetAdBackScreenRect().height;
+		bottomAdHeight = bottomAd.GetAdBackScreenRect().height;
+		topUIHeight = commonUiManager.GetTopUIHeight();
+		bottomUIHeight = commonUiManager.GetBottomUIHeight();
+		freeHeight = frh - topAdHeight - bottomAdHeight - topUIHeight - bottomUIHeight;
 		
-		if(fAdHeight > (frw * 2.0f)) fAdHeight /= 2.0f;
+		if(freeHeight > (frw * 2.0f)) freeHeight /= 2.0f;
 		
-		if(frw > fAdHeight){
+		if(frw > freeHeight){
 			hintWindow.SetActive (false);
 		}
 	}

@@ -418,11 +418,11 @@ public class CommonProcess
 
 			string[] bgParam		= bgList[i].Split(',');
 			
-			int chartID				= int.Parse(bgParam[ParamConst.MISSION_DATA_PARAM_NO]);
+			int missionID				= int.Parse(bgParam[ParamConst.MISSION_DATA_PARAM_NO]);
 			
-			if(chartID != _missionID) continue; 
+			if(missionID != _missionID) continue; 
 			
-			return int.Parse(bgParam[ParamConst.MISSION_DATA_PARAM_BG]);;
+			return int.Parse(bgParam[ParamConst.MISSION_DATA_PARAM_BG]);
 		}
 		
 		Debug.LogError("Missing MissonID ; " + _missionID);

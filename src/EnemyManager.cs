@@ -207,25 +207,25 @@ public class EnemyManager : MonoBehaviour {
 	private bool PopBossEnemy( string [] _param )
 	{
 		// ボスバトルの指定。
-		int mosJumpIndex = int.Parse( _param[ParamConst.MISSION_DATA_PARAM_MISSION_TYPE] );
+		int missionType = int.Parse( _param[ParamConst.MISSION_DATA_PARAM_MISSION_TYPE] );
 		// ボスバトルならば…
-		if( CommonProcess.IsBossBattle( mosJumpIndex ) ) 
+		if( CommonProcess.IsBossBattle( missionType ) ) 
 		{
 			// ボスを探す。
-			int bossEnemyIndex = -1;
+			int bossEnemyID = -1;
 			for( int i=0; i<5; ++i )
 			{
 				if( _param[ParamConst.MISSION_DATA_PARAM_POP_EN_1+i] == string.Empty ) continue;
 				
-				bossEnemyIndex = int.Parse( _param[ParamConst.MISSION_DATA_PARAM_POP_EN_1+i] );
+				bossEnemyID = int.Parse( _param[ParamConst.MISSION_DATA_PARAM_POP_EN_1+i] );
 				
 				// エネミーIDがボス上限、下限の間ならば、それ以外は、無視。
-				if( bossEnemyIndex >= 2000 && bossEnemyIndex < 3000 ) break;
-				bossEnemyIndex = -1;
+				if( bossEnemyID >= 2000 && bossEnemyID < 3000 ) break;
+				bossEnemyID = -1;
 			}
 
 			// ボスを探せ場合は、通常パターン。
-			if( bossEnemyIndex > 0 )
+			if( bossEnemyID > 0 )
 			{
 				popList[0].SetState( POP_STATE.INIT );
 				popList[1].SetState( POP_STATE.INIT );
@@ -234,7 +234,7 @@ public class EnemyManager : MonoBehaviour {
 				popList[4].SetState( POP_STATE.INIT );
 				popList[5].SetState( POP_STATE.INIT );
 				
-				popList[6].SetEnemy( bossEnemyIndex, POP_STATE.WAIT );
+				popList[6].SetEnemy( bossEnemyID, POP_STATE.WAIT );
 				
 				popList[7].SetState( POP_STATE.INIT );
 			}
@@ -293,8 +293,8 @@ public class EnemyManager : MonoBehaviour {
 		string [] mission_data = null;
 		CommonProcess.GetMissionData(current_mission_index, out mission_data );
 		// チャートジャンプなら…
-		int mosJumpIndex = int.Parse( mission_data[ParamConst.MISSION_DATA_PARAM_MISSION_TYPE] );
-		if( ! CommonProcess.IsBossBattle( mosJumpIndex ) ) return false;
+		int missionType = int.Parse( mission_data[ParamConst.MISSION_DATA_PARAM_MISSION_TYPE] );
+		if( ! CommonProcess.IsBossBattle( missionType ) ) return false;
 		
 		// ポップ対象の数だけ回します。
 		foreach( PoPManager pop in popList )

@@ -249,16 +249,16 @@ public class MemoryManager : MonoBehaviour
 	private void SetScrollCameraViewPortSize(float _height)
 	{
 		// スクロールカメラのビューポートサイズ設定
-		float ratio = _height / Screen.height;
+		float viewY = _height / Screen.height;
 		float worldCloseHeight = buttonListClose.transform.localPosition.y - 0.5f;
 		Vector3 ptStand = uiCamera.WorldToScreenPoint(new Vector3(0, worldCloseHeight, 0));
-		float ratioY = (ptStand.y - _height) / Screen.height ;
-		scrollItemList.SetCameraSize(ratio, ratioY);
+		float viewHeight = (ptStand.y - _height) / Screen.height ;
+		scrollItemList.SetCameraSize(viewY, viewHeight);
 	}
 
 	private void SetScrollItem(bool _isNew)
 	{
-		float min;
+		float max;
 		float stand;
 		float barMinY;
 		float barMaxY;
@@ -289,16 +289,16 @@ public class MemoryManager : MonoBehaviour
 		float bottomStandY = rect.height + controlBarHeight;
 		Vector3 bottomStandPt = scrollListCamera.ScreenToWorldPoint(new Vector3(0, bottomStandY, 0));
 		int openNum = GetOpenNum();
-		min = openNum * 0.5f - stand - 0.5f;
-		if(min < stand)
+		max = openNum * 0.5f - stand - 0.5f;
+		if(max < stand)
 		{
-			min = stand;
+			max = stand;
 		}
 		barMaxY = bottomStandPt.y + 0.5f;
 		// リストにベースを渡す
 		scrollItemList.SetListBase(baseList);
 		// 最大値最小値を設定
-		scrollItemList.SetScrollMaxMin(min, stand);
+		scrollItemList.SetScrollMaxMin(max, stand);
 		// スクロールバー設定
 		scrollItemList.SetScrollBar(scrollBar, barMinY, barMaxY);
 		// 渡し

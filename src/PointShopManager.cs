@@ -996,9 +996,9 @@ public class PointShopManager : PurchaseLibMonoBehaviour, IPurchaseEventListener
         if (CommonProcess.GetPointItemParams(itemIndex, out targetData))
         {
             Debug.Log("ResultPoint 1");
-            int restChangeCount = Int32.Parse(targetData[ParamConst.POINT_PARAM_POINT]);
+            int addMoney = Int32.Parse(targetData[ParamConst.POINT_PARAM_POINT]);
             Debug.Log("ResultPoint 2");
-            UserDataManager.AddNowMoney(restChangeCount);
+            UserDataManager.AddNowMoney(addMoney);
         }
     }
 

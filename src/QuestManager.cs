@@ -351,15 +351,15 @@ public class QuestManager : MonoBehaviour {
     void SetScrollCameraViewPortSize(float _height)
     {
         // Converts pixel heights to viewport fractions. With _height 300 and Screen.height 1920,
-        // viewHeight is 0.15625. viewY is the screen y of a point 0.1 units below uiTab, minus
-        // 300, over 1920. As a result, viewY plus viewHeight equals that point's screen y over the
+        // viewY is 0.15625. viewHeight is the screen y of a point 0.1 units below uiTab, minus
+        // 300, over 1920. As a result, viewHeight plus viewY equals that point's screen y over the
         // screen height.
-        float viewHeight = _height / Screen.height;
+        float viewY = _height / Screen.height;
         float pos = uiTab.transform.localPosition.y - 0.1f;
         Vector3 scrPos = uiCamera.WorldToScreenPoint(new Vector3(0, pos, 0));
-        float viewY = (scrPos.y - _height) / Screen.height;
+        float viewHeight = (scrPos.y - _height) / Screen.height;
 
-        scrollItemList.SetCameraSize(viewHeight, viewY);
+        scrollItemList.SetCameraSize(viewY, viewHeight);
     }
 
     // スクロールアイテムリスト設定
@@ -605,10 +605,10 @@ public class QuestManager : MonoBehaviour {
             // 報酬をストックに追加
             if (rewardType == (int)ITEM_CATEGORY.MONEY)
             {
-                // Money is granted only when isMoneyMax returns true for the amount. Otherwise the
+                // Money is granted only when isAddMoney returns true for the amount. Otherwise the
                 // quest is skipped and stays unclaimed, as are items that isAddItemStock rejects,
                 // so the claim button remains.
-                if (UserDataManager.isMoneyMax(rewardNum) == true)
+                if (UserDataManager.isAddMoney(rewardNum) == true)
                 {
                     UserDataManager.AddNowMoney(rewardNum);
                 }

@@ -230,14 +230,14 @@ public class ShopManager : MonoBehaviour {
 	void SetScrollCameraViewPortSize(float _height)
 	{
 		// Places the viewport below the top ad and top UI with a 10-pixel gap. With Screen.height
-		// 1920, a top ad of 100, top UI of 150 and _height 400, viewY is 1260/1920 = 0.65625.
-		// viewHeight is 400/1920 ≈ 0.208.
-		float viewHeight = _height / Screen.height;
+		// 1920, a top ad of 100, top UI of 150 and _height 400, viewHeight is 1260/1920 = 0.65625.
+		// viewY is 400/1920 ≈ 0.208.
+		float viewY = _height / Screen.height;
 		Rect rect = fadeManager.GetTopAdBack().GetAdBackScreenRect();
-		float viewY = Screen.height - rect.height - commonUIManager.GetTopUIHeight() - _height - 10;
-		viewY /= Screen.height;
+		float viewHeight = Screen.height - rect.height - commonUIManager.GetTopUIHeight() - _height - 10;
+		viewHeight /= Screen.height;
 		
-		scrollItemList.SetCameraSize(viewHeight, viewY);
+		scrollItemList.SetCameraSize(viewY, viewHeight);
 	}
 
 	// スクロールアイテムリスト設定

@@ -262,7 +262,7 @@ public class UserDataManager
 	//!	@param		(int)	_add	加算値
 	//!	@return		bool	true : 加算できる
 	//--------------------------------------------------------------------
-	public static bool isMoneyMax(int _add)
+	public static bool isAddMoney(int _add)
 	{
 		return money <= int.MaxValue - _add;
 	}
