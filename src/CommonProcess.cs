@@ -240,7 +240,7 @@ public class CommonProcess
 		// ミッションデータのファイルを読み込み
 		TextAsset missionData	= Resources.Load ("DATA/mission_data") as TextAsset;
 		
-		string[] missionList		= missionData.text.Split('\n');
+		string[] missionList	= missionData.text.Split('\n');
 		
 		for(int i = 0; i < missionList.Length; ++i)
 		{
@@ -418,7 +418,7 @@ public class CommonProcess
 
 			string[] bgParam		= bgList[i].Split(',');
 			
-			int missionID				= int.Parse(bgParam[ParamConst.MISSION_DATA_PARAM_NO]);
+			int missionID			= int.Parse(bgParam[ParamConst.MISSION_DATA_PARAM_NO]);
 			
 			if(missionID != _missionID) continue; 
 			

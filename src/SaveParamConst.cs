@@ -85,7 +85,7 @@ public class SaveParamConst {
 
 
 	//冒険中に倒した敵の数を保存
-	public const string NOW_MISSION_KILL_COUNT   = "NOW_MISSON_KILL_COUNT";
+	public const string NOW_MISSION_KILL_COUNT  = "NOW_MISSON_KILL_COUNT";
 
 
 
@@ -129,7 +129,7 @@ public class SaveParamConst {
 
 	// アイテム
 	public const int    ITEM_TYPE_NUM           = 15 ;	// アイテム種類数
-	public const int    ITEM_STOCK_MAX           = 15 ;	// アイテム所持最大数
+	public const int    ITEM_STOCK_MAX          = 15 ;	// アイテム所持最大数
 	public const int    ITEM_SLOT_NUM           = 4 ;		// アイテムスロット数
 
 	// 周回クリア

@@ -26,7 +26,7 @@ public class UserDataManager
 	private static int		chartNowPosition	= 0;		// 現在のチャート位置
 	private static int		chartNewPosition	= 0;		// 到達した最新のチャート位置
 	private static int		movePosition		= -1;		// 移動先(-1はなし)
-	private static int		currentMissionID		= 0;		// 現在のミッションID
+	private static int		currentMissionID	= 0;		// 現在のミッションID
 	private static int		nowMissionKillCount	= 0;		// 現在のミッションで倒した数
 	private static int		storyVersion		= 0;		// 物語バージョン
 	private static bool		isMoveReview		= false;	// レビュー済み
@@ -71,7 +71,7 @@ public class UserDataManager
 		chartNowPosition	= PlayerPrefs.GetInt(SaveParamConst.CHART_NOW_POSITION, 0);
 		chartNewPosition	= PlayerPrefs.GetInt(SaveParamConst.CHART_NEW_POSITION, 0);
 		movePosition		= PlayerPrefs.GetInt(SaveParamConst.MOVE_POSITION, -1);
-		currentMissionID		= PlayerPrefs.GetInt(SaveParamConst.MISSION_CURRENT_POS, 0);
+		currentMissionID	= PlayerPrefs.GetInt(SaveParamConst.MISSION_CURRENT_POS, 0);
 		nowMissionKillCount	= PlayerPrefs.GetInt(SaveParamConst.NOW_MISSION_KILL_COUNT, 0);
 		storyVersion		= PlayerPrefs.GetInt(SaveParamConst.NOW_STORY_VERSION, SaveParamConst.STORY_VERSION_1);
 		isMoveReview		= PlayerPrefs.GetInt(SaveParamConst.IS_MOVE_REVIEW, 0) == 1;
