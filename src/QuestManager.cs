@@ -395,33 +395,33 @@ public class QuestManager : MonoBehaviour {
         }
 
         // リストの位置
-        Vector3 cameraSize = new Vector3(0, (Screen.height / 2) + (scrollListCamera.pixelHeight / 2f));
+        Vector3 screenPos = new Vector3(0, (Screen.height / 2) + (scrollListCamera.pixelHeight / 2f));
         // Converts the screen point at Screen.height/2 (integer division) plus half the camera's
         // pixel height to world space; with Screen.height 1920 and pixelHeight 600 that point is
         // at y 1260.
-        Vector3 screenSize = scrollListCamera.ScreenToWorldPoint(cameraSize);
+        Vector3 worldPos = scrollListCamera.ScreenToWorldPoint(screenPos);
 
         // 最終位置
-        minPos = screenSize.y - 1.2f;
+        minPos = worldPos.y - 1.2f;
         // minPos is that world y less one item spacing of 1.2, and the bar's lower limit sits 0.25
         // above it.
         minSbarR = minPos + 0.25f;
 
         // 先頭位置
-        cameraSize = new Vector3(0, (rect.height + heightSize));
-        screenSize = scrollListCamera.ScreenToWorldPoint(cameraSize);
-        Vector3 itemSize = Vector3.zero;
+        screenPos = new Vector3(0, (rect.height + heightSize));
+        worldPos = scrollListCamera.ScreenToWorldPoint(screenPos);
+        Vector3 lastItemPos = Vector3.zero;
 
         // With an empty list, as when a tab has no matching quests, the lookup is skipped and
-        // itemSize stays zero.
+        // lastItemPos stays zero.
         if (questList.Count > 0)
         {
-            itemSize = questList[questList.Count - 1].transform.localPosition;
+            lastItemPos = questList[questList.Count - 1].transform.localPosition;
         }
 
         // maxPos adds the list's depth to the top position: with the last item at y -12.0, maxPos
-        // is screenSize.y + 12.7.
-        maxPos = screenSize.y - (itemSize.y - 0.7f);
+        // is worldPos.y + 12.7.
+        maxPos = worldPos.y - (lastItemPos.y - 0.7f);
 
         // A list short enough to fit would give maxPos below minPos; clamping makes them equal, so
         // such a list cannot scroll.
@@ -430,7 +430,7 @@ public class QuestManager : MonoBehaviour {
             maxPos = minPos;
         }
 
-        maxSbarR = screenSize.y + 0.5f;
+        maxSbarR = worldPos.y + 0.5f;
 
         scrollItemList.SetListBase(baseList);
         scrollItemList.SetScrollMaxMin(maxPos, minPos);

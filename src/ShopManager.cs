@@ -269,23 +269,23 @@ public class ShopManager : MonoBehaviour {
 		SetScrollCameraViewPortSize(rect.height + heightSize*2);
 
 		// リストの位置
-		Vector3 cameraSize = new Vector3(0, (Screen.height / 2) + (shopCamera.pixelHeight / 2f));
-		Vector3 screenSize = shopCamera.ScreenToWorldPoint(cameraSize);
+		Vector3 screenPos = new Vector3(0, (Screen.height / 2) + (shopCamera.pixelHeight / 2f));
+		Vector3 worldPos = shopCamera.ScreenToWorldPoint(screenPos);
 
 		// 最終位置
-		minPos = screenSize.y - 0.3f;
+		minPos = worldPos.y - 0.3f;
 		// minPos is 0.3 below the world y of the camera's upper edge point, and the bar's lower
 		// limit lies 0.2 above minPos.
 		minSbarR = minPos + 0.2f;
 
 		// 先頭位置
-		cameraSize = new Vector3(0, (rect.height + heightSize*2));
-		screenSize = shopCamera.ScreenToWorldPoint(cameraSize);
+		screenPos = new Vector3(0, (rect.height + heightSize*2));
+		worldPos = shopCamera.ScreenToWorldPoint(screenPos);
 		// The last entry in itemList fixes the scroll depth: maxPos = top world y - (lastItem.y -
 		// 0.7), so an item at y -8 gives top + 8.7.
-		Vector3 itemSize = itemList[itemList.Count - 1].transform.localPosition;
-		maxPos = screenSize.y - (itemSize.y - 0.7f);
-		maxSbarR = screenSize.y + 0.5f;
+		Vector3 lastItemPos = itemList[itemList.Count - 1].transform.localPosition;
+		maxPos = worldPos.y - (lastItemPos.y - 0.7f);
+		maxSbarR = worldPos.y + 0.5f;
 
 		scrollItemList.SetListBase(listBase);
 		scrollItemList.SetScrollMaxMin(maxPos, minPos);
